@@ -188,9 +188,9 @@ public class ScrollPickMgr : MonoBehaviour
 		
 		var scrollNormal = rect.horizontalNormalizedPosition;
 		
-		// The left arrow hides at 1 and the right arrow at 0, the reverse of the horizontal axis's
-		// usual left-at-0 order.
-		if( scrollNormal >= 1f )
+		// A horizontal normalized position of 0 is the left end, so the left arrow hides there and
+		// the right arrow hides at 1.
+		if( scrollNormal <= 0 )
 		{
 			rtLeftPick.gameObject.SetActive(false);
 		}
@@ -199,7 +199,7 @@ public class ScrollPickMgr : MonoBehaviour
 			rtLeftPick.gameObject.SetActive(true);
 		}
 		
-		if( scrollNormal <= 0 )
+		if( scrollNormal >= 1f )
 		{
 			rtRightPick.gameObject.SetActive(false);
 		}

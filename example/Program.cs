@@ -1,0 +1,106 @@
+// The start: a console host doing the engine's part. It holds the scene table, loads the first scene,
+// steps frames and reads one command a line: wait S, tap, key K, call OBJECT METHOD [ARG], show, quit.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+static class Program
+{
+	static void Main()
+	{
+		Engine.dictScene["0_Start"] = new[] { typeof(GPGSMgr), typeof(pageStart) };
+		SceneManager.LoadScene("0_Start");
+		Engine.Step();
+
+		string strLine;
+		while ((strLine = Console.ReadLine()) != null)
+		{
+			string[] arr = strLine.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (arr.Length == 0) continue;
+			try
+			{
+				switch (arr[0])
+				{
+					case "wait": Engine.Run(float.Parse(arr[1], CultureInfo.InvariantCulture)); break;
+					case "tap": Engine.Tap(); Engine.Step(); break;
+					case "key": Engine.Key(Enum.Parse<KeyCode>(arr[1])); Engine.Step(); break;
+					case "call": Call(arr); Engine.Step(); break;
+					case "show": Show(); break;
+					case "quit": return;
+					default: Console.WriteLine("unknown command: " + arr[0]); break;
+				}
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+			}
+		}
+	}
+
+	/// <summary>What a Button wired in the inspector does: a public method of a component found by class or object name, OBJECT[i] for the i-th.</summary>
+	static void Call(string[] arr)
+	{
+		string strObject = arr[1];
+		int nIndex = 0;
+		int nBracket = strObject.IndexOf('[');
+		if (nBracket > 0)
+		{
+			nIndex = int.Parse(strObject.Substring(nBracket + 1).TrimEnd(']'));
+			strObject = strObject.Substring(0, nBracket);
+		}
+		int nArgs = arr.Length > 3 ? 1 : 0;
+		var listFound = new List<(MonoBehaviour, MethodInfo)>();
+		foreach (var mb in Engine.Roots().SelectMany(go => go.GetComponentsInChildren<MonoBehaviour>()))
+		{
+			if (mb.GetType().Name != strObject && mb.gameObject.name != strObject) continue;
+			var method = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(m => m.Name == arr[2] && m.GetParameters().Length == nArgs);
+			if (method != null) listFound.Add((mb, method));
+		}
+		if (nIndex >= listFound.Count)
+		{
+			Console.WriteLine("no " + arr[1] + " with a method " + arr[2]);
+			return;
+		}
+		var (target, found) = listFound[nIndex];
+		object[] args = nArgs == 0 ? null : new[] { Arg(arr[3], found.GetParameters()[0].ParameterType) };
+		found.Invoke(target, args);
+	}
+
+	static object Arg(string str, Type type)
+	{
+		if (type.IsEnum) return Enum.Parse(type, str);
+		return Convert.ChangeType(str, type, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>The screen as text: active Texts (with their alpha where it isn't 1), Buttons, and Images in the middle of a fade.</summary>
+	static void Show()
+	{
+		foreach (var go in Engine.Roots())
+			Show(go, go.name);
+	}
+
+	static void Show(GameObject go, string strPath)
+	{
+		if (!go.activeInHierarchy) return;
+		var text = go.GetComponent<Text>();
+		if (text != null && text.enabled && text.text != "")
+			Console.WriteLine(strPath + ": \"" + text.text + "\"" + Alpha(text.color.a));
+		if (go.GetComponent<Button>() != null)
+			Console.WriteLine(strPath + " [button]");
+		var img = go.GetComponent<Image>();
+		if (img != null && img.enabled && img.color.a > 0f && img.color.a < 1f)
+			Console.WriteLine(strPath + " [image]" + Alpha(img.color.a));
+		foreach (Transform child in go.transform)
+			Show(child.gameObject, strPath + "/" + child.gameObject.name);
+	}
+
+	static string Alpha(float fAlpha)
+	{
+		return fAlpha == 1f ? "" : " (alpha " + fAlpha.ToString("0.00", CultureInfo.InvariantCulture) + ")";
+	}
+}

@@ -1,0 +1,12 @@
+namespace CC
+{
+	public enum UnitType
+	{
+		eHero,
+		eHeroSpecial,
+		eMonster,
+		eMonGirl,
+		eHeroFallen,
+		eMawang,
+	}
+}

@@ -1,0 +1,257 @@
+// Stand-in for the Unity engine's object model (UnityEngine.Object, GameObject, Component, Transform,
+// MonoBehaviour). Not Unity: it keeps the hierarchy and the life cycle the game's scripts rely on,
+// driven by the player loop in Engine.cs.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		public string name;
+		internal bool bDestroyed;
+
+		// A destroyed object compares equal to null, as in Unity.
+		public static bool operator ==(Object a, Object b)
+		{
+			bool bNullA = a is null || a.bDestroyed;
+			bool bNullB = b is null || b.bDestroyed;
+			if (bNullA || bNullB) return bNullA && bNullB;
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return o != null; }
+		public override bool Equals(object o) { return o is Object obj ? this == obj : o == null && bDestroyed; }
+		public override int GetHashCode() { return base.GetHashCode(); }
+
+		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+
+		/// <summary>Clones the object tree of a GameObject or a component's GameObject, then wakes the copy.</summary>
+		public static Object Instantiate(Object original)
+		{
+			if (!(original is GameObject) && !(original is Component))
+				return original;
+			var goSrc = original as GameObject ?? ((Component)original).gameObject;
+			var dictMap = new Dictionary<Object, Object>();
+			var goNew = CloneTree(goSrc, dictMap);
+			foreach (var kv in dictMap)
+				if (kv.Value is MonoBehaviour mb)
+					Serialization.Remap(mb, dictMap);
+			goNew.name = goSrc.name + "(Clone)";
+			goNew.transform.SetParent(goSrc.bAsset ? null : goSrc.transform.parent);
+			Engine.Wake(dictMap.Values.OfType<MonoBehaviour>().ToList());
+			return dictMap[original];
+		}
+
+		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> dictMap)
+		{
+			var go = new GameObject(src.name, false);
+			go.activeSelf = src.activeSelf;
+			dictMap[src] = go;
+			dictMap[src.transform] = go.transform;
+			go.transform.CopyFrom(src.transform);
+			foreach (var c in src.listComponent)
+			{
+				if (c is Transform) continue;
+				var copy = (Component)c.Clone();
+				copy.gameObject = go;
+				go.listComponent.Add(copy);
+				dictMap[c] = copy;
+			}
+			foreach (var child in src.transform.listChild)
+			{
+				CloneTree(child.gameObject, dictMap).transform.SetParent(go.transform);
+			}
+			return go;
+		}
+
+		/// <summary>Marks the object destroyed at the end of the frame.</summary>
+		public static void Destroy(Object obj) { if (obj != null) Engine.listDestroy.Add(obj); }
+
+		public static void DontDestroyOnLoad(Object obj)
+		{
+			var go = obj as GameObject ?? (obj as Component)?.gameObject;
+			if (go != null) go.transform.root.gameObject.bKeep = true;
+		}
+
+		internal virtual void DestroyNow() { bDestroyed = true; }
+	}
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> listComponent = new List<Component>();
+		internal bool bAsset;
+		internal bool bKeep;
+		public bool activeSelf { get; internal set; } = true;
+		public Transform transform { get; }
+		public GameObject gameObject { get { return this; } }
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, true) { }
+
+		internal GameObject(string strName, bool bRegister)
+		{
+			name = strName;
+			transform = new RectTransform();
+			transform.gameObject = this;
+			listComponent.Add(transform);
+			if (bRegister) Engine.listRoot.Add(this);
+		}
+
+		public bool activeInHierarchy
+		{
+			get { return !bAsset && activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+		}
+
+		public void SetActive(bool bActive)
+		{
+			if (activeSelf == bActive) return;
+			var listBefore = Engine.Behaviours(this).Where(mb => mb.isActiveAndEnabled).ToList();
+			activeSelf = bActive;
+			if (bActive)
+				Engine.Wake(Engine.Behaviours(this).ToList());
+			else
+				foreach (var mb in listBefore)
+				{
+					mb.StopAllCoroutines();
+					Engine.Call(mb, "OnDisable");
+				}
+		}
+
+		public T GetComponent<T>() { return (T)(object)listComponent.FirstOrDefault(c => c is T && !c.bDestroyed); }
+		public T[] GetComponents<T>() { return listComponent.Where(c => c is T && !c.bDestroyed).Cast<T>().ToArray(); }
+		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		{
+			var list = new List<T>();
+			if (!includeInactive && !activeInHierarchy && !bAsset) return list.ToArray();
+			list.AddRange(GetComponents<T>());
+			foreach (var child in transform.listChild)
+				if (includeInactive || child.gameObject.activeSelf)
+					list.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
+			return list.ToArray();
+		}
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+		public Component AddComponent(Type type)
+		{
+			var c = AddComponentAsleep(type);
+			if (c is MonoBehaviour mb) Engine.Wake(new List<MonoBehaviour> { mb });
+			return c;
+		}
+
+		internal Component AddComponentAsleep(Type type)
+		{
+			var c = (Component)Activator.CreateInstance(type, true);
+			c.gameObject = this;
+			c.name = name;
+			listComponent.Add(c);
+			return c;
+		}
+
+		internal override void DestroyNow()
+		{
+			base.DestroyNow();
+			foreach (var c in listComponent) c.DestroyNow();
+			foreach (var child in transform.listChild.ToList()) child.gameObject.DestroyNow();
+			transform.parent?.listChild.Remove(transform);
+			Engine.listRoot.Remove(this);
+		}
+	}
+
+	public class Component : Object
+	{
+		public GameObject gameObject { get; internal set; }
+		public Transform transform { get { return gameObject.transform; } }
+		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+		internal virtual object Clone() { return MemberwiseClone(); }
+	}
+
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform parentNode;
+		internal readonly List<Transform> listChild = new List<Transform>();
+
+		public Transform parent
+		{
+			get { return parentNode; }
+			set { SetParent(value, true); }
+		}
+
+		public Transform root { get { return parentNode == null ? this : parentNode.root; } }
+		public int childCount { get { return listChild.Count; } }
+		public Transform GetChild(int n) { return listChild[n]; }
+		public IEnumerator GetEnumerator() { return listChild.ToList().GetEnumerator(); }
+
+		public void SetParent(Transform tParent, bool worldPositionStays = true)
+		{
+			if (parentNode != null) parentNode.listChild.Remove(this);
+			else Engine.listRoot.Remove(gameObject);
+			parentNode = tParent;
+			if (tParent != null) tParent.listChild.Add(this);
+			else if (!gameObject.bAsset) Engine.listRoot.Add(gameObject);
+		}
+
+		internal virtual void CopyFrom(Transform t) { }
+	}
+
+	/// <summary>Every object of the stand-in carries a RectTransform, as a UI object does in Unity.</summary>
+	public class RectTransform : Transform
+	{
+		public Vector2 sizeDelta;
+		public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
+		internal override void CopyFrom(Transform t) { sizeDelta = ((RectTransform)t).sizeDelta; }
+	}
+
+	public class Behaviour : Component
+	{
+		bool bEnabled = true;
+		public bool enabled
+		{
+			get { return bEnabled; }
+			set
+			{
+				if (bEnabled == value) return;
+				bEnabled = value;
+				if (this is MonoBehaviour mb && gameObject.activeInHierarchy && mb.bAwoken)
+					Engine.Call(mb, value ? "OnEnable" : "OnDisable");
+			}
+		}
+		public bool isActiveAndEnabled { get { return bEnabled && gameObject.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool bAwoken;
+		internal bool bStarted;
+
+		internal override object Clone()
+		{
+			var copy = (MonoBehaviour)base.Clone();
+			copy.bAwoken = copy.bStarted = false;
+			return copy;
+		}
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			var co = new Coroutine(this, routine);
+			Engine.listCoroutine.Add(co);
+			co.Resume();
+			return co;
+		}
+
+		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.bDone = true; }
+
+		public void StopAllCoroutines()
+		{
+			foreach (var co in Engine.listCoroutine)
+				if (co.owner == this) co.bDone = true;
+		}
+	}
+}

@@ -1,0 +1,114 @@
+// Stand-in for the scene and prefab data that Unity deserializes into components. Not Unity: each
+// serialized field that is null gets a new child object named after the field, and a clone's
+// references inside its tree point at the copies.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute { }
+
+	internal static class Serialization
+	{
+		/// <summary>Adds a component as a scene or a prefab does and fills its fields; returns the behaviours made, in order, not yet awake.</summary>
+		internal static List<MonoBehaviour> Create(GameObject go, Type type)
+		{
+			var list = new List<MonoBehaviour>();
+			var c = go.AddComponentAsleep(type);
+			if (c is MonoBehaviour mb)
+			{
+				list.Add(mb);
+				Fill(mb, new HashSet<Type> { type }, list);
+			}
+			return list;
+		}
+
+		static IEnumerable<FieldInfo> Fields(Type type)
+		{
+			for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(HideInInspector)) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
+						yield return f;
+		}
+
+		static bool IsOwn(Type type) { return type.Namespace == null || !type.Namespace.StartsWith("UnityEngine"); }
+
+		static Type ElementType(Type type)
+		{
+			if (type.IsArray) return type.GetElementType();
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return type.GetGenericArguments()[0];
+			return null;
+		}
+
+		static void Fill(MonoBehaviour mb, HashSet<Type> setChain, List<MonoBehaviour> list)
+		{
+			foreach (var f in Fields(mb.GetType()))
+			{
+				var value = f.GetValue(mb);
+				if (typeof(Object).IsAssignableFrom(f.FieldType))
+				{
+					if ((Object)value == null) f.SetValue(mb, Make(mb.transform, f.Name, f.FieldType, setChain, list));
+					continue;
+				}
+				var typeElement = ElementType(f.FieldType);
+				if (typeElement == null || !typeof(Object).IsAssignableFrom(typeElement) || (value != null && ((ICollection)value).Count > 0))
+					continue;
+				var element = Make(mb.transform, f.Name, typeElement, setChain, list);
+				var collection = f.FieldType.IsArray ? (object)Array.CreateInstance(typeElement, 1) : Activator.CreateInstance(f.FieldType);
+				if (collection is Array arr) arr.SetValue(element, 0);
+				else ((IList)collection).Add(element);
+				f.SetValue(mb, collection);
+			}
+		}
+
+		static Object Make(Transform parent, string strName, Type type, HashSet<Type> setChain, List<MonoBehaviour> list)
+		{
+			if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+				return type.IsAbstract ? null : Resources.Placeholder(type, strName);
+			var go = new GameObject(strName, false);
+			go.transform.SetParent(parent, false);
+			if (type == typeof(GameObject)) return go;
+			if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
+			if (type.IsAbstract) return null;
+			var c = go.AddComponentAsleep(type);
+			if (c is MonoBehaviour mb)
+			{
+				list.Add(mb);
+				if (IsOwn(type) && !setChain.Contains(type))
+					Fill(mb, new HashSet<Type>(setChain) { type }, list);
+			}
+			return c;
+		}
+
+		/// <summary>Points a clone's references at the copies made with it; its lists are its own.</summary>
+		internal static void Remap(MonoBehaviour mb, Dictionary<Object, Object> dictMap)
+		{
+			object MapOne(object o) { return o is Object obj && dictMap.TryGetValue(obj, out var copy) ? copy : o; }
+			foreach (var f in Fields(mb.GetType()))
+			{
+				var value = f.GetValue(mb);
+				if (value is Object)
+					f.SetValue(mb, MapOne(value));
+				else if (value is Array arr)
+				{
+					var arrNew = (Array)arr.Clone();
+					for (int i = 0; i < arrNew.Length; i++) arrNew.SetValue(MapOne(arrNew.GetValue(i)), i);
+					f.SetValue(mb, arrNew);
+				}
+				else if (value is IList list && ElementType(f.FieldType) != null)
+				{
+					var listNew = (IList)Activator.CreateInstance(f.FieldType);
+					foreach (var o in list) listNew.Add(MapOne(o));
+					f.SetValue(mb, listNew);
+				}
+			}
+		}
+	}
+}
