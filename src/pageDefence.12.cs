@@ -791,5 +791,4 @@ public partial class pageDefence : UIMgr
         listSelectDarkDealerItem.Clear();
     }
 
-    List<ScrollItemDarkStore>               listSelectDarkDealerItem = new List<ScrollItemDarkStore>();
 }

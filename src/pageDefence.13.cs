@@ -8,65 +8,6 @@ using CC;
 public partial class pageDefence : UIMgr
 {
     #region DefectList
-    public GameObject goUICardSelect;
-
-    [Header("MWCompose")]
-    public ScrollItemCard itemMWComposeCard;
-    public List<ScrollItemCard> listMWComposeMon;
-    public GameObject goMWComposeConfirm;
-    public GameObject goMWComposeBack;
-    
-
-    [Header("CardSelect")]
-    public List<GameObject> listCardSelectItem;
-    public GameObject goCardSelectSave;
-    [HideInInspector]
-    public CardCmd eCardSelectCmd;
-
-    public ScrollItemCard NextShowCard { get { return GetMWComposeItem(); } }
-    [HideInInspector]
-    public System.Object objSeleItem;
-
-    [Header("PlayerCardList")]
-    public List<ScrollItemCard> listPlayerCardItem;
-
-    public GameObject goPlayerCardListSelect;
-    public SortMgr mgrSortPlayerCardList;
-
-    public Coroutine crShowCardSelect;
-
-    public Text BtCompareSortText;
-    // 몬스터 리스트
-    public ScrollRect ScrollRectCompareItems;
-
-	[Header("MonsterList")]
-    public Image imgMonsterTitle;
-    public Text textMonsterTitle;
-
-    public List<ScrollItemCard> listMonsterLists;
-	public ScrollItemCard MWMonsterLists;
-	public ScrollRect ScrollRectMonsterLists;
-	public Text BtTextMonsterList;
-	public GameObject goPlayerMonsterListSort;
-
-    // 몬스터 조합
-    [Header("MonsterComposeList")]
-    public List<ScrollItemCard> listMonsterComposeTargetLists;
-    public ScrollItemCard monsterComposeFirst;
-    public ScrollItemCard monsterComposeSecond;
-    public RectTransform rtMonsterComposeLists;
-    public RectTransform rtMonsterComposeScrollPick;
-    public ScrollRect ScrollRectMonsterComposeLists;
-    
-    public GameObject goMonsterComposeSelect;
-    public GameObject goMonsterComposeNext;
-
-	public Text txtMonsterComposeList;
-    [HideInInspector]
-    public SceneType eNowSceneTypeSub;
-
-    [HideInInspector]
-    public List<PlayerMonsterData> listComposeMon;
 
     public void OnSelectCard()
     {

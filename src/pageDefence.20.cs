@@ -9,13 +9,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class pageDefence : UIMgr {
-	private ScrollItemDarkStore itemSelectDarkDealerItem;
-	public Button btnTopBarDungeon;
-	[Header("ShowCard")]
-	public GameObject goShowCardBG;
-	[HideInInspector]
-	private long nSelectBatchMonsterUID;
-	private List<ScrollItemDarkStore> listSelectDarkDealerItem;
 
 	public void OnDecadence(PlayerPrisonerData data, bool isNow = false, bool bFreeDecadence = false) {
 		// When isNow is set, this soul check and the random roll below are both skipped. The check

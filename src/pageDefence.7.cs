@@ -682,7 +682,6 @@ public partial class pageDefence:UIMgr
         nextBattleText.SetUnitText(strText, vPos, crText, fMoveX, fMoveY);
     }
 
-    List<BattleText>            listBattleText;
     /// <summary>
     /// Pooled texts: the first inactive one is reused, otherwise element 0 is cloned under the same
     /// parent. The list must hold at least one text, and the pool only grows.

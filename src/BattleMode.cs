@@ -1,0 +1,9 @@
+namespace CC
+{
+	public enum BattleMode
+	{
+		eNone,
+		eChallenge,
+		eQuest,
+	}
+}

@@ -1,0 +1,6 @@
+namespace CC
+{
+	public enum BeyondTSKey
+	{
+	}
+}

@@ -1,0 +1,16 @@
+namespace CC
+{
+	public enum ChallengeBattleKey
+	{
+		eNone,
+		eBreakIllusion,
+		eCareMawang,
+		eChoiceAB,
+		eEarthquake,
+		eFixedFate,
+		eMetronome,
+		ePoorTenant,
+		ePrimitiveBattle,
+		eUnknownFate,
+	}
+}

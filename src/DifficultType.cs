@@ -1,0 +1,14 @@
+namespace CC
+{
+	public enum DifficultType
+	{
+		eAllGoddess,
+		eGoddessHighWorld,
+		eGoddessNormalGeneral,
+		eGoddessNormalSpecial,
+		eHard,
+		eLegend,
+		eNormal,
+		eOrdeal,
+	}
+}

@@ -1,0 +1,9 @@
+namespace CC
+{
+	public enum EventKey
+	{
+		eNone,
+		eBattle,
+		eStartOptionEnd,
+	}
+}

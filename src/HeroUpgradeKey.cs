@@ -1,0 +1,8 @@
+namespace CC
+{
+	public enum HeroUpgradeKey
+	{
+		None,
+		eHUReduceMWHP,
+	}
+}

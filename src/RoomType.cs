@@ -1,0 +1,11 @@
+namespace CC
+{
+	public enum RoomType
+	{
+		eNone,
+		eFight,
+		eFunction,
+		eShrine,
+		eTrap,
+	}
+}

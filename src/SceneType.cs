@@ -1,0 +1,17 @@
+namespace CC
+{
+	public enum SceneType
+	{
+		eNone,
+		eDealers,
+		eEvent,
+		eMawangCompose,
+		eMonsterCompose,
+		eMonsterEquipmentChange,
+		eMonsterEquipmentSetting,
+		eMonsterLevelUp,
+		eMonsterSkillChange,
+		eRoomLevelUp,
+		eStartOption,
+	}
+}

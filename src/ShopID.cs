@@ -1,0 +1,8 @@
+namespace CC
+{
+	public enum ShopID
+	{
+		eOriBoostPack,
+		eTortureFullPack,
+	}
+}

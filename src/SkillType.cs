@@ -1,0 +1,9 @@
+namespace CC
+{
+	public enum SkillType
+	{
+		eDamaged,
+		eDmgNDeal,
+		eDungeonVisit,
+	}
+}

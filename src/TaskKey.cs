@@ -1,0 +1,30 @@
+namespace CC
+{
+	public enum TaskKey
+	{
+		None,
+		eNone,
+		eAstrologer,
+		eBossBattle,
+		eConsciousness,
+		eDarkDealer,
+		eDealer,
+		eDecadence,
+		eDungeon,
+		eEquipmentDealer,
+		eEvent,
+		eGeneralBattle,
+		eHeroUpgrade,
+		eMonUpgrade,
+		eMonsterDealer,
+		eReadBook,
+		eRest,
+		eRoomDealer,
+		eRoomExchange,
+		eRoomUpgrade,
+		eSacrifice,
+		eSpecialBattle,
+		eTorture,
+		eTreasure,
+	}
+}

@@ -1,0 +1,7 @@
+namespace CC
+{
+	public enum TaskType
+	{
+		eSub,
+	}
+}

@@ -1,0 +1,17 @@
+namespace CC
+{
+	public enum TutorialKinds
+	{
+		eActionCard,
+		eBattle,
+		eBattleReward,
+		eCorruptedHero,
+		eDungeon,
+		eDungeonSet,
+		eMonsterSet,
+		eMonsterSpeicalModi,
+		eMonsterSpeicalModiList,
+		eRoomSpecialModi,
+		eRoomSpecialModiList,
+	}
+}
