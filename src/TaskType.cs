@@ -2,6 +2,7 @@ namespace CC
 {
 	public enum TaskType
 	{
+		eNone,
 		eSub,
 	}
 }

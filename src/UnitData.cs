@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace CC
@@ -9,6 +10,18 @@ namespace CC
 	{
 		public short sID;
 		public UnitType eUnitType;
+		public byte byGrade;
+		public string strName;
+		public bool bEvent;
+		public bool bShowDic;
+		public float fHPBase;
+		public float fATKBase;
+		public float fDEFBase;
+		public List<SkillKey> listStartSkill = new List<SkillKey>();
+		// The materials of its recipe and how many of each it takes.
+		public List<short> listRecipe = new List<short>();
+		public Dictionary<short, int> dictRecipe = new Dictionary<short, int>();
+		public string strController;
 		public string strIcon;
 		public string strSprite;
 		public string strSpriteDead;
@@ -21,6 +34,11 @@ namespace CC
 		public Sprite imgDie;
 		public Sprite imgPrisoner;
 		public Sprite imgAtk;
+
+		public Sprite imgSymbol
+		{
+			get { return Resources.Load<Sprite>("Unit/Symbol/" + sID); }
+		}
 
 		public bool isHero
 		{

@@ -47,3 +47,14 @@ namespace UnityEngine
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 }
+
+namespace UnityEngine
+{
+	/// <summary>Unity's global random generator: seedable, int ranges exclude the maximum.</summary>
+	public static class Random
+	{
+		static System.Random rand = new System.Random();
+
+		public static int Range(int minInclusive, int maxExclusive) { return minInclusive >= maxExclusive ? minInclusive : rand.Next(minInclusive, maxExclusive); }
+	}
+}

@@ -1,0 +1,10 @@
+namespace CC
+{
+	/// <summary>
+	/// A beyond stat.
+	/// </summary>
+	public class BeyondData
+	{
+		public string strDesc;
+	}
+}

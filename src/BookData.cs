@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace CC
+{
+	/// <summary>
+	/// A book; it is read nMaxRead times to clear.
+	/// </summary>
+	public class BookData
+	{
+		public BookKey eKey;
+		public int nMaxRead;
+		public string strName;
+
+		public Sprite icon
+		{
+			get { return Resources.Load<Sprite>("Book/" + eKey); }
+		}
+	}
+}

@@ -1,0 +1,13 @@
+namespace CC
+{
+	/// <summary>
+	/// A difficulty level.
+	/// </summary>
+	public class DifficultData
+	{
+		public int nLevel;
+		public DifficultType eType;
+		public float fExp;
+		public string strDesc;
+	}
+}

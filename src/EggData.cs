@@ -1,0 +1,11 @@
+namespace CC
+{
+	/// <summary>
+	/// An egg.
+	/// </summary>
+	public class EggData
+	{
+		public string strName;
+		public string strDesc;
+	}
+}

@@ -1,0 +1,11 @@
+namespace CC
+{
+	/// <summary>
+	/// A hero upgrade.
+	/// </summary>
+	public class HeroUpgradeData
+	{
+		public BuffKey eBuffkey;
+		public float fValue;
+	}
+}

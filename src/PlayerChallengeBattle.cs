@@ -1,0 +1,9 @@
+using System;
+
+namespace CC
+{
+	[Serializable]
+	public class PlayerChallengeBattle
+	{
+	}
+}

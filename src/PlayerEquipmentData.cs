@@ -1,0 +1,10 @@
+using System;
+
+namespace CC
+{
+	[Serializable]
+	public class PlayerEquipmentData
+	{
+		public short sID;
+	}
+}

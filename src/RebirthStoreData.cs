@@ -1,0 +1,10 @@
+namespace CC
+{
+	/// <summary>
+	/// An item of the rebirth store and how often it can be bought.
+	/// </summary>
+	public class RebirthStoreData
+	{
+		public int nMax;
+	}
+}

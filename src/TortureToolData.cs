@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace CC
+{
+	/// <summary>
+	/// A torture tool.
+	/// </summary>
+	public class TortureToolData
+	{
+		public TortureToolKey eKey;
+		public string strName;
+		public string strDesc;
+
+		public Sprite icon
+		{
+			get { return Resources.Load<Sprite>("TortureTool/" + eKey); }
+		}
+	}
+}
