@@ -140,17 +140,17 @@ public partial class GC : MonoBehaviour {
         //사용 불가능한 선계 보석은 초기화 시키기.
         if (dictBeyond != null)
         {
-            List<BeyondTSKey> listTemp = new List<BeyondTSKey>();
+            List<BeyondTSKey> listTemp2 = new List<BeyondTSKey>();
             foreach (KeyValuePair<BeyondTSKey, int> pair in dictBeyond)
             {
                 if (pair.Value <= 0)
                 {
-                    listTemp.Add(pair.Key);
+                    listTemp2.Add(pair.Key);
                 }
             }
-            for (int nTemp = 0; nTemp < listTemp.Count; nTemp++)
+            for (int nTemp = 0; nTemp < listTemp2.Count; nTemp++)
             {
-                dictBeyond.Remove(listTemp[nTemp]);
+                dictBeyond.Remove(listTemp2[nTemp]);
             }
         }
         dataRebirth.dictBeyondStat = dictBeyond;
@@ -246,7 +246,7 @@ public partial class GC : MonoBehaviour {
         listAreas = new List<PlayerAreaData>(current.dictAreaBlueprint.Values);
 
         //성소는 고정적으로 1개 이상.
-        List<RoomData> listShrine = GC.BData.GetUnlockRoomByType(RoomType.eShrine);
+        List<RoomData> listShrine = BData.GetUnlockRoomByType(RoomType.eShrine);
 
         for (int nTemp = 0; nTemp < GetDifficultValue(6); nTemp++)
         {

@@ -198,7 +198,7 @@ public partial class pageDefence : UIMgr
         // Pays once per reward deal, not per card.
         if(GC.CheckRelic(RelicKey.eUnknowRelic20))
         {
-            AddGold(GC.GetRelicValue01(RelicKey.eUnknowRelic20));
+            AddGold(GC.GetRelicValue01ToInt(RelicKey.eUnknowRelic20));
         }
     }
 

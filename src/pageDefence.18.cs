@@ -725,7 +725,7 @@ public partial class pageDefence : UIMgr
         GC.UpgradePlayerAreaRoom(GC.GetPlayerAreaData((long)objSeleItem));
         ShowUpgradeRoom(GC.GetPlayerAreaData((long)objSeleItem));
 
-        WaitAndSettingUIUnder(0, 0.25f, 2f, 1f);
+        WaitAndSettingUIUnder(0, 0.25f, 2f, 1f, true);
 
 
 

@@ -347,7 +347,7 @@ public partial class pageDefence : UIMgr {
 	/// <summary>
 	/// 아웃풋 효과가 있는 크게 만드는것
 	/// </summary>
-	public Coroutine ToBigAnimation(RectTransform rt, float fMinScale, float fMaxScale, float fSpeed) {
+	public Coroutine ToBigAnimation(RectTransform rt, float fMinScale, float fMaxScale, float fSpeed = 5f) {
 		// Each of the two phases takes 1 / fSpeed seconds of unscaled time. For example, fSpeed 4
 		// gives 0.25 s up and 0.25 s back.
 		return StartCoroutine(ToBigAnimationThread(rt, fMinScale, fMaxScale, fSpeed));
