@@ -9,7 +9,7 @@ using UnityEngine;
 /// The game's tables, read once from the JSON text assets under Resources/Data. A table whose rows
 /// carry their key is a list; one whose rows don't is an object keyed by name.
 /// </summary>
-public static class BData
+public static partial class BData
 {
 	static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
 

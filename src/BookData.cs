@@ -10,6 +10,7 @@ namespace CC
 		public BookKey eKey;
 		public int nMaxRead;
 		public string strName;
+		public string strDesc;
 
 		public Sprite icon
 		{

@@ -9,5 +9,7 @@ namespace CC
 		public DifficultType eType;
 		public float fExp;
 		public string strDesc;
+		// The size of the rule this level adds.
+		public float fValue;
 	}
 }

@@ -6,7 +6,7 @@ namespace CC
 	/// A tile of the dungeon grid and the room built on it.
 	/// </summary>
 	[Serializable]
-	public class PlayerAreaData
+	public partial class PlayerAreaData
 	{
 		public long uID;
 		public RoomKey eRoomID;
@@ -16,6 +16,18 @@ namespace CC
 		public long nNewExp;
 		public bool bRoomUpgrade;
 		public int nDisuseTimes;
+
+		// A room that was sealed for some days is not used until they pass.
+		public bool isUsable
+		{
+			get { return nDisuseTimes <= 0; }
+		}
+
+		// A room is upgraded once.
+		public bool isUpgradable
+		{
+			get { return !bRoomUpgrade; }
+		}
 
 		public PlayerAreaData copy
 		{

@@ -7,7 +7,7 @@ namespace CC
 	/// A monster the player owns, or the demon lord (uID 0).
 	/// </summary>
 	[Serializable]
-	public class PlayerMonsterData
+	public partial class PlayerMonsterData
 	{
 		public short sID;
 		public long uID;
@@ -23,6 +23,12 @@ namespace CC
 		public List<SkillKey> listSkill = new List<SkillKey>();
 		public List<PlayerEquipmentData> listNewEquipment = new List<PlayerEquipmentData>();
 		public Dictionary<LevelUpKey, int> dictLevelUp = new Dictionary<LevelUpKey, int>();
+
+		// A monster is upgraded once.
+		public bool isUpgradable
+		{
+			get { return !bUpgrade; }
+		}
 
 		public int nGrade
 		{

@@ -6,7 +6,7 @@ namespace CC
 	/// A captured hero held in the prison.
 	/// </summary>
 	[Serializable]
-	public class PlayerPrisonerData
+	public partial class PlayerPrisonerData
 	{
 		public short sID;
 		public long uID;

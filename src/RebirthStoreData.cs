@@ -6,5 +6,7 @@ namespace CC
 	public class RebirthStoreData
 	{
 		public int nMax;
+		// What one purchase adds.
+		public float fValue;
 	}
 }

@@ -12,6 +12,8 @@ namespace CC
 		public bool bLoop;
 		public bool bShowDic;
 		public string strName;
+		public string strDesc;
+		public float fValue01;
 
 		public Sprite sprite
 		{

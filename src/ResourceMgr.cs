@@ -19,4 +19,29 @@ public static class ResourceMgr
 	{
 		return Resources.Load<Sprite>("Unit/Mawang/" + strName);
 	}
+
+	public static Sprite GetEtcSprite(string strName)
+	{
+		return Resources.Load<Sprite>("Etc/" + strName);
+	}
+
+	public static Sprite GetEventSprite(string strName)
+	{
+		return Resources.Load<Sprite>("Event/" + strName);
+	}
+
+	public static GameObject GetEtcPrefab(string strName)
+	{
+		return Resources.Load<GameObject>("Prefab/" + strName);
+	}
+
+	public static GameObject GetMapPrefab(string strName)
+	{
+		return Resources.Load<GameObject>("Map/" + strName);
+	}
+
+	public static RuntimeAnimatorController GetUnitController(string strName)
+	{
+		return Resources.Load<RuntimeAnimatorController>("Animation/" + strName);
+	}
 }

@@ -30,7 +30,8 @@ namespace CC
 		public BuffKey[] arrBuffKey;
 		public int[] arrBuffValue;
 		public int[] arrBuffGrow;
-		public List<RoomKey> listRecipe;
-		public Dictionary<RoomKey, int> dictRecipe;
+		// The rooms of its recipe and how many of each it takes.
+		public List<RoomKey> listRecipe = new List<RoomKey>();
+		public Dictionary<RoomKey, int> dictRecipe = new Dictionary<RoomKey, int>();
 	}
 }

@@ -36,6 +36,14 @@ namespace CC
 		public ActionStoreKey eLastActionStoreItem;
 		// The area of the dark road
 		public long uDLRoom;
+		public int nBossBattle;
+		public int nSpecialBattle;
+		public int nGeneralBattle;
+		public long nRebirthPt;
+
+		// The player's, kept from run to run
+		public long uMaseog;
+		public Dictionary<MawangKey, PlayerRebirthData> dictMWRebirth = new Dictionary<MawangKey, PlayerRebirthData>();
 
 		// The value store and logs
 		public Dictionary<ValueKey, int> dictIntValues = new Dictionary<ValueKey, int>();

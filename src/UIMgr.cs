@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -11,9 +13,26 @@ public class UIMgr : MonoBehaviour
 	// The fade image outlives the scene change, so the next page fades in from it.
 	static Image imgFade;
 	static float fFadeInTime;
+	// The scene's page at the bottom, the popups above it; the top one has the focus.
+	static readonly List<UIMgr> listPage = new List<UIMgr>();
+	static string strMusic;
 
+	// The UI camera of the page.
+	public Camera _uiCamera;
+
+	public static UIMgr focused
+	{
+		get { return listPage.Count > 0 ? listPage[listPage.Count - 1] : null; }
+	}
+
+	// A scene's page starts the stack anew; a popup is put on it by AddPage.
 	protected virtual void Awake()
 	{
+		if (!(this is UIPage))
+		{
+			listPage.Clear();
+			listPage.Add(this);
+		}
 	}
 
 	protected virtual void Start()
@@ -32,6 +51,62 @@ public class UIMgr : MonoBehaviour
 	public static void PlaySoundOneShot(string strSound)
 	{
 		AudioSource.PlayClipAtPoint(Resources.Load<AudioClip>("Sound/" + strSound), Vector3.zero);
+	}
+
+	/// <summary>
+	/// Opens the popup of that name on top of the pages; null where the game has no page of that name.
+	/// </summary>
+	public static UIPage AddPage(string strPrefab)
+	{
+		UIPage page = Instantiate(Resources.Load<GameObject>("Page/" + strPrefab)).GetComponent<UIPage>();
+		if (page != null)
+			listPage.Add(page);
+		return page;
+	}
+
+	// Closes the top popup; the scene's page stays.
+	public static void RemoveTop()
+	{
+		if (listPage.Count > 1)
+			RemovePopup((UIPage)listPage[listPage.Count - 1]);
+	}
+
+	public static void RemovePopup(UIPage page)
+	{
+		listPage.Remove(page);
+		Destroy(page.gameObject);
+	}
+
+	public static void PlayMusic(string strName)
+	{
+		strMusic = strName;
+		Debug.Log("[music] " + strMusic);
+	}
+
+	public static void StopMusic()
+	{
+		strMusic = null;
+	}
+
+	public static void SetMsg(string strMsg, bool bOk = true, bool bClose = false, string strCmd = "")
+	{
+		throw new NotImplementedException("Popups, menus and the tutorial");
+	}
+
+	public static void SetYesOrNo(string strCmd, string strMsg, bool bNoClose = true)
+	{
+		throw new NotImplementedException("Popups, menus and the tutorial");
+	}
+
+	public static MsgBox GetMsg()
+	{
+		throw new NotImplementedException("Popups, menus and the tutorial");
+	}
+
+	protected IEnumerator WaitAndChangeScene(float fDelay, string strScene, float fFadeIn, float fFadeOut, Color? cl = null)
+	{
+		yield return new WaitForSeconds(fDelay);
+		ChangeScene(strScene, fFadeIn, fFadeOut, cl ?? Color.black);
 	}
 
 	/// <summary>

@@ -5,6 +5,8 @@ using UnityEngine;
 public class GPGSMgr : MonoBehaviour
 {
 	public static GPGSMgr single;
+	// The signed-in account; nobody signs in here.
+	public static string strUserID = "";
 
 	void Awake()
 	{
@@ -15,5 +17,21 @@ public class GPGSMgr : MonoBehaviour
 	public void InitializeGPGS()
 	{
 		Debug.Log("GPGS: no sign-in service, nobody signed in");
+	}
+
+	// Nobody is signed in, so no account matches.
+	public bool CheckUserID(string strID)
+	{
+		return false;
+	}
+
+	// No achievements service: nothing to report to.
+	public void CheckAchievement()
+	{
+	}
+
+	public void OnCloudLoadFailed(string strMsg)
+	{
+		Debug.Log("GPGS: cloud load failed " + strMsg);
 	}
 }

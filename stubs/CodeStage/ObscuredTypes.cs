@@ -16,6 +16,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator int(ObscuredInt value) { return value.hiddenValue; }
 		public static ObscuredInt operator ++(ObscuredInt value) { return new ObscuredInt(value.hiddenValue + 1); }
 		public static ObscuredInt operator --(ObscuredInt value) { return new ObscuredInt(value.hiddenValue - 1); }
+		// The value is kept plain, so there is no key to change.
+		public void RandomizeCryptoKey() { }
+		public string ToString(string format) { return hiddenValue.ToString(format); }
 		public bool Equals(ObscuredInt o) { return hiddenValue == o.hiddenValue; }
 		public override bool Equals(object o) { return o is ObscuredInt other && Equals(other); }
 		public override int GetHashCode() { return hiddenValue.GetHashCode(); }
@@ -33,6 +36,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator long(ObscuredLong value) { return value.hiddenValue; }
 		public static ObscuredLong operator ++(ObscuredLong value) { return new ObscuredLong(value.hiddenValue + 1); }
 		public static ObscuredLong operator --(ObscuredLong value) { return new ObscuredLong(value.hiddenValue - 1); }
+		public void RandomizeCryptoKey() { }
+		public string ToString(string format) { return hiddenValue.ToString(format); }
 		public bool Equals(ObscuredLong o) { return hiddenValue == o.hiddenValue; }
 		public override bool Equals(object o) { return o is ObscuredLong other && Equals(other); }
 		public override int GetHashCode() { return hiddenValue.GetHashCode(); }

@@ -53,7 +53,7 @@ namespace UnityEngine
 			for (int n = Mathf.RoundToInt(fSeconds / fStep); n > 0; n--) Step();
 		}
 
-		public static void Tap() { Input.bMouseUp = true; }
+		public static void Tap() { Input.bMouseDown = Input.bMouseUp = true; }
 		public static void Key(KeyCode key) { Input.setKeyDown.Add(key); }
 
 		/// <summary>Destroys every object, kept ones too, and resets time and input.</summary>
@@ -239,15 +239,16 @@ namespace UnityEngine
 	/// <summary>Input for one frame, set by the host before the frame runs.</summary>
 	public static class Input
 	{
-		internal static bool bMouseUp;
+		internal static bool bMouseDown, bMouseUp;
 		internal static readonly HashSet<KeyCode> setKeyDown = new HashSet<KeyCode>();
 
+		public static bool GetMouseButtonDown(int button) { return button == 0 && bMouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && bMouseUp; }
 		public static bool GetKeyDown(KeyCode key) { return setKeyDown.Contains(key); }
 
 		internal static void Clear()
 		{
-			bMouseUp = false;
+			bMouseDown = bMouseUp = false;
 			setKeyDown.Clear();
 		}
 	}

@@ -177,6 +177,36 @@ namespace UnityEngine
 	{
 		internal Transform parentNode;
 		internal readonly List<Transform> listChild = new List<Transform>();
+		public Vector3 localPosition;
+		public Vector3 localScale = Vector3.one;
+		public Quaternion localRotation = Quaternion.identity;
+
+		/// <summary>The position in the world: the parents' positions added, their scales applied.</summary>
+		public Vector3 position
+		{
+			get
+			{
+				if (parentNode == null) return localPosition;
+				Vector3 vParent = parentNode.position, vScale = parentNode.lossyScale;
+				return new Vector3(vParent.x + localPosition.x * vScale.x, vParent.y + localPosition.y * vScale.y, vParent.z + localPosition.z * vScale.z);
+			}
+			set
+			{
+				if (parentNode == null) { localPosition = value; return; }
+				Vector3 vParent = parentNode.position, vScale = parentNode.lossyScale;
+				localPosition = new Vector3((value.x - vParent.x) / vScale.x, (value.y - vParent.y) / vScale.y, (value.z - vParent.z) / vScale.z);
+			}
+		}
+
+		Vector3 lossyScale
+		{
+			get
+			{
+				if (parentNode == null) return localScale;
+				Vector3 v = parentNode.lossyScale;
+				return new Vector3(v.x * localScale.x, v.y * localScale.y, v.z * localScale.z);
+			}
+		}
 
 		public Transform parent
 		{
@@ -191,22 +221,68 @@ namespace UnityEngine
 
 		public void SetParent(Transform tParent, bool worldPositionStays = true)
 		{
+			Vector3 vWorld = position;
 			if (parentNode != null) parentNode.listChild.Remove(this);
 			else Engine.listRoot.Remove(gameObject);
 			parentNode = tParent;
 			if (tParent != null) tParent.listChild.Add(this);
 			else if (!gameObject.bAsset) Engine.listRoot.Add(gameObject);
+			if (worldPositionStays) position = vWorld;
 		}
 
-		internal virtual void CopyFrom(Transform t) { }
+		internal virtual void CopyFrom(Transform t)
+		{
+			localPosition = t.localPosition;
+			localScale = t.localScale;
+			localRotation = t.localRotation;
+		}
 	}
 
 	/// <summary>Every object of the stand-in carries a RectTransform, as a UI object does in Unity.</summary>
 	public class RectTransform : Transform
 	{
+		public enum Axis { Horizontal, Vertical }
+
 		public Vector2 sizeDelta;
-		public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
-		internal override void CopyFrom(Transform t) { sizeDelta = ((RectTransform)t).sizeDelta; }
+		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot = new Vector2(0.5f, 0.5f);
+		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
+
+		// With no parent rect to measure against, the anchored position is the local position.
+		public Vector2 anchoredPosition
+		{
+			get { return localPosition; }
+			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+		}
+
+		public Vector2 offsetMin
+		{
+			get { return anchoredPosition - new Vector2(sizeDelta.x * pivot.x, sizeDelta.y * pivot.y); }
+			set { Vector2 d = value - offsetMin; sizeDelta = sizeDelta - d; anchoredPosition = anchoredPosition + new Vector2(d.x * (1f - pivot.x), d.y * (1f - pivot.y)); }
+		}
+
+		public Vector2 offsetMax
+		{
+			get { return anchoredPosition + new Vector2(sizeDelta.x * (1f - pivot.x), sizeDelta.y * (1f - pivot.y)); }
+			set { Vector2 d = value - offsetMax; sizeDelta = sizeDelta + d; anchoredPosition = anchoredPosition + new Vector2(d.x * pivot.x, d.y * pivot.y); }
+		}
+
+		public void SetSizeWithCurrentAnchors(Axis axis, float size)
+		{
+			if (axis == Axis.Horizontal) sizeDelta.x = size;
+			else sizeDelta.y = size;
+		}
+
+		internal override void CopyFrom(Transform t)
+		{
+			base.CopyFrom(t);
+			var rt = (RectTransform)t;
+			sizeDelta = rt.sizeDelta;
+			anchorMin = rt.anchorMin;
+			anchorMax = rt.anchorMax;
+			pivot = rt.pivot;
+		}
 	}
 
 	public class Behaviour : Component

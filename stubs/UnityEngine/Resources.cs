@@ -3,6 +3,7 @@
 // after their path; a prefab is a blank object carrying the game's component of the same name.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -60,6 +61,8 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
+		public float volume = 1f;
+
 		/// <summary>No sound device: the request is logged.</summary>
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { Debug.Log("[sound] " + clip.name); }
 	}
@@ -79,8 +82,13 @@ namespace UnityEngine
 		}
 	}
 
+	public enum SystemLanguage { Chinese, English, Japanese, Korean, ChineseSimplified, ChineseTraditional }
+
 	public static class Application
 	{
+		public static string version = "1.0.0";
+		public static SystemLanguage systemLanguage = SystemLanguage.English;
+
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static LogCallback logMessageReceived;
 
@@ -119,5 +127,10 @@ namespace UnityEngine
 			dict[key] = value;
 			File.WriteAllText(strPath, JsonSerializer.Serialize(dict));
 		}
+
+		public static int GetInt(string key, int defaultValue = 0) { return int.Parse(GetString(key, defaultValue.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture); }
+		public static void SetInt(string key, int value) { SetString(key, value.ToString(CultureInfo.InvariantCulture)); }
+		public static float GetFloat(string key, float defaultValue = 0f) { return float.Parse(GetString(key, defaultValue.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture); }
+		public static void SetFloat(string key, float value) { SetString(key, value.ToString(CultureInfo.InvariantCulture)); }
 	}
 }

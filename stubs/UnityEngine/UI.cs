@@ -23,21 +23,60 @@ namespace UnityEngine.UI
 		public Color color = Color.white;
 		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
+
+		public CanvasRenderer canvasRenderer
+		{
+			get { return GetComponent<CanvasRenderer>() ?? (CanvasRenderer)gameObject.AddComponent(typeof(CanvasRenderer)); }
+		}
+
+		/// <summary>No frames are drawn: the fade ends at once at its alpha.</summary>
+		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
 	}
 
 	public class Image : Graphic
 	{
 		public Sprite sprite;
+		public float fillAmount = 1f;
 	}
 
 	public class Text : Graphic
 	{
 		public string text = "";
+		public TextAnchor alignment;
+		public int fontSize = 14;
+
+		// Laid out as one line of fixed-width characters.
+		public float preferredWidth { get { return text.Length * fontSize * 0.6f; } }
+		public float preferredHeight { get { return (text.Split('\n').Length) * fontSize * 1.2f; } }
 	}
 
-	public class Button : MonoBehaviour
+	public class Selectable : MonoBehaviour
+	{
+		public bool interactable = true;
+		public Image image;
+	}
+
+	public class Button : Selectable
 	{
 		public UnityEvent onClick = new UnityEvent();
+	}
+
+	public class Toggle : Selectable
+	{
+		public bool isOn;
+	}
+
+	public class GraphicRaycaster : Behaviour { }
+
+	public class GridLayoutGroup : MonoBehaviour
+	{
+		public Vector2 cellSize;
+		public Vector2 spacing;
+	}
+
+	public class Outline : MonoBehaviour
+	{
+		public Color effectColor;
 	}
 
 	public class ScrollRect : MonoBehaviour
@@ -48,5 +87,24 @@ namespace UnityEngine.UI
 		public RectTransform content;
 		public float verticalNormalizedPosition;
 		public float horizontalNormalizedPosition;
+	}
+}
+
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+	public class CanvasRenderer : Component
+	{
+		float fAlpha = 1f;
+		public void SetAlpha(float alpha) { fAlpha = alpha; }
+		public float GetAlpha() { return fAlpha; }
+	}
+
+	public class CanvasGroup : Behaviour
+	{
+		public float alpha = 1f;
+		public bool interactable = true;
+		public bool blocksRaycasts = true;
 	}
 }

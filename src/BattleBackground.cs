@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The background of the night battle.
+/// </summary>
+public class BattleBackground : MonoBehaviour
+{
+}

@@ -1,0 +1,266 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CC;
+
+public partial class GC
+{
+	public static Dictionary<short, int> dictHaveUnitNoTorturing = new Dictionary<short, int>();
+	// The demon lord's traits that are active; RefreshMWRebirth fills it.
+	public static List<MWRebirthKey> listMWRebirth = new List<MWRebirthKey>();
+
+	/// <summary>
+	/// A new monster that is not owned yet. A grade or level below 0 and a null skill list take the
+	/// unit's own; an exp below 0 is none. With bAutoLevel, the exp is spent on levels at once.
+	/// </summary>
+	public static PlayerMonsterData GetNewPlayerMonsterData(short sID, long uBattleArea = 0, int nGrade = -1, List<SkillKey> listSkill = null, long nExp = -1, bool bAutoLevel = true, int nLevel = -1, int nUpgrade = 0)
+	{
+		UnitData dataUnit = BData.GetUnit(sID);
+		PlayerMonsterData data = new PlayerMonsterData();
+		data.sID = sID;
+		data.uBattleArea = uBattleArea;
+		data.byGrade = nGrade < 0 ? dataUnit.byGrade : (byte)nGrade;
+		data.listSkill = listSkill == null ? new List<SkillKey>(dataUnit.listStartSkill) : new List<SkillKey>(listSkill);
+		data.nNewExp = Math.Max(nExp, 0);
+		data.nLevel = Math.Max(nLevel, 0);
+		data.nUpgrade = nUpgrade;
+		if (bAutoLevel)
+			AutoLevelUpMonster(data, true);
+		return data;
+	}
+
+	/// <summary>
+	/// Makes the monster the player's own under a new uID; bShow shows it being acquired.
+	/// </summary>
+	public static PlayerMonsterData CreateNewPlayerMonster(PlayerMonsterData data, bool bShow = false)
+	{
+		data.uID = AddLong(ValueKey.eMonsterUID);
+		data.nGetDay = nRefDay;
+		current.dictMonster.Add(data.uID, data);
+		AddItemLog(ItemType.eUnit, data.sID);
+		if (bShow)
+			pageDefence.obj.ShowAcquireMonster(data);
+		return data;
+	}
+
+	public static PlayerMonsterData GetPlayerMonster(long uID)
+	{
+		PlayerMonsterData data;
+		return current.dictMonster.TryGetValue(uID, out data) ? data : null;
+	}
+
+	/// <summary>
+	/// The monsters the player owns, the demon lord not among them; bFree leaves out those busy torturing.
+	/// </summary>
+	public static List<PlayerMonsterData> GetPlayerMonsterList(bool bFree = false)
+	{
+		return current.dictMonster.Values.Where(data => !bFree || !data.isTorture).ToList();
+	}
+
+	public static List<PlayerMonsterData> GetBatchMonsterByArea(long uAreaID)
+	{
+		return current.dictMonster.Values.Where(data => data.uBattleArea == uAreaID).ToList();
+	}
+
+	/// <summary>
+	/// The monster leaves the player; bFreeTorture also ends the torture it was doing.
+	/// </summary>
+	public static void RemovePlayerMonster(long uID, bool bFreeTorture = true)
+	{
+		current.dictMonster.Remove(uID);
+		if (bFreeTorture)
+			foreach (PlayerTortureData data in current.dictTorture.Values)
+				if (data.uTortureMonsterID == uID)
+					data.uTortureMonsterID = 0;
+	}
+
+	public static void UpgradePlayerMonster(PlayerMonsterData data)
+	{
+		data.bUpgrade = true;
+		data.nUpgrade++;
+	}
+
+	public static void AddExpPlayerMonster(PlayerMonsterData data, long nExp)
+	{
+		data.nNewExp += nExp;
+	}
+
+	/// <summary>
+	/// Spends the monster's exp on levels while it has enough for the next; true when it went up.
+	/// </summary>
+	public static bool AutoLevelUpMonster(PlayerMonsterData data, bool bMonster = false)
+	{
+		bool bLevelUp = false;
+		while (data.nNewExp >= CalcNeedExpMonster(data.nLevel, data.byGrade))
+		{
+			data.nNewExp -= CalcNeedExpMonster(data.nLevel, data.byGrade);
+			data.nLevel++;
+			bLevelUp = true;
+		}
+		return bLevelUp;
+	}
+
+	// The exp a level takes grows with the level and the grade.
+	public static long CalcNeedExpMonster(int nLevel, byte byGrade)
+	{
+		return 100L * (nLevel + 1) * (byGrade + 2) / 2;
+	}
+
+	// Two monsters the player owns.
+	public static bool CheckComposeMaterial(List<PlayerMonsterData> list)
+	{
+		return list.Count == 2 && list[0] != list[1] && list.All(data => GetPlayerMonster(data.uID) != null);
+	}
+
+	/// <summary>
+	/// A unit's HP, attack and defence: its base grown by level and grade, a fifth more per upgrade,
+	/// then its equipment.
+	/// </summary>
+	public static BattleStat CalcBaseStat(short sID, bool bUpgrade, int nUpgrade, bool bMW, bool bBonus, int nLevel, byte byGrade, List<SkillKey> listSkill, Dictionary<LevelUpKey, int> dictLevelUp, List<PlayerEquipmentData> listEquip, int nAddLevel)
+	{
+		UnitData dataUnit = BData.GetUnit(sID);
+		float fRate = (1f + 0.1f * (nLevel + nAddLevel)) * (1f + 0.1f * byGrade) * (1f + 0.2f * (bUpgrade ? Math.Max(nUpgrade, 1) : 0));
+		BattleStat stat = new BattleStat();
+		stat.fCalcHP = dataUnit.fHPBase * fRate;
+		stat.fCalcAtk = dataUnit.fATKBase * fRate;
+		stat.fCalcDef = dataUnit.fDEFBase * fRate;
+		foreach (PlayerEquipmentData dataEquip in listEquip)
+		{
+			EquipmentData dataEquipment = BData.GetEquipment(dataEquip.sID);
+			stat.fCalcHP += dataEquipment.nHP;
+			stat.fCalcAtk += dataEquipment.nAttack;
+			stat.fCalcDef += dataEquipment.nDefence;
+		}
+		return stat;
+	}
+
+	public static BattleStat GetBaseStat(PlayerMonsterData data, bool bUpgrade, int nUpgrade, bool bMW)
+	{
+		return CalcBaseStat(data.sID, bUpgrade, nUpgrade, bMW, false, data.nLevel, data.byGrade, data.listSkill, data.dictLevelUp, data.listNewEquipment, 0);
+	}
+
+	// The demon lord's stats; fCalcHP is its full HP.
+	public static BattleStat statMW
+	{
+		get { return GetBaseStat(current.dataMW, current.dataMW.bUpgrade, current.dataMW.nUpgrade, true); }
+	}
+
+	public static List<PlayerMonsterData> listSuccMonster
+	{
+		get { return current.listSuccMonster; }
+	}
+
+	public static void ClearSuccMonster()
+	{
+		current.listSuccMonster.Clear();
+	}
+
+	// A negative rate or number hurts the demon lord.
+	public static void HealMawangByRate(float fRate)
+	{
+		current.fMWHP = UnityEngine.Mathf.Clamp(current.fMWHP + statMW.fCalcHP * fRate, 0f, statMW.fCalcHP);
+	}
+
+	public static void HealMawangByNumber(int nValue)
+	{
+		current.fMWHP = UnityEngine.Mathf.Clamp(current.fMWHP + nValue, 0f, statMW.fCalcHP);
+	}
+
+	public static PlayerEquipmentData GetNewPlayerEquipmentData(short sID)
+	{
+		PlayerEquipmentData data = new PlayerEquipmentData();
+		data.sID = sID;
+		return data;
+	}
+
+	// How many of each unit the player owns that are not torturing.
+	public static void RefreshHaveUnit()
+	{
+		dictHaveUnitNoTorturing.Clear();
+		foreach (PlayerMonsterData data in GetPlayerMonsterList(true))
+			dictHaveUnitNoTorturing[data.sID] = (dictHaveUnitNoTorturing.ContainsKey(data.sID) ? dictHaveUnitNoTorturing[data.sID] : 0) + 1;
+	}
+
+	public static void AddUserUnlockUnitForEvent(short sID)
+	{
+		if (!current.listUnlockUnitForEvent.Contains(sID))
+			current.listUnlockUnitForEvent.Add(sID);
+	}
+
+	/// <summary>
+	/// The rebirth record of a demon lord, made on first use.
+	/// </summary>
+	public static PlayerRebirthData GetMWRebirthData(MawangKey eKey)
+	{
+		if (!current.dictMWRebirth.ContainsKey(eKey))
+			current.dictMWRebirth.Add(eKey, new PlayerRebirthData());
+		return current.dictMWRebirth[eKey];
+	}
+
+	public static void ChangePlayerMonster(PlayerMonsterData data, short sNewID) { throw new NotImplementedException("Events and start options"); }
+	public static void AddMWStat(BuffKey eKey, int nValue) { throw new NotImplementedException("Events and start options"); }
+	public static PlayerMonsterData AddMonsterExpFromStore(PlayerMonsterData data) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static void ChangeEquipmentUnit(PlayerMonsterData dataFrom, PlayerMonsterData dataTo) { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }
+	public static PlayerEquipmentData CreateNewPlayerEquipment(bool bRare, List<short> listExcept = null) { throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters"); }
+	public static bool CheckSpecialModiMonster(short sID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static void MakeSpecialModiMonster(short sID, List<PlayerMonsterData> listMaterial) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static bool IsSkinMatch(UnitSkinKey eSkin, short sID) { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }
+	public static long CalcNeedExpUserRebirth(int nLv) { throw new NotImplementedException("Popups, menus and the tutorial"); }
+	public static long CalcNeedExpMawangRebirth(int nLv) { throw new NotImplementedException("Popups, menus and the tutorial"); }
+	public static float GetMWBeyondValue(BeyondTSKey eKey, int nValue) { throw new NotImplementedException("Popups, menus and the tutorial"); }
+	public static List<SkillKey> listPossibleSkill { get { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); } }
+	public static int GetChangeUnitSkillPrice(int nCount) { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }
+
+	#region Prisoners
+	public static PlayerPrisonerData GetPlayerPrisoner(long uID)
+	{
+		PlayerPrisonerData data;
+		return current.dictPrisoner.TryGetValue(uID, out data) ? data : null;
+	}
+
+	/// <summary>
+	/// The prisoners; bFree leaves out those being tortured.
+	/// </summary>
+	public static List<PlayerPrisonerData> GetPlayerPrisonerList(bool bFree = false)
+	{
+		return current.dictPrisoner.Values.Where(data => !bFree || !data.isTorture).ToList();
+	}
+
+	/// <summary>
+	/// A new prisoner with its mental at fMentalPer of its full; bShow shows it being acquired.
+	/// </summary>
+	public static PlayerPrisonerData CreateNewPlayerPrisoner(short sID, float fMentalPer = 1f, bool bShow = false)
+	{
+		PlayerPrisonerData data = new PlayerPrisonerData();
+		data.sID = sID;
+		data.uID = AddLong(ValueKey.eMonsterUID);
+		data.nMaxMental = (int)BData.GetUnit(sID).fHPBase;
+		data.nMental = (int)(data.nMaxMental * fMentalPer);
+		data.nGetDay = nRefDay;
+		current.dictPrisoner.Add(data.uID, data);
+		AddItemLog(ItemType.ePrisoner, sID);
+		return data;
+	}
+
+	/// <summary>
+	/// The prisoner leaves; bEndTorture also ends its torture.
+	/// </summary>
+	public static void RemovePlayerPrisoner(long uID, bool bEndTorture = true)
+	{
+		current.dictPrisoner.Remove(uID);
+		if (bEndTorture)
+			foreach (long uKey in current.dictTorture.Where(kv => kv.Value.uPrisonerID == uID).Select(kv => kv.Key).ToList())
+				current.dictTorture.Remove(uKey);
+	}
+
+	public static void ResetPrisoner() { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static int nDungeonPrisoner { get { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); } }
+	public static int GetTortureTerm(TortureToolKey eKey, long uMonsterID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static bool GetExperienceTorture(short sID, TortureToolKey eKey) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static float GetTortureDmgValue(TortureToolKey eKey, int nEffect, bool bSadism) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static float GetTortureDmgBonus(TortureToolKey eKey) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static int GetConsciousnessPrice(short sID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static int GetDecadencePrice(short sID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static int GetSacrificePrice(short sID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	#endregion
+}

@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using CC;
+using UnityEngine;
+
+public partial class GC
+{
+	// Set by the title page when it starts a new run; read once by the defence page.
+	public static bool bNewGame;
+	// False until the defence page has been entered once.
+	public static bool bLoadDefence;
+	// After the rooms are placed, go on to placing the monsters.
+	public static bool bDungeonSetToMonSet;
+	// The screen of the defence page, kept over the scene reload of a battle.
+	public static UIActionType eDungeonUIType;
+	// The battle card picked.
+	public static TaskKey eBattleType;
+
+	// The card selector's requests, "CardCmd,count", taken from the front.
+	public static List<string> listCardSelector = new List<string>();
+	public static List<ItemType> listBattleReward = new List<ItemType>();
+	// Room cards waiting to be placed; the first is placed next.
+	public static List<PlayerAreaData> listDungeonSetData = new List<PlayerAreaData>();
+	public static List<MessageContent> listWaitMessage = new List<MessageContent>();
+	public static PlayerEquipmentData dataTempEquipment;
+	public static int nBatchFallenHeroCount;
+	public static Dictionary<long, PlayerTortureData> dictCompleteTorture = new Dictionary<long, PlayerTortureData>();
+
+	public static PowerKey eLastPower
+	{
+		get { return option.eLastPower; }
+		set { option.eLastPower = value; }
+	}
+
+	public static int nBossBattle
+	{
+		get { return current.nBossBattle; }
+		set { current.nBossBattle = value; }
+	}
+
+	public static int nSpecialBattle
+	{
+		get { return current.nSpecialBattle; }
+		set { current.nSpecialBattle = value; }
+	}
+
+	public static int nGeneralBattle
+	{
+		get { return current.nGeneralBattle; }
+		set { current.nGeneralBattle = value; }
+	}
+
+	public static int nDifficult
+	{
+		get { return GetInt(ValueKey.eDifficult); }
+	}
+
+	public static int nTotalConsMonsterGrade
+	{
+		get { return GetInt(ValueKey.eConsciousnessMonGrade); }
+		set { SetInt(ValueKey.eConsciousnessMonGrade, value); }
+	}
+
+	public static int nTotalFalledHeroGrade
+	{
+		get { return GetInt(ValueKey.eMakeFallenHeroGrade); }
+		set { SetInt(ValueKey.eMakeFallenHeroGrade, value); }
+	}
+
+	public static TaskKey GetTaskCard(int x, int y)
+	{
+		return current.eTaskTree[x, y];
+	}
+
+	public static bool CheckPlaying(SaveData data)
+	{
+		return data.bActive;
+	}
+
+	// There is no time server: the device's clock stands in for it.
+	public static DateTime dateServerTime
+	{
+		get { return DateTime.Now; }
+	}
+
+	public static DateTime ConvertStringToDateTime(string strDate)
+	{
+		return DateTime.Parse(strDate, CultureInfo.InvariantCulture);
+	}
+
+	public static DateTime GetNextAttendDateTime(DateTime dateLast)
+	{
+		return dateLast.Date.AddDays(1);
+	}
+
+	public static int nNotoriety
+	{
+		get { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
+	}
+
+	public static long uGameOverPT
+	{
+		get { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
+	}
+
+	public static void RefreshAbsent()
+	{
+		throw new NotImplementedException("The title page, a new run, the dungeon screen, save and continue");
+	}
+
+	public static bool CheckAppVersion()
+	{
+		throw new NotImplementedException("Cloud save and load through the sign-in service's stand-in");
+	}
+
+	#region Sorting
+	public static SortMgr.SortType GetSorting(string strCmd)
+	{
+		SortMgr.SortType eSort;
+		return option.dictSorting.TryGetValue(strCmd, out eSort) ? eSort : SortMgr.SortType.eNone;
+	}
+
+	public static void AddSorting(string strCmd, SortMgr.SortType eSort)
+	{
+		option.dictSorting[strCmd] = eSort;
+	}
+	#endregion
+
+	#region Screen
+	// The width of the UI canvas the cards are laid out on.
+	public static float fScreenWidth
+	{
+		get { return 1080f; }
+	}
+
+	public static Vector2 vBuildDeckCardSize
+	{
+		get { return new Vector2(240f, 340f); }
+	}
+
+	public static Vector2 vComposeCardSize
+	{
+		get { return new Vector2(200f, 280f); }
+	}
+
+	public static Vector2 vLevelUpCardSize
+	{
+		get { return new Vector2(200f, 280f); }
+	}
+
+	/// <summary>
+	/// A number for the top bar, with thousands separators.
+	/// </summary>
+	public static string ConvertNumber(double fValue)
+	{
+		return Math.Floor(fValue).ToString("N0", CultureInfo.InvariantCulture);
+	}
+
+	public static void SetTooltip(string strText, RectTransform rtTarget, RectTransform rtParent, bool bUp = false, RectTransform rtBoard = null)
+	{
+		throw new NotImplementedException("Popups, menus and the tutorial");
+	}
+
+	public static void SetSimpleTooltip(string strName, string strDesc, RectTransform rtTarget, RectTransform rtParent, bool bUp, RectTransform rtBoard)
+	{
+		throw new NotImplementedException("Popups, menus and the tutorial");
+	}
+	#endregion
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CC;
+
+public partial class GC
+{
+	#region Difficulty and challenges
+	// The rule of that level is in force.
+	public static bool CheckDifficult(int nLevel)
+	{
+		return nDifficult >= nLevel;
+	}
+
+	public static bool CheckDifficult(DifficultType eType)
+	{
+		for (int nLevel = 0; nLevel <= nDifficult; nLevel++)
+			if (BData.GetDifficultData(nLevel).eType == eType)
+				return true;
+		return false;
+	}
+
+	// The size of the rule of that level, 0 while it is not in force.
+	public static float GetDifficultValue(int nLevel)
+	{
+		return CheckDifficult(nLevel) ? BData.GetDifficultData(nLevel).fValue : 0f;
+	}
+
+	public static bool isPlayingChallenge(ChallengeBattleKey eKey)
+	{
+		return current.eBattleMode == BattleMode.eChallenge && current.eChallengeBatteKey == eKey;
+	}
+
+	public static bool CheckChallengeBattleClear(ChallengeBattleKey eKey)
+	{
+		PlayerChallengeBattle data;
+		return current.dictChallenge.TryGetValue(eKey, out data) && data.bClear;
+	}
+
+	public static string GetChallengeReward(ChallengeBattleKey eKey) { throw new NotImplementedException("Popups, menus and the tutorial"); }
+	#endregion
+
+	#region Rebirth store and shop
+	// What the purchases of an item add; 0 when none was bought.
+	public static float GetRebirthStoreFactor(ValueKey eKey)
+	{
+		int nCount = GetRebirthStoreTotalBuyCnt(eKey);
+		return nCount == 0 ? 0f : nCount * BData.GetRebirthStore(eKey).fValue;
+	}
+
+	public static bool CheckBuyRebirthStoreItem(ValueKey eKey)
+	{
+		return GetRebirthStoreTotalBuyCnt(eKey) > 0;
+	}
+
+	// How often the item was bought, over every pack that holds it.
+	public static int GetRebirthStoreTotalBuyCnt(ValueKey eKey)
+	{
+		int nCount = 0;
+		foreach (PlayerRebirthStoreData data in current.dictRebirthStore.Values)
+			if (data.dictDetail.ContainsKey(eKey))
+				nCount += data.dictDetail[eKey];
+		return nCount;
+	}
+
+	// Made on first use.
+	public static PlayerRebirthStoreData GetPlayerRebirthStoreData(ValueKey eKey)
+	{
+		if (!current.dictRebirthStore.ContainsKey(eKey))
+			current.dictRebirthStore.Add(eKey, new PlayerRebirthStoreData());
+		return current.dictRebirthStore[eKey];
+	}
+
+	public static bool CheckShopPurchase(ShopID eID)
+	{
+		return current.dictShop.ContainsKey(eID) && current.dictShop[eID] > 0;
+	}
+
+	public static string GetRebirthStoreName(ValueKey eKey) { throw new NotImplementedException("Popups, menus and the tutorial"); }
+	public static long GetStorePrice(ActionStoreKey eKey) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static int MonsterSale(List<long> listUID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static int EquipmentSale(List<PlayerMonsterData> list) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static int GetMonsterSalePrice(PlayerMonsterData data) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static int GetEquipmentSalePrice(PlayerEquipmentData data) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	#endregion
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A hero of the night battle.
+/// </summary>
+public class Hero : Unit
+{
+}

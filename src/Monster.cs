@@ -1,0 +1,6 @@
+/// <summary>
+/// A monster of the night battle, or the demon lord.
+/// </summary>
+public class Monster : Unit
+{
+}

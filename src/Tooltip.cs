@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The tooltip panel.
+/// </summary>
+public class Tooltip : MonoBehaviour
+{
+}

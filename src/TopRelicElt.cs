@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A relic shown on the top bar.
+/// </summary>
+public class TopRelicElt : MonoBehaviour
+{
+}
