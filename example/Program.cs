@@ -13,7 +13,9 @@ static class Program
 {
 	static void Main()
 	{
-		Engine.dictScene["0_Start"] = new[] { typeof(GPGSMgr), typeof(pageStart) };
+		Engine.dictScene["0_Start"] = new[] { typeof(GPGSMgr), typeof(SaveManager), typeof(pageStart) };
+		Engine.dictScene["1_Title"] = new[] { typeof(pageTitle) };
+		Engine.dictScene["2_Defence"] = new[] { typeof(pageDefence), typeof(Shutter), typeof(GetRelic) };
 		SceneManager.LoadScene("0_Start");
 		Engine.Step();
 
@@ -77,7 +79,8 @@ static class Program
 		return Convert.ChangeType(str, type, CultureInfo.InvariantCulture);
 	}
 
-	/// <summary>The screen as text: active Texts (with their alpha where it isn't 1), Buttons, and Images in the middle of a fade.</summary>
+	/// <summary>The screen as text: active Texts (with their alpha where it isn't 1) and whether their object or its parent is a Button,
+	/// the rooms and units of the dungeon, and Images in the middle of a fade.</summary>
 	static void Show()
 	{
 		foreach (var go in Engine.Roots())
@@ -87,12 +90,18 @@ static class Program
 	static void Show(GameObject go, string strPath)
 	{
 		if (!go.activeInHierarchy) return;
-		var text = go.GetComponent<Text>();
+		// GetComponents, as GetComponent would add what a blank stand-in object lacks.
+		var text = go.GetComponents<Text>().FirstOrDefault();
 		if (text != null && text.enabled && text.text != "")
-			Console.WriteLine(strPath + ": \"" + text.text + "\"" + Alpha(text.color.a));
-		if (go.GetComponent<Button>() != null)
-			Console.WriteLine(strPath + " [button]");
-		var img = go.GetComponent<Image>();
+		{
+			bool bButton = go.GetComponents<Button>().Length > 0 || (go.transform.parent != null && go.transform.parent.gameObject.GetComponents<Button>().Length > 0);
+			Console.WriteLine(strPath + ": \"" + text.text + "\"" + Alpha(text.color.a) + (bButton ? " [button]" : ""));
+		}
+		foreach (var room in go.GetComponents<Room>())
+			Console.WriteLine(strPath + " [room " + room.eRoom + "]");
+		foreach (var unit in go.GetComponents<Unit>())
+			Console.WriteLine(strPath + " [unit " + unit.sUnitID + " " + BData.GetStrings(BData.GetUnit(unit.sUnitID).strName) + " HP " + Mathf.CeilToInt(unit.fCurrentHP) + "/" + Mathf.CeilToInt(unit.fFixMaxHP) + "]");
+		var img = go.GetComponents<Image>().FirstOrDefault();
 		if (img != null && img.enabled && img.color.a > 0f && img.color.a < 1f)
 			Console.WriteLine(strPath + " [image]" + Alpha(img.color.a));
 		foreach (Transform child in go.transform)

@@ -15,14 +15,26 @@ public class Area : MonoBehaviour
 	public GameObject goBuildChk;
 	[HideInInspector] public Room scRoom;
 
+	// The size of an area on the dungeon screen; neighbours share the doors on their common side.
+	public static readonly Vector2 vSize = new Vector2(400f, 300f);
+
+	/// <summary>
+	/// Takes the area of that uID and tells the page its centre and its four doors.
+	/// </summary>
 	public void InitArea(long uID)
 	{
-		throw new NotImplementedException("The title page, a new run, the dungeon screen, save and continue");
+		uAreaUID = uID;
+		Vector2 vCenter = transform.position;
+		pageDefence.obj.AddAreaCenter(vCenter, this);
+		pageDefence.obj.AddAreaInout(uID, vCenter + new Vector2(vSize.x * 0.5f, 0f));
+		pageDefence.obj.AddAreaInout(uID, vCenter - new Vector2(vSize.x * 0.5f, 0f));
+		pageDefence.obj.AddAreaInout(uID, vCenter + new Vector2(0f, vSize.y * 0.5f));
+		pageDefence.obj.AddAreaInout(uID, vCenter - new Vector2(0f, vSize.y * 0.5f));
 	}
 
 	public void RefreshBuilChk(bool bShow)
 	{
-		throw new NotImplementedException("The title page, a new run, the dungeon screen, save and continue");
+		goBuildChk.SetActive(bShow);
 	}
 
 	public void OnAutoMonsterBatch()

@@ -47,8 +47,18 @@ public static partial class BData
 		listRebirthStoreAbility = dictRebirthStore.Keys.ToList();
 	}
 
+	// Empties what RefreshGameData builds.
 	public static void ResetMWUnlockItem()
 	{
-		throw new NotImplementedException("The title page, a new run, the dungeon screen, save and continue");
+		listUnlockWorld.Clear();
+		listUnlockMonster.Clear();
+		listUnlockRoom.Clear();
+		listUnlockEquipment.Clear();
+		listUnlockRareEquip.Clear();
+		listSpeialModiRoom.Clear();
+		listSpecialModiMonster.Clear();
+		listUnlockModiRoom.Clear();
+		listUnlockModiMonster.Clear();
+		nWorldTotalChance = 0;
 	}
 }

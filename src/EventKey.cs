@@ -5,5 +5,9 @@ namespace CC
 		eNone,
 		eBattle,
 		eStartOptionEnd,
+		eStartOptionGold,
+		eStartOptionSoul,
+		eStartOptionMonster,
+		eStartOptionRelic,
 	}
 }

@@ -1,4 +1,5 @@
-using System;
+using System.Linq;
+using CC;
 
 public partial class GC
 {
@@ -93,8 +94,25 @@ public partial class GC
 	public static int nHeroVunerableOnEnter { get; private set; }
 	public static int nStiffAllOnMWRoomEnter { get; private set; }
 
+	/// <summary>
+	/// Works the bonuses out anew: the rates from 1 and the additions from 0, with the global trap
+	/// bonuses of the value store; the soul store holds 100, and 100 more for each altar.
+	/// </summary>
 	public static void RefreshGlobalBonus()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		fGoldBonus = 1f;
+		fBonusNotoriety = 1f;
+		fMonsterExpBonus = 1f;
+		fFacilityExpBonus = 1f;
+		fManaRegenBonus = 1f;
+		fRechargeManaSpd = 1f;
+		fUnitComposeExp = 1f;
+		fMWComposeExp = 1f;
+		fSlowTrapBonusDmg = 1f;
+		fRoomPowerUpPerUpgrade = 0.1f;
+		fTrapBonusDmgRate = 1f + GetFloat(ValueKey.eTrapDamageRate);
+		fTrapBonusDmg = GetFloat(ValueKey.eTrapDamage);
+		fTrapBonusBuffRate = GetFloat(ValueKey.eTrapBuffRate);
+		nDungeonMaxSoul = 100 + 100 * current.dictAreaBlueprint.Values.Count(data => BData.GetRoom(data.eRoomID).bAlter);
 	}
 }

@@ -254,7 +254,11 @@ public partial class GC
 	}
 
 	public static void ResetPrisoner() { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static int nDungeonPrisoner { get { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); } }
+	// The prison rooms' places for prisoners.
+	public static int nDungeonPrisoner
+	{
+		get { return current.dictAreaBlueprint.Values.Where(data => BData.GetRoom(data.eRoomID).bPrison).Sum(data => (int)(BData.GetRoom(data.eRoomID).fValue01 + BData.GetRoom(data.eRoomID).fGrow01 * data.nLevel)); }
+	}
 	public static int GetTortureTerm(TortureToolKey eKey, long uMonsterID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
 	public static bool GetExperienceTorture(short sID, TortureToolKey eKey) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
 	public static float GetTortureDmgValue(TortureToolKey eKey, int nEffect, bool bSadism) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }

@@ -163,13 +163,34 @@ public partial class GC
 		return current.dictHeroUpgrade.Values.Count(data => data.eKey == eKey);
 	}
 
-	public static float GetWorldValue(WorldKey eKey) { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
+	// The world's effect while the run is in it.
+	public static float GetWorldValue(WorldKey eKey)
+	{
+		return CheckPlayerWorld(eKey) ? BData.GetWorld(eKey).fValue : 0f;
+	}
 	public static string GetWorldDesc(WorldKey eKey) { throw new NotImplementedException("Popups, menus and the tutorial"); }
 	public static bool CheckGoddess(GoddessType eType) { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
 	public static float GetGoddessValue01(GoddessType eType) { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
 	public static int GetGoddessValue01ToInt(GoddessType eType) { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
 	public static int AddHeroUpgrade(HeroUpgradeKey eKey) { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }
-	public static List<HeroUpgradeKey> GetPlayerHeroUpgradeCardByCmd(HeroUpgradeCmd eCmd) { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
-	public static void RefreshHeroUpgrade() { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
+	// The hero-upgrade cards the heroes hold, by what they do.
+	static Dictionary<HeroUpgradeCmd, List<HeroUpgradeKey>> dictHeroUpgradeByCmd = new Dictionary<HeroUpgradeCmd, List<HeroUpgradeKey>>();
+
+	public static void RefreshHeroUpgrade()
+	{
+		dictHeroUpgradeByCmd.Clear();
+		foreach (PlayerHeroUpgradeData data in current.dictHeroUpgrade.Values)
+		{
+			HeroUpgradeCmd eCmd = BData.GetHeroUpgradeData(data.eKey).eCmd;
+			if (!dictHeroUpgradeByCmd.ContainsKey(eCmd))
+				dictHeroUpgradeByCmd.Add(eCmd, new List<HeroUpgradeKey>());
+			dictHeroUpgradeByCmd[eCmd].Add(data.eKey);
+		}
+	}
+
+	public static List<HeroUpgradeKey> GetPlayerHeroUpgradeCardByCmd(HeroUpgradeCmd eCmd)
+	{
+		return dictHeroUpgradeByCmd.ContainsKey(eCmd) ? new List<HeroUpgradeKey>(dictHeroUpgradeByCmd[eCmd]) : new List<HeroUpgradeKey>();
+	}
 	#endregion
 }

@@ -91,7 +91,7 @@ public partial class GC
 	public static Vector3 GetPlayerAreaPosition(long uID)
 	{
 		PlayerAreaData data = GetPlayerAreaData(uID);
-		return new Vector3(data.nGridX * 400f, data.nGridY * 300f, 0f);
+		return new Vector3(data.nGridX * Area.vSize.x, data.nGridY * Area.vSize.y, 0f);
 	}
 
 	// The area is left empty.
@@ -168,7 +168,12 @@ public partial class GC
 		get { return current.dictAreaBlueprint.Values.Any(data => BData.GetRoom(data.eRoomID).bPrison); }
 	}
 
-	public static void RefreshBattleArea() { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
+	// Marks the areas in the altar's range.
+	public static void RefreshBattleArea()
+	{
+		foreach (Area area in pageDefence.obj.dictArea.Values)
+			area.isAdjacentAlter = listAdjacentAlter.Contains(area.uAreaUID);
+	}
 	public static PlayerAreaData AddRoomExpFromStore(PlayerAreaData data) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
 	public static void MakeSpecialModiRoom(RoomKey eRoom, List<PlayerAreaData> listMaterial) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
 }

@@ -94,9 +94,10 @@ public partial class GC
 		return dateLast.Date.AddDays(1);
 	}
 
+	// The heroes' notice of the dungeon, which sets the size of the night's wave; it grows by the day.
 	public static int nNotoriety
 	{
-		get { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
+		get { return 10 + 3 * nRefDay; }
 	}
 
 	public static long uGameOverPT
@@ -104,9 +105,16 @@ public partial class GC
 		get { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
 	}
 
+	/// <summary>
+	/// Notes the day's attendance when the next one is due, up to 28 days.
+	/// </summary>
 	public static void RefreshAbsent()
 	{
-		throw new NotImplementedException("The title page, a new run, the dungeon screen, save and continue");
+		int nCount = current.listAttend.Count;
+		if (nCount >= 28)
+			return;
+		if (nCount == 0 || dateServerTime >= GetNextAttendDateTime(ConvertStringToDateTime(current.listAttend[nCount - 1])))
+			current.listAttend.Add(dateServerTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
 	}
 
 	public static bool CheckAppVersion()

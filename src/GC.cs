@@ -166,6 +166,7 @@ public partial class GC : MonoBehaviour {
             dataMawang.listSkill.Add(current.dataMW.listSkill[GC.GetRandom(0, current.dataMW.listSkill.Count)]);
         }
         current.dataMW = dataMawang;
+        RefreshMWRebirth();
 
         //이전 마왕에게 이제 빌려온 씨앗을 전달해준다. 시작 레밸 세팅 마왕 HP/MP 설정 끝
         if (isPlayingChallenge(ChallengeBattleKey.eCareMawang))

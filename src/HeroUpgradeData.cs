@@ -7,5 +7,6 @@ namespace CC
 	{
 		public BuffKey eBuffkey;
 		public float fValue;
+		public HeroUpgradeCmd eCmd;
 	}
 }

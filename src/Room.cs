@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CC;
 using UnityEngine;
 
@@ -18,19 +19,51 @@ public class Room : MonoBehaviour
 	[HideInInspector] public List<Unit> listMonster = new List<Unit>();
 	[HideInInspector] public List<Unit> listHero = new List<Unit>();
 
-	public void InitRoom(Area area, RoomKey eKey, bool bShow)
+	// How many of the areas next to this one hold a room.
+	int nAdjacentRoomCount;
+
+	/// <summary>
+	/// Builds the room of that kind on the area; only a fight room that can be visited takes monsters.
+	/// </summary>
+	public void InitRoom(Area area, RoomKey eKey, bool bVisit)
 	{
-		throw new NotImplementedException("The title page, a new run, the dungeon screen, save and continue");
+		RoomData data = BData.GetRoom(eKey);
+		PlayerAreaData dataArea = GC.GetPlayerAreaData(area.uAreaUID);
+		scArea = area;
+		area.scRoom = this;
+		eRoom = eKey;
+		eType = data.eRoomType;
+		fValue1 = GC.GetRoomValue1(eKey, dataArea.nLevel);
+		nMaxBatchMonster = data.nBatchMonster;
+		isPossibleBatch = bVisit && eType == RoomType.eFight;
+		nMonsterCntInRoom = 0;
+		listMonster.Clear();
+		listHero.Clear();
+		area.srAreaFrame.enabled = false;
+		gameObject.SetActive(true);
 	}
 
+	/// <summary>
+	/// Puts a unit for the monster, or the demon lord, into the room and the page's unit lists.
+	/// </summary>
 	public Unit CreateMonster(PlayerMonsterData data)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		Unit unit = pageDefence.obj.GetMonsterPrefab();
+		unit.transform.SetParent(transform, false);
+		unit.transform.localPosition = Vector3.zero;
+		unit.gameObject.SetActive(true);
+		unit.SetUnit(data.sID, data.nLevel, data.byGrade, data.listSkill, data.uID, data == GC.current.dataMW, false, data.eSkinKey);
+		unit.nowArea = scArea;
+		listMonster.Add(unit);
+		nMonsterCntInRoom++;
+		pageDefence.obj.listAllUnit.Add(unit);
+		pageDefence.obj.listAllMonster.Add(unit);
+		return unit;
 	}
 
 	public void CalcAdjacentRoomCount()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		nAdjacentRoomCount = GC.dictAdjacentArea[scArea.uAreaUID].Count(uID => GC.GetPlayerAreaData(uID).eRoomID != RoomKey.eNone);
 	}
 
 	public void GiveDamageToSide(bool bHero, float fDamage, bool bBook = false)

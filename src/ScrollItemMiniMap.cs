@@ -1,14 +1,23 @@
-using System;
 using CC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// A cell of the action tree's mini map.
 /// </summary>
 public class ScrollItemMiniMap : MonoBehaviour
 {
+	public Image imgIcon;
+	public GameObject goCurrent;
+
+	/// <summary>
+	/// Shows the task of the cell, or an unknown one while it is hidden; a passed cell is dimmed.
+	/// </summary>
 	public void Init(TaskKey eKey, bool bHidden, bool bCurrent, bool bPassed)
 	{
-		throw new NotImplementedException("The action tree: pick the day's task card");
+		gameObject.SetActive(true);
+		imgIcon.sprite = ResourceMgr.GetEtcSprite(bHidden ? "mini_unknown" : "mini_" + eKey);
+		imgIcon.color = bPassed ? Color.gray : Color.white;
+		goCurrent.SetActive(bCurrent);
 	}
 }

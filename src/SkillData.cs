@@ -17,6 +17,7 @@ namespace CC
 		public float fHeal;
 		public float fAtkFac;
 		public float fValue01;
+		public float fValue02;
 		public BuffKey[] arrBuffKey;
 		public int[] arrBuffValue;
 		public float[] arrBuffAtkFac;

@@ -30,6 +30,9 @@ public class Unit : MonoBehaviour
 	public float fFixMaxHP;
 	public float fFixAtk;
 	public float fExecuteChance;
+	public float fFixDef;
+	public long uID;
+	public byte byGrade;
 	public short sUnitID;
 	public int nLevel;
 	public List<SkillKey> listSkill = new List<SkillKey>();
@@ -37,6 +40,12 @@ public class Unit : MonoBehaviour
 	public SpriteRenderer srChildSprite;
 	[HideInInspector] public Area nowArea;
 	[HideInInspector] public Unit lastDealTarget;
+
+	// The buffs' stacks, the buffs it is immune to and the buffs that turn into others on it.
+	readonly Dictionary<BuffKey, long> dictBuff = new Dictionary<BuffKey, long>();
+	readonly List<BuffKey> listImmune = new List<BuffKey>();
+	readonly Dictionary<BuffKey, BuffKey> dictReplace = new Dictionary<BuffKey, BuffKey>();
+	readonly Dictionary<SkillKey, int> dictSkillCharge = new Dictionary<SkillKey, int>();
 
 	// What the unit's skills and equipment add; 0 or false is none.
 	public int nAttackRepeatBonus;
@@ -103,17 +112,39 @@ public class Unit : MonoBehaviour
 
 	public void SetUnit(short sID, int nLevel, byte byGrade, List<SkillKey> listSkill, long uID, bool bMW, bool bBoss, UnitSkinKey eSkin)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		UnitData data = BData.GetUnit(sID);
+		sUnitID = sID;
+		this.nLevel = nLevel;
+		this.byGrade = byGrade;
+		this.listSkill = new List<SkillKey>(listSkill ?? data.listStartSkill);
+		this.uID = uID;
+		isMW = bMW;
+		isBoss = bBoss;
+		isHero = data.isHero;
+		isMonster = !isHero && !bMW;
+		isDead = false;
+		eState = State.eNone;
+		RemoveBuffAll();
+		dictSkillCharge.Clear();
+		GetStat();
+		fCurrentHP = isMW ? GC.current.fMWHP : fFixMaxHP;
 	}
 
 	public void GetStat()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		PlayerMonsterData data = isMW ? GC.current.dataMW : GC.GetPlayerMonster(uID);
+		BattleStat stat = data != null
+			? GC.GetBaseStat(data, data.bUpgrade, data.nUpgrade, isMW)
+			: GC.CalcBaseStat(sUnitID, false, 0, false, false, nLevel, byGrade, listSkill, new Dictionary<LevelUpKey, int>(), new List<PlayerEquipmentData>(), 0);
+		fFixMaxHP = stat.fCalcHP;
+		fFixAtk = stat.fCalcAtk;
+		fFixDef = stat.fCalcDef;
 	}
 
 	public void RefreshStat()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		GetStat();
+		fCurrentHP = isMW ? Mathf.Min(GC.current.fMWHP, fFixMaxHP) : Mathf.Min(fCurrentHP, fFixMaxHP);
 	}
 
 	public void SetState(State eNextState, Unit target)
@@ -143,17 +174,28 @@ public class Unit : MonoBehaviour
 
 	public void AddBuff(BuffKey eKey, long nStack, bool bShow = true)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		if (listImmune.Contains(eKey) || nStack <= 0)
+			return;
+		if (dictReplace.ContainsKey(eKey))
+			eKey = dictReplace[eKey];
+		if (!dictBuff.ContainsKey(eKey))
+		{
+			dictBuff.Add(eKey, 0);
+			listUnitBuff.Add(eKey);
+		}
+		dictBuff[eKey] += nStack;
 	}
 
 	public void AddBuff(BuffKey eKey, float fStack)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		AddBuff(eKey, (long)Mathf.RoundToInt(fStack));
 	}
 
 	public void AddBuff(SkillKey eKey, Unit caster)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		SkillData data = BData.GetSkill(eKey);
+		for (int i = 0; i < data.arrBuffKey.Length; i++)
+			AddBuff(data.arrBuffKey[i], data.arrBuffValue[i]);
 	}
 
 	public void AddBuff(BookKey eKey)
@@ -163,52 +205,67 @@ public class Unit : MonoBehaviour
 
 	public void AddBuff(PowerKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		PowerData data = BData.GetPower(eKey);
+		for (int i = 0; i < data.arrBuffKey.Length; i++)
+			AddBuff(data.arrBuffKey[i], data.arrBuffValue[i]);
 	}
 
 	public void AddBuff(Dictionary<BuffKey, long> dictStack)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		foreach (KeyValuePair<BuffKey, long> kv in dictStack)
+			AddBuff(kv.Key, kv.Value);
 	}
 
 	public void AddReplaceBuff(BuffKey eFrom, BuffKey eTo)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		dictReplace[eFrom] = eTo;
 	}
 
 	public void AddImmune(BuffKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		if (!listImmune.Contains(eKey))
+			listImmune.Add(eKey);
 	}
 
 	public bool CheckBuff(BuffKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		return GetBuffStack(eKey) > 0;
 	}
 
 	public long GetBuffStack(BuffKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		long nStack;
+		return dictBuff.TryGetValue(eKey, out nStack) ? nStack : 0;
 	}
 
 	public void ReduceBuff(BuffKey eKey, long nStack = 1, bool bShow = false)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		if (!dictBuff.ContainsKey(eKey))
+			return;
+		dictBuff[eKey] -= nStack;
+		if (dictBuff[eKey] <= 0)
+			RemoveBuffByType(eKey);
 	}
 
 	public void RemoveBuffByType(BuffKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		dictBuff.Remove(eKey);
+		listUnitBuff.Remove(eKey);
 	}
 
 	public void RemoveRandomDebuff()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		List<BuffKey> listDebuff = listUnitBuff.FindAll(e => BData.IsDebuff(e));
+		if (listDebuff.Count > 0)
+			RemoveBuffByType(listDebuff[GC.GetRandom(0, listDebuff.Count)]);
 	}
 
 	public void RemoveBuffAll()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		dictBuff.Clear();
+		listUnitBuff.Clear();
+		listImmune.Clear();
+		dictReplace.Clear();
 	}
 
 	public float SetDamage(float fDamage, bool bTrueDamage = false, bool bShow = false)
@@ -238,22 +295,22 @@ public class Unit : MonoBehaviour
 
 	public float GetSkillValue01(SkillKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		return CheckSkill(eKey) ? BData.GetSkill(eKey).fValue01 : 0f;
 	}
 
 	public float GetSkillValue02(SkillKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		return CheckSkill(eKey) ? BData.GetSkill(eKey).fValue02 : 0f;
 	}
 
 	public int GetSkillValue01ToInt(SkillKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		return Mathf.RoundToInt(GetSkillValue01(eKey));
 	}
 
 	public int GetSkillValue02ToInt(SkillKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		return Mathf.RoundToInt(GetSkillValue02(eKey));
 	}
 
 	public float GetSkillValueAtk(SkillKey eKey)
@@ -263,17 +320,18 @@ public class Unit : MonoBehaviour
 
 	public int GetSkillCharge(SkillKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		int nCharge;
+		return dictSkillCharge.TryGetValue(eKey, out nCharge) ? nCharge : 0;
 	}
 
 	public void UseSkillCharge(SkillKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		dictSkillCharge[eKey] = 0;
 	}
 
 	public void AddSkillCharge(SkillKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		dictSkillCharge[eKey] = GetSkillCharge(eKey) + 1;
 	}
 
 	public void OnStartAction()

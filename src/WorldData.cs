@@ -11,6 +11,7 @@ namespace CC
 		public bool bLock;
 		public int nChance;
 		public string strName;
+		public float fValue;
 
 		public Sprite sprite
 		{

@@ -588,7 +588,7 @@ public partial class pageDefence : UIMgr
         }
         for (int i = 0; i < MWUnit.listUnitBuff.Count; i++)
         {
-            if (listMWBuff.Count < i)
+            if (i < listMWBuff.Count)
             {
                 listMWBuff[i].Refresh(MWUnit.listUnitBuff[i], MWUnit.GetBuffStack(MWUnit.listUnitBuff[i]), itemSelectBuff != null && itemSelectBuff.eKey == MWUnit.listUnitBuff[i]);
             }

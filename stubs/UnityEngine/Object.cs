@@ -10,8 +10,15 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name;
+		string strName;
 		internal bool bDestroyed;
+
+		// A component's name is its object's, as in Unity.
+		public string name
+		{
+			get { return this is Component c && c.gameObject != null ? c.gameObject.strName : strName; }
+			set { if (this is Component c && c.gameObject != null) c.gameObject.strName = value; else strName = value; }
+		}
 
 		// A destroyed object compares equal to null, as in Unity.
 		public static bool operator ==(Object a, Object b)
@@ -49,6 +56,7 @@ namespace UnityEngine
 		{
 			var go = new GameObject(src.name, false);
 			go.activeSelf = src.activeSelf;
+			go.bBlank = src.bBlank;
 			dictMap[src] = go;
 			dictMap[src.transform] = go.transform;
 			go.transform.CopyFrom(src.transform);
@@ -84,6 +92,8 @@ namespace UnityEngine
 		internal readonly List<Component> listComponent = new List<Component>();
 		internal bool bAsset;
 		internal bool bKeep;
+		// A blank prefab from Resources, and its copies: a component asked for and missing is added.
+		internal bool bBlank;
 		public bool activeSelf { get; internal set; } = true;
 		public Transform transform { get; }
 		public GameObject gameObject { get { return this; } }
@@ -108,7 +118,7 @@ namespace UnityEngine
 		public void SetActive(bool bActive)
 		{
 			if (activeSelf == bActive) return;
-			var listBefore = Engine.Behaviours(this).Where(mb => mb.isActiveAndEnabled).ToList();
+			var listBefore = Engine.Behaviours(this).Where(mb => mb.bAwoken && mb.isActiveAndEnabled).ToList();
 			activeSelf = bActive;
 			if (bActive)
 				Engine.Wake(Engine.Behaviours(this).ToList());
@@ -120,7 +130,25 @@ namespace UnityEngine
 				}
 		}
 
-		public T GetComponent<T>() { return (T)(object)listComponent.FirstOrDefault(c => c is T && !c.bDestroyed); }
+		public T GetComponent<T>()
+		{
+			var c = listComponent.FirstOrDefault(c => c is T && !c.bDestroyed);
+			if (c == null && bBlank && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+			{
+				// A component of a base class that it carries becomes the one asked for, its fields kept.
+				var cBase = listComponent.OfType<MonoBehaviour>().FirstOrDefault(b => typeof(T).IsSubclassOf(b.GetType()) && !b.bDestroyed);
+				var list = Serialization.Create(this, typeof(T));
+				c = listComponent[listComponent.Count - 1];
+				if (cBase != null)
+				{
+					Serialization.CopyFields(cBase, (MonoBehaviour)c);
+					listComponent.Remove(cBase);
+					cBase.DestroyNow();
+				}
+				Engine.Wake(list);
+			}
+			return (T)(object)c;
+		}
 		public T[] GetComponents<T>() { return listComponent.Where(c => c is T && !c.bDestroyed).Cast<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
@@ -148,7 +176,6 @@ namespace UnityEngine
 		{
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
-			c.name = name;
 			listComponent.Add(c);
 			return c;
 		}
@@ -295,7 +322,7 @@ namespace UnityEngine
 			{
 				if (bEnabled == value) return;
 				bEnabled = value;
-				if (this is MonoBehaviour mb && gameObject.activeInHierarchy && mb.bAwoken)
+				if (this is MonoBehaviour mb && gameObject != null && gameObject.activeInHierarchy && mb.bAwoken)
 					Engine.Call(mb, value ? "OnEnable" : "OnDisable");
 			}
 		}
@@ -307,12 +334,7 @@ namespace UnityEngine
 		internal bool bAwoken;
 		internal bool bStarted;
 
-		internal override object Clone()
-		{
-			var copy = (MonoBehaviour)base.Clone();
-			copy.bAwoken = copy.bStarted = false;
-			return copy;
-		}
+		internal override object Clone() { return Serialization.Copy(this); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{

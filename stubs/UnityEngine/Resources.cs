@@ -33,7 +33,7 @@ namespace UnityEngine
 			}
 			if (type == typeof(GameObject))
 			{
-				var go = new GameObject(strName, false) { bAsset = true };
+				var go = new GameObject(strName, false) { bAsset = true, bBlank = true };
 				var typeComponent = typeof(Resources).Assembly.GetTypes().FirstOrDefault(t => t.Name == strName && typeof(MonoBehaviour).IsAssignableFrom(t));
 				if (typeComponent != null) Serialization.Create(go, typeComponent);
 				return go;

@@ -17,7 +17,8 @@ namespace UnityEngine
 
 	internal static class Serialization
 	{
-		/// <summary>Adds a component as a scene or a prefab does and fills its fields; returns the behaviours made, in order, not yet awake.</summary>
+		/// <summary>Adds a component as a scene or a prefab does and fills its fields; returns the behaviours made, in order, not yet awake.
+	/// The objects it makes are blank, like the Resources prefabs: a component asked for and missing is added.</summary>
 		internal static List<MonoBehaviour> Create(GameObject go, Type type)
 		{
 			var list = new List<MonoBehaviour>();
@@ -30,12 +31,29 @@ namespace UnityEngine
 			return list;
 		}
 
-		static IEnumerable<FieldInfo> Fields(Type type)
+		/// <summary>The fields Unity serializes; bShown leaves out those hidden from the inspector, which no scene sets.</summary>
+		internal static IEnumerable<FieldInfo> Fields(Type type, bool bShown = true)
 		{
 			for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(HideInInspector)) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !(bShown && f.IsDefined(typeof(HideInInspector))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
 						yield return f;
+		}
+
+		/// <summary>A new component of the same type, its own initial state, with the serialized fields copied.</summary>
+		internal static MonoBehaviour Copy(MonoBehaviour mb)
+		{
+			var copy = (MonoBehaviour)Activator.CreateInstance(mb.GetType(), true);
+			CopyFields(mb, copy);
+			return copy;
+		}
+
+		/// <summary>Copies the serialized fields of mb's type to a component of that type or a subclass.</summary>
+		internal static void CopyFields(MonoBehaviour mb, MonoBehaviour copy)
+		{
+			foreach (var f in Fields(mb.GetType(), false))
+				f.SetValue(copy, f.GetValue(mb));
+			copy.enabled = mb.enabled;
 		}
 
 		static bool IsOwn(Type type) { return type.Namespace == null || !type.Namespace.StartsWith("UnityEngine"); }
@@ -58,9 +76,12 @@ namespace UnityEngine
 					continue;
 				}
 				var typeElement = ElementType(f.FieldType);
-				if (typeElement == null || !typeof(Object).IsAssignableFrom(typeElement) || (value != null && ((ICollection)value).Count > 0))
+				// A list the code creates itself is the component's own; the scene fills only the null ones.
+				if (typeElement == null || !typeof(Object).IsAssignableFrom(typeElement) || value != null)
 					continue;
+				// The template starts hidden, as a pool's items do.
 				var element = Make(mb.transform, f.Name, typeElement, setChain, list);
+				(element as GameObject ?? (element as Component)?.gameObject)?.SetActive(false);
 				var collection = f.FieldType.IsArray ? (object)Array.CreateInstance(typeElement, 1) : Activator.CreateInstance(f.FieldType);
 				if (collection is Array arr) arr.SetValue(element, 0);
 				else ((IList)collection).Add(element);
@@ -72,7 +93,7 @@ namespace UnityEngine
 		{
 			if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
 				return type.IsAbstract ? null : Resources.Placeholder(type, strName);
-			var go = new GameObject(strName, false);
+			var go = new GameObject(strName, false) { bBlank = true };
 			go.transform.SetParent(parent, false);
 			if (type == typeof(GameObject)) return go;
 			if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
@@ -91,7 +112,7 @@ namespace UnityEngine
 		internal static void Remap(MonoBehaviour mb, Dictionary<Object, Object> dictMap)
 		{
 			object MapOne(object o) { return o is Object obj && dictMap.TryGetValue(obj, out var copy) ? copy : o; }
-			foreach (var f in Fields(mb.GetType()))
+			foreach (var f in Fields(mb.GetType(), false))
 			{
 				var value = f.GetValue(mb);
 				if (value is Object)
@@ -102,7 +123,7 @@ namespace UnityEngine
 					for (int i = 0; i < arrNew.Length; i++) arrNew.SetValue(MapOne(arrNew.GetValue(i)), i);
 					f.SetValue(mb, arrNew);
 				}
-				else if (value is IList list && ElementType(f.FieldType) != null)
+				else if (value is IList list && f.FieldType.IsGenericType)
 				{
 					var listNew = (IList)Activator.CreateInstance(f.FieldType);
 					foreach (var o in list) listNew.Add(MapOne(o));

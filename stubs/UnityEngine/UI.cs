@@ -83,8 +83,15 @@ namespace UnityEngine.UI
 	{
 		public bool vertical = true;
 		public bool horizontal = true;
-		public RectTransform viewport;
 		public RectTransform content;
+		RectTransform rtViewport;
+
+		// Without a viewport of its own, the scroll rect's own rect is the viewport, as in Unity.
+		public RectTransform viewport
+		{
+			get { return rtViewport ?? (RectTransform)transform; }
+			set { rtViewport = value; }
+		}
 		public float verticalNormalizedPosition;
 		public float horizontalNormalizedPosition;
 	}
