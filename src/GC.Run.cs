@@ -30,7 +30,7 @@ public partial class GC
 	public static PowerKey eLastPower
 	{
 		get { return option.eLastPower; }
-		set { option.eLastPower = value; }
+		set { option.eLastPower = value; SaveManager.OptionDataSave(); }
 	}
 
 	public static int nBossBattle
@@ -132,6 +132,7 @@ public partial class GC
 	public static void AddSorting(string strCmd, SortMgr.SortType eSort)
 	{
 		option.dictSorting[strCmd] = eSort;
+		SaveManager.OptionDataSave();
 	}
 	#endregion
 

@@ -253,7 +253,7 @@ public class SaveManager : MonoBehaviour
         int gridX = 0;
         foreach (KeyValuePair<long, PlayerAreaData> item in GC.current.dictAreaBlueprint)
         {
-            if (item.Value.eRoomID == RoomKey.eNone)
+            if (item.Value.eRoomID == RoomKey.eDarkRoad)
             {
                 isHadDarkRoad = true;
                 break;
@@ -279,7 +279,7 @@ public class SaveManager : MonoBehaviour
         GC.current.uDLRoom = 0;
         foreach (KeyValuePair<long, PlayerAreaData> item in GC.current.dictAreaBlueprint)
         {
-            if (item.Value.eRoomID != RoomKey.eNone)
+            if (item.Value.eRoomID != RoomKey.eDarkRoad)
                 continue;
 
             GC.current.uDLRoom = item.Key;

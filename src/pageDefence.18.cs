@@ -376,6 +376,7 @@ public partial class pageDefence : UIMgr
     {
         // Flips the saved option first, so the redraw below reads the new value.
         GC.option.isAutoMWAtk = GC.option.isAutoMWAtk ? false : true;
+        SaveManager.OptionDataSave();
         toggleAutoAtkStateChange();
     }
 

@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Linq;
+using CC;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class RunTests
+{
+	public RunTests()
+	{
+		string strDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", strDir);
+		Engine.Reset();
+		GC.current = new SaveData();
+		GC.SetVIP(false);
+	}
+
+	/// <summary>The title scene with its SaveManager, tapped once: a new run.</summary>
+	static void StartNewRun()
+	{
+		Engine.dictScene["1_Title"] = new[] { typeof(SaveManager), typeof(pageTitle) };
+		SceneManager.LoadScene("1_Title");
+		Engine.Step();
+		Engine.Tap();
+		Engine.Step();
+	}
+
+	[Fact]
+	public void TheTitleStartsANewRun()
+	{
+		StartNewRun();
+
+		Assert.True(GC.current.bActive);
+		var listArea = GC.current.dictAreaBlueprint.Values.ToList();
+		Assert.Equal(10, listArea.Count);
+		Assert.Equal(RoomKey.eBattle, listArea.Single(data => data.nGridX == 1 && data.nGridY == 0).eRoomID);
+		Assert.Equal(RoomKey.eDarkRoad, listArea.Single(data => data.nGridX == 3 && data.nGridY == 0).eRoomID);
+		// The demon lord's first trait brings unit 12 (GC.Rebirth's trait checks, through RefreshMWRebirth).
+		Assert.Equal(new short[] { 12, 101, 101, 104, 104 }, GC.current.dictMonster.Values.Select(data => data.sID).OrderBy(s => s));
+		Assert.Equal(100, GC.nGold);
+		Assert.Equal(0, GC.nDay);
+		Assert.Equal(5, GC.nNowTaskTreeX);
+		Assert.Equal(TaskKey.eGeneralBattle, GC.GetTaskCard(5, 0));
+		Assert.Equal(TaskKey.eBossBattle, GC.GetTaskCard(5, 19));
+	}
+
+	[Fact]
+	public void TheRunComesBackFromThePlayerPrefsFile()
+	{
+		StartNewRun();
+		long uDarkRoad = GC.current.uDLRoom;
+		GC.nGold = 250;
+		GC.nDay = 3;
+		SaveManager.PlayerDataSave();
+
+		GC.current = new SaveData();
+		SaveManager.PlayerDataLoad();
+
+		Assert.True(GC.current.bActive);
+		Assert.Equal(250, GC.nGold);
+		Assert.Equal(3, GC.nDay);
+		Assert.Equal(10, GC.current.dictAreaBlueprint.Count);
+		Assert.Equal(5, GC.current.dictMonster.Count);
+		Assert.Equal(uDarkRoad, GC.current.uDLRoom);
+		Assert.Equal(RoomKey.eDarkRoad, GC.GetPlayerAreaData(uDarkRoad).eRoomID);
+	}
+
+	[Fact]
+	public void TheTamperFlagStopsASave()
+	{
+		StartNewRun();
+		string strSaved = PlayerPrefs.GetString("GameData");
+
+		GC.nGold = -5;
+		SaveManager.PlayerDataSave();
+		Assert.True(GC.isVIP);
+		Assert.Equal(strSaved, PlayerPrefs.GetString("GameData"));
+
+		GC.SetVIP(false);
+		GC.nGold = 5;
+		GC.nRefDay = GC.nDay + 1;
+		SaveManager.PlayerDataSave();
+		Assert.True(GC.isVIP);
+		Assert.Equal(strSaved, PlayerPrefs.GetString("GameData"));
+	}
+}
