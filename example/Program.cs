@@ -60,7 +60,9 @@ static class Program
 		foreach (var mb in Engine.Roots().SelectMany(go => go.GetComponentsInChildren<MonoBehaviour>()))
 		{
 			if (mb.GetType().Name != strObject && mb.gameObject.name != strObject) continue;
-			var method = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(m => m.Name == arr[2] && m.GetParameters().Length == nArgs);
+			// The optional parameters take their defaults, as a Button's call does.
+			var method = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(m => m.Name == arr[2]
+				&& m.GetParameters().Count(p => !p.IsOptional) <= nArgs && m.GetParameters().Length >= nArgs);
 			if (method != null) listFound.Add((mb, method));
 		}
 		if (nIndex >= listFound.Count)
@@ -69,7 +71,7 @@ static class Program
 			return;
 		}
 		var (target, found) = listFound[nIndex];
-		object[] args = nArgs == 0 ? null : new[] { Arg(arr[3], found.GetParameters()[0].ParameterType) };
+		object[] args = found.GetParameters().Select((p, i) => i < nArgs ? Arg(arr[3], p.ParameterType) : p.DefaultValue).ToArray();
 		found.Invoke(target, args);
 	}
 
@@ -94,8 +96,9 @@ static class Program
 		var text = go.GetComponents<Text>().FirstOrDefault();
 		if (text != null && text.enabled && text.text != "")
 		{
-			bool bButton = go.GetComponents<Button>().Length > 0 || (go.transform.parent != null && go.transform.parent.gameObject.GetComponents<Button>().Length > 0);
-			Console.WriteLine(strPath + ": \"" + text.text + "\"" + Alpha(text.color.a) + (bButton ? " [button]" : ""));
+			var button = go.GetComponents<Button>().FirstOrDefault() ?? go.transform.parent?.gameObject.GetComponents<Button>().FirstOrDefault();
+			string strButton = button == null ? "" : button.enabled && button.interactable ? " [button]" : " [button, off]";
+			Console.WriteLine(strPath + ": \"" + text.text + "\"" + Alpha(text.color.a) + strButton);
 		}
 		foreach (var room in go.GetComponents<Room>())
 			Console.WriteLine(strPath + " [room " + room.eRoom + "]");

@@ -8,7 +8,6 @@ using UnityEngine.UI;
 /// </summary>
 public class ActionCard : MonoBehaviour
 {
-	public Text txtName;
 	public Button btnCard;
 
 	CardCmd eCmd;
@@ -27,7 +26,7 @@ public class ActionCard : MonoBehaviour
 		this.nX = nX;
 		this.nY = nY;
 		this.nLoc = nLoc;
-		txtName.text = BData.GetStrings(data.strName);
+		btnCard.GetComponent<Text>().text = BData.GetStrings(data.strName);
 		btnCard.interactable = bActive;
 		gameObject.SetActive(true);
 	}

@@ -8,5 +8,7 @@ namespace CC
 		public ActionStoreKey eKey;
 		public TaskKey eType;
 		public bool bActive;
+		public string strName;
+		public int nPrice;
 	}
 }

@@ -78,6 +78,8 @@ public class ActionTreeCanvas : MonoBehaviour
 
 	public void OnClickConfirm()
 	{
+		if (!btnConfirm.gameObject.activeSelf)
+			return;
 		btnConfirm.gameObject.SetActive(false);
 		pageDefence.obj.SelectActionCard(eSelectKey, nSelectX, nSelectY);
 	}

@@ -79,6 +79,7 @@ public static partial class BData
 	public static MawangData GetMawang(MawangKey eID) { return dictMawang[eID]; }
 	public static EventData GetEvent(EventKey eKey) { return dictEvent[eKey]; }
 	public static StartOptionData GetStartOption(EventKey eKey) { return dictStartOption[eKey]; }
+	public static List<HeroUpgradeKey> listHeroUpgrade { get { return dictHeroUpgrade.Keys.ToList(); } }
 	public static GoddessData GetGoddessData(GoddessType eType) { return dictGoddess[eType]; }
 	public static TortureToolData GetTortureToolData(TortureToolKey eKey) { return dictTortureTool[eKey]; }
 	public static BossBattleData GetBossBattleData(int nBossBattle) { return dictBossBattle[nBossBattle]; }

@@ -84,6 +84,6 @@ public partial class GC
 
 	public static List<HeroUpgradeKey> listRandomHeroUpgrade
 	{
-		get { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }
+		get { return Shuffle(BData.listHeroUpgrade); }
 	}
 }

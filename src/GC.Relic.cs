@@ -169,9 +169,21 @@ public partial class GC
 		return CheckPlayerWorld(eKey) ? BData.GetWorld(eKey).fValue : 0f;
 	}
 	public static string GetWorldDesc(WorldKey eKey) { throw new NotImplementedException("Popups, menus and the tutorial"); }
-	public static bool CheckGoddess(GoddessType eType) { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
-	public static float GetGoddessValue01(GoddessType eType) { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
-	public static int GetGoddessValue01ToInt(GoddessType eType) { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
+	// The goddesses' blessings on the heroes of this battle, which the defence page draws.
+	public static bool CheckGoddess(GoddessType eType)
+	{
+		return pageDefence.obj.dictGoddess.ContainsKey(eType);
+	}
+
+	public static float GetGoddessValue01(GoddessType eType)
+	{
+		return CheckGoddess(eType) ? pageDefence.obj.dictGoddess[eType] : 0f;
+	}
+
+	public static int GetGoddessValue01ToInt(GoddessType eType)
+	{
+		return Mathf.RoundToInt(GetGoddessValue01(eType));
+	}
 	public static int AddHeroUpgrade(HeroUpgradeKey eKey) { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }
 	// The hero-upgrade cards the heroes hold, by what they do.
 	static Dictionary<HeroUpgradeCmd, List<HeroUpgradeKey>> dictHeroUpgradeByCmd = new Dictionary<HeroUpgradeCmd, List<HeroUpgradeKey>>();

@@ -12,8 +12,8 @@ public partial class GC
 	public static bool bLoadDefence;
 	// After the rooms are placed, go on to placing the monsters.
 	public static bool bDungeonSetToMonSet;
-	// The screen of the defence page, kept over the scene reload of a battle.
-	public static UIActionType eDungeonUIType;
+	// The screen of the defence page, kept over the scene reload of a battle; the action tree to begin with.
+	public static UIActionType eDungeonUIType = UIActionType.eActionCardTree;
 	// The battle card picked.
 	public static TaskKey eBattleType;
 

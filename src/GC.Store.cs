@@ -77,7 +77,10 @@ public partial class GC
 	}
 
 	public static string GetRebirthStoreName(ValueKey eKey) { throw new NotImplementedException("Popups, menus and the tutorial"); }
-	public static long GetStorePrice(ActionStoreKey eKey) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	public static long GetStorePrice(ActionStoreKey eKey)
+	{
+		return BData.dictActionStore[eKey].nPrice;
+	}
 	public static int MonsterSale(List<long> listUID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
 	public static int EquipmentSale(List<PlayerMonsterData> list) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
 	public static int GetMonsterSalePrice(PlayerMonsterData data) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }

@@ -8,5 +8,6 @@ namespace CC
 		public BuffKey eBuffkey;
 		public float fValue;
 		public HeroUpgradeCmd eCmd;
+		public string strName;
 	}
 }

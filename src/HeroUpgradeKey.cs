@@ -4,5 +4,8 @@ namespace CC
 	{
 		None,
 		eHUReduceMWHP,
+		eHUImmuneFear,
+		eHUGiveArmor,
+		eHUBuffByHP,
 	}
 }

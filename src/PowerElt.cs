@@ -1,36 +1,56 @@
-using System;
 using CC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// A button of a demon lord's power.
+/// A button of a demon lord's power: its name and mana cost; it can be used while the mana lasts.
 /// </summary>
 public class PowerElt : MonoBehaviour
 {
+	public Button btnPower;
+	public GameObject goAuto;
+	public GameObject goHighlight;
 	[HideInInspector] public PowerKey eID;
+
+	bool bView;
 
 	public void SetPower(PowerKey eKey, bool bShow)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		eID = eKey;
+		bView = false;
+		gameObject.SetActive(bShow);
+		RefreshManaCost();
 	}
 
 	public void SetAuto(bool bAuto)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		goAuto.SetActive(bAuto);
 	}
 
 	public void SetHighlight(bool bHighlight)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		goHighlight.SetActive(bHighlight);
 	}
 
 	public void RefreshManaCost()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		int nCost = GC.GetPowerCost(eID);
+		btnPower.GetComponent<Text>().text = BData.GetStrings(BData.GetPower(eID).strName) + " " + nCost;
+		btnPower.interactable = !bView && GC.fMana >= nCost;
 	}
 
+	// Only shown, as on the battle information.
 	public void InitView(PowerKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		eID = eKey;
+		bView = true;
+		gameObject.SetActive(true);
+		RefreshManaCost();
+	}
+
+	public void OnClick()
+	{
+		if (btnPower.interactable)
+			pageDefence.obj.OnReadyPower(eID);
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using CC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// An item of a store, or an entry of a sale list.
@@ -12,9 +13,16 @@ public class ScrollItemActionStore : MonoBehaviour
 	[HideInInspector] public long uPrice;
 	[HideInInspector] public bool isClick;
 
+	/// <summary>
+	/// Shows the store item and its price.
+	/// </summary>
 	public void InitStoreItem(ActionStoreKey eKey)
 	{
-		throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
+		data = BData.dictActionStore[eKey];
+		isClick = false;
+		gameObject.SetActive(true);
+		itemCard.gameObject.SetActive(true);
+		Refresh();
 	}
 
 	public void InitMonsterSale(PlayerMonsterData data)
@@ -27,9 +35,12 @@ public class ScrollItemActionStore : MonoBehaviour
 		throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
 	}
 
+	// The price now, and whether the gold pays it.
 	public void Refresh()
 	{
-		throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
+		uPrice = GC.GetStorePrice(data.eKey);
+		itemCard.btnCard.GetComponent<Text>().text = BData.GetStrings(data.strName) + "\n" + uPrice;
+		itemCard.btnCard.interactable = GC.nRefGold >= uPrice;
 	}
 
 	public void OnUnClick()

@@ -12,19 +12,34 @@ public class ScrollItemCard : MonoBehaviour
 	public Button btnCard;
 	public Image imgMonEquipment;
 	public Button btnMonEquipment;
+	public GameObject goNew;
 	[HideInInspector] public PlayerMonsterData dataPlayerMonster;
 	[HideInInspector] public string strTooltip = "";
 	[HideInInspector] public string strEquipTooltip = "";
 	public bool isClick { get; set; }
+
+	CardCmd eCmd;
+
+	/// <summary>
+	/// Shows the card: its title and text on the card's button, not picked.
+	/// </summary>
+	void Show(CardCmd eCmd, string strTitle, string strDesc)
+	{
+		this.eCmd = eCmd;
+		isClick = false;
+		gameObject.SetActive(true);
+		btnCard.GetComponent<Text>().text = strDesc == "" ? strTitle : strTitle + "\n" + strDesc;
+	}
 
 	public RectTransform rtTransform
 	{
 		get { return transform as RectTransform; }
 	}
 
+	// The badge of a card got today.
 	public void isNew(bool bNew)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		goNew.SetActive(bNew);
 	}
 
 	public void OnClick()
@@ -34,42 +49,48 @@ public class ScrollItemCard : MonoBehaviour
 
 	public void OnUnClick()
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		isClick = false;
 	}
 
 	public void InitUnitCard(CardCmd eCmd, PlayerMonsterData data, object objBefore = null, bool bCompare = false, int nLvDiff = 0, int nHpDiff = 0, int nAtkDiff = 0, int nDefDiff = 0, float fExp = -1f, float fScale = 1f, PlayerEquipmentData dataNewEquip = null, List<SkillKey> listNewSkill = null)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		dataPlayerMonster = data;
+		strTooltip = string.Join(",", data.listSkill.ConvertAll(e => "SkillKey" + e));
+		BattleStat stat = GC.GetBaseStat(data, data.bUpgrade, data.nUpgrade, data == GC.current.dataMW);
+		Show(eCmd, BData.GetStrings(BData.GetUnit(data.sID).strName) + " Lv" + data.nLevel, "HP " + Mathf.CeilToInt(stat.fCalcHP) + " ATK " + Mathf.CeilToInt(stat.fCalcAtk) + " DEF " + Mathf.CeilToInt(stat.fCalcDef));
 	}
 
 	public void InitRoomCard(CardCmd eCmd, PlayerAreaData data, bool bCompare = false, int nLvGain = 0, float fExp = 0f, float fScale = 1f)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		RoomData dataRoom = BData.GetRoom(data.eRoomID);
+		Show(eCmd, BData.GetStrings(dataRoom.strName) + " Lv" + data.nLevel, BData.GetStrings(dataRoom.strDesc));
 	}
 
 	public void InitPrisonerCard(CardCmd eCmd, short sID, long uID = 0, float fScale = 1f, bool isTorture = false)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		Show(eCmd, BData.GetStrings(BData.GetUnit(sID).strName), "");
 	}
 
 	public void InitEquipmentCard(CardCmd eCmd, PlayerEquipmentData data)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		InitEquipmentCardForDic(BData.GetEquipment(data.sID));
+		this.eCmd = eCmd;
 	}
 
 	public void InitRelicCard(CardCmd eCmd, RelicKey eKey, bool bNew = false)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		strTooltip = "RelicKey" + eKey;
+		Show(eCmd, BData.GetStrings(BData.GetRelic(eKey).strName), GC.GetRelicDesc(eKey));
 	}
 
 	public void InitSimpleCard(CardCmd eCmd, string strTitle, string strSub, string strDesc, Sprite img, Vector2 vSize, float fScale = 1f, TortureToolKey eTool = TortureToolKey.eNone)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		Show(eCmd, strTitle, strSub + (strSub != "" && strDesc != "" ? "\n" : "") + strDesc);
 	}
 
 	public void InitBookCard(CardCmd eCmd, BookKey eKey)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		Show(eCmd, GC.GetBookName(eKey, true), GC.GetBookDesc(eKey));
 	}
 
 	public void InitMonComposeCard(CardCmd eCmd)
@@ -79,22 +100,22 @@ public class ScrollItemCard : MonoBehaviour
 
 	public void InitUnitCardForDic(UnitData data, float fScale = 1f, bool bPrisoner = false, bool bFallen = false, bool bLock = false)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		Show(CardCmd.None, BData.GetStrings(data.strName), "HP " + data.fHPBase + " ATK " + data.fATKBase + " DEF " + data.fDEFBase);
 	}
 
 	public void InitRelicCardForDic(RelicKey eKey, bool bLock = false)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		InitRelicCard(CardCmd.None, eKey);
 	}
 
 	public void InitRoomCardForDic(RoomKey eKey, float fScale = 1f)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		Show(CardCmd.None, BData.GetStrings(BData.GetRoom(eKey).strName), BData.GetStrings(BData.GetRoom(eKey).strDesc));
 	}
 
 	public void InitEquipmentCardForDic(EquipmentData data, float fScale = 1f)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		Show(CardCmd.None, BData.GetStrings(data.strName), "HP " + data.nHP + " ATK " + data.nAttack + " DEF " + data.nDefence);
 	}
 
 	public void SetUnitCompareDesc(PlayerMonsterData dataBefore, PlayerMonsterData dataAfter)

@@ -1,6 +1,7 @@
 using System;
 using CC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// A hero-upgrade card.
@@ -10,8 +11,15 @@ public class ScrollItemHeroUpgrade : MonoBehaviour
 	[HideInInspector] public HeroUpgradeKey eKey;
 	[HideInInspector] public bool isClick;
 
+	public Button btnCard;
+
+	// Shows the card of the hero upgrade.
 	public void InitHeroUpgradeCard(HeroUpgradeKey eKey, RectTransform rtBoard, RectTransform rtBoard2 = null, int nCount = 1, bool bClick = true)
 	{
-		throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade");
+		this.eKey = eKey;
+		isClick = false;
+		gameObject.SetActive(true);
+		btnCard.GetComponent<Text>().text = BData.GetStrings(BData.GetHeroUpgradeData(eKey).strName);
+		btnCard.interactable = bClick;
 	}
 }
