@@ -253,7 +253,12 @@ public partial class GC
 				current.dictTorture.Remove(uKey);
 	}
 
-	public static void ResetPrisoner() { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	// With no prison left, the prisoners go free.
+	public static void ResetPrisoner()
+	{
+		foreach (long uID in current.dictPrisoner.Keys.ToList())
+			RemovePlayerPrisoner(uID);
+	}
 	// The prison rooms' places for prisoners.
 	public static int nDungeonPrisoner
 	{
