@@ -90,17 +90,28 @@ public class UIMgr : MonoBehaviour
 
 	public static void SetMsg(string strMsg, bool bOk = true, bool bClose = false, string strCmd = "")
 	{
-		throw new NotImplementedException("Popups, menus and the tutorial");
+		GetMsg().SetMsg(strMsg, strCmd);
 	}
 
 	public static void SetYesOrNo(string strCmd, string strMsg, bool bNoClose = true)
 	{
-		throw new NotImplementedException("Popups, menus and the tutorial");
+		GetMsg().SetYesNo(strCmd, strMsg, bNoClose);
 	}
 
+	// A new message box on top of the pages, answering to the page that has the focus.
 	public static MsgBox GetMsg()
 	{
-		throw new NotImplementedException("Popups, menus and the tutorial");
+		UIMgr pageOwner = focused;
+		MsgBox box = (MsgBox)AddPage("MsgBox");
+		box.pageOwner = pageOwner;
+		return box;
+	}
+
+	/// <summary>
+	/// The answer to a message box this page opened, named by its command; a page handles the commands it asks.
+	/// </summary>
+	public virtual void OnMsgAnswer(string strCmd, bool bYes)
+	{
 	}
 
 	protected IEnumerator WaitAndChangeScene(float fDelay, string strScene, float fFadeIn, float fFadeOut, Color? cl = null)
