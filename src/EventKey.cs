@@ -9,5 +9,8 @@ namespace CC
 		eStartOptionSoul,
 		eStartOptionMonster,
 		eStartOptionRelic,
+		eDarkSpring,
+		eMerchant,
+		eCollapse,
 	}
 }
