@@ -21,12 +21,11 @@ public class EventDistItem : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the choice; without a text of its own it shows its commands.
+	/// Shows the choice; without a text of its own it shows its commands. A term, "eGold" or "eSoul",
+	/// asks the run to hold at least its value, or the choice can't be taken.
 	/// </summary>
 	public void InitDist(string strDist, string[] arrCmd, EventKey[] arrSubDist, string[] arrCmdTerms = null, int[] arrCmdTermsValue = null)
 	{
-		if (arrCmdTerms != null && arrCmdTerms.Length > 0)
-			throw new NotImplementedException("Events and start options");
 		gameObject.SetActive(true);
 		this.arrCmd = arrCmd;
 		this.arrSubDist = arrSubDist;
@@ -34,6 +33,25 @@ public class EventDistItem : MonoBehaviour
 		goItem.SetActive(true);
 		btnDist.enabled = true;
 		btnDist.interactable = true;
+		for (int i = 0; arrCmdTerms != null && i < arrCmdTerms.Length; i++)
+			if (TermValue(arrCmdTerms[i]) < arrCmdTermsValue[i])
+				btnDist.interactable = false;
+	}
+
+	static long TermValue(string strTerm)
+	{
+		switch (strTerm)
+		{
+			case "eGold": return GC.nGold;
+			case "eSoul": return GC.uSoul;
+			default: throw new ArgumentException("No such event term: " + strTerm);
+		}
+	}
+
+	// The preview of what the choice gives.
+	public void OnClickReward()
+	{
+		pageDefence.obj.InitEventRewardDetail(arrCmd);
 	}
 
 	public void OnClick()

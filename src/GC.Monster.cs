@@ -134,9 +134,18 @@ public partial class GC
 		return stat;
 	}
 
+	// The demon lord's lasting bonuses are added to his.
 	public static BattleStat GetBaseStat(PlayerMonsterData data, bool bUpgrade, int nUpgrade, bool bMW)
 	{
-		return CalcBaseStat(data.sID, bUpgrade, nUpgrade, bMW, false, data.nLevel, data.byGrade, data.listSkill, data.dictLevelUp, data.listNewEquipment, 0);
+		BattleStat stat = CalcBaseStat(data.sID, bUpgrade, nUpgrade, bMW, false, data.nLevel, data.byGrade, data.listSkill, data.dictLevelUp, data.listNewEquipment, 0);
+		if (bMW)
+		{
+			int nValue;
+			stat.fCalcHP += current.dictMWStat.TryGetValue(BuffKey.eHP, out nValue) ? nValue : 0;
+			stat.fCalcAtk += current.dictMWStat.TryGetValue(BuffKey.eAttack, out nValue) ? nValue : 0;
+			stat.fCalcDef += current.dictMWStat.TryGetValue(BuffKey.eDefence, out nValue) ? nValue : 0;
+		}
+		return stat;
 	}
 
 	// The demon lord's stats; fCalcHP is its full HP.
@@ -197,8 +206,21 @@ public partial class GC
 		return current.dictMWRebirth[eKey];
 	}
 
-	public static void ChangePlayerMonster(PlayerMonsterData data, short sNewID) { throw new NotImplementedException("Events and start options"); }
-	public static void AddMWStat(BuffKey eKey, int nValue) { throw new NotImplementedException("Events and start options"); }
+	/// <summary>
+	/// The monster becomes another unit in place: its level, exp and place stay, its skills are the new unit's.
+	/// </summary>
+	public static void ChangePlayerMonster(PlayerMonsterData data, short sNewID)
+	{
+		data.sID = sNewID;
+		data.listSkill = new List<SkillKey>(BData.GetUnit(sNewID).listStartSkill);
+		AddItemLog(ItemType.eUnit, sNewID);
+	}
+
+	// A lasting bonus to the demon lord's HP, attack or defence.
+	public static void AddMWStat(BuffKey eKey, int nValue)
+	{
+		current.dictMWStat[eKey] = (current.dictMWStat.ContainsKey(eKey) ? current.dictMWStat[eKey] : 0) + nValue;
+	}
 	public static PlayerMonsterData AddMonsterExpFromStore(PlayerMonsterData data) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
 	public static void ChangeEquipmentUnit(PlayerMonsterData dataFrom, PlayerMonsterData dataTo) { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }
 	public static PlayerEquipmentData CreateNewPlayerEquipment(bool bRare, List<short> listExcept = null) { throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters"); }

@@ -60,7 +60,7 @@ namespace CC
 		public Dictionary<BookKey, PlayerBookData> dictBook = new Dictionary<BookKey, PlayerBookData>();
 		public Dictionary<QuestType, int> dictQuest = new Dictionary<QuestType, int>();
 		public Dictionary<PowerKey, int> dictMWSkill = new Dictionary<PowerKey, int>();
-		public Dictionary<LevelUpKey, int> dictMWStat = new Dictionary<LevelUpKey, int>();
+		public Dictionary<BuffKey, int> dictMWStat = new Dictionary<BuffKey, int>();
 		public Dictionary<long, PlayerHeroUpgradeData> dictHeroUpgrade = new Dictionary<long, PlayerHeroUpgradeData>();
 		public Dictionary<ChallengeBattleKey, PlayerChallengeBattle> dictChallenge = new Dictionary<ChallengeBattleKey, PlayerChallengeBattle>();
 		public Dictionary<long, PlayerTortureData> dictTorture = new Dictionary<long, PlayerTortureData>();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using CC;
 using UnityEngine;
@@ -128,9 +129,21 @@ public class ScrollItemCard : MonoBehaviour
 		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
 	}
 
+	/// <summary>
+	/// Shows the card got as card nIdx of nCount in a row across the screen, for two seconds.
+	/// </summary>
 	public void ShowAcquire(int nIdx, int nCount, bool bLeftByGap, float fSize)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		float fGap = bLeftByGap ? fSize : 240f;
+		rtTransform.anchoredPosition = new Vector2((nIdx - (nCount - 1) * 0.5f) * fGap, 0f);
+		rtTransform.localScale = Vector3.one;
+		StartCoroutine(HideAfter(2f));
+	}
+
+	IEnumerator HideAfter(float fTime)
+	{
+		yield return new WaitForSeconds(fTime);
+		gameObject.SetActive(false);
 	}
 
 	public void ShowDisappearRelic()

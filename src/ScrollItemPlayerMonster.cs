@@ -1,6 +1,6 @@
-using System;
 using CC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// A monster of the list of monsters to place.
@@ -10,13 +10,20 @@ public class ScrollItemPlayerMonster : MonoBehaviour
 	[HideInInspector] public PlayerMonsterData data;
 	[HideInInspector] public bool isClick;
 
+	public GameObject goPlaced;
+
+	// Shows the monster of the list.
 	public void InitItem(PlayerMonsterData dataMonster, int nIdx)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		data = dataMonster;
+		isClick = false;
+		gameObject.SetActive(true);
+		GetComponent<Text>().text = BData.GetStrings(BData.GetUnit(data.sID).strName) + " Lv" + data.nLevel;
 	}
 
+	// Marks the monster as the one being placed.
 	public void SetBattleDisposition(bool bPlaced)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		goPlaced.SetActive(bPlaced);
 	}
 }

@@ -1,34 +1,21 @@
 using System;
-using System.IO;
 using System.Linq;
 using CC;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ActionTreeTests
 {
 	public ActionTreeTests()
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
-		Engine.Reset();
-		GC.current = new SaveData();
-		GC.SetVIP(false);
+		Scenes.Reset();
 	}
 
-	/// <summary>A new run from the title, then the dungeon screen of its continue, which shows the tree.</summary>
+	/// <summary>A new run from the title, then the dungeon screen on the tree.</summary>
 	static ActionTreeCanvas OpenTree()
 	{
-		Engine.dictScene["1_Title"] = new[] { typeof(SaveManager), typeof(pageTitle) };
-		Engine.dictScene["2_Defence"] = new[] { typeof(pageDefence), typeof(Shutter), typeof(GetRelic) };
-		SceneManager.LoadScene("1_Title");
-		Engine.Step();
-		Engine.Tap();
-		Engine.Step();
-		GC.eDungeonUIType = UIActionType.eActionCardTree;
-		SceneManager.LoadScene("2_Defence");
-		Engine.Run(0.5f);
-		return pageDefence.obj.actionTreeCanvas;
+		Scenes.NewRun();
+		return Scenes.Defence(UIActionType.eActionCardTree).actionTreeCanvas;
 	}
 
 	static ActionCard Card(ActionTreeCanvas tree, int x, int y)

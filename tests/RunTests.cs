@@ -1,36 +1,19 @@
-using System;
-using System.IO;
 using System.Linq;
 using CC;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RunTests
 {
 	public RunTests()
 	{
-		string strDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", strDir);
-		Engine.Reset();
-		GC.current = new SaveData();
-		GC.SetVIP(false);
-	}
-
-	/// <summary>The title scene with its SaveManager, tapped once: a new run.</summary>
-	static void StartNewRun()
-	{
-		Engine.dictScene["1_Title"] = new[] { typeof(SaveManager), typeof(pageTitle) };
-		SceneManager.LoadScene("1_Title");
-		Engine.Step();
-		Engine.Tap();
-		Engine.Step();
+		Scenes.Reset();
 	}
 
 	[Fact]
 	public void TheTitleStartsANewRun()
 	{
-		StartNewRun();
+		Scenes.NewRun();
 
 		Assert.True(GC.current.bActive);
 		var listArea = GC.current.dictAreaBlueprint.Values.ToList();
@@ -49,7 +32,7 @@ public class RunTests
 	[Fact]
 	public void TheRunComesBackFromThePlayerPrefsFile()
 	{
-		StartNewRun();
+		Scenes.NewRun();
 		long uDarkRoad = GC.current.uDLRoom;
 		GC.nGold = 250;
 		GC.nDay = 3;
@@ -70,7 +53,7 @@ public class RunTests
 	[Fact]
 	public void TheTamperFlagStopsASave()
 	{
-		StartNewRun();
+		Scenes.NewRun();
 		string strSaved = PlayerPrefs.GetString("GameData");
 
 		GC.nGold = -5;
