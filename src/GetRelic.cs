@@ -26,6 +26,7 @@ public class GetRelic : MonoBehaviour {
     /// closing slide returns to.
     /// </summary>
     void Awake() {
+        single = this;
         imgIcon.color = new Color(0f, 0f, 0f, 0f);
         rtBg = imgBG.transform as RectTransform;
         txtDesc.gameObject.SetActive(false);

@@ -20,13 +20,18 @@ public class ScrollItemCard : MonoBehaviour
 	public bool isClick { get; set; }
 
 	CardCmd eCmd;
+	// What picking the card selects, where it can be picked.
+	ItemType eSelectType;
+	object objSelect;
 
 	/// <summary>
 	/// Shows the card: its title and text on the card's button, not picked.
 	/// </summary>
-	void Show(CardCmd eCmd, string strTitle, string strDesc)
+	void Show(CardCmd eCmd, string strTitle, string strDesc, ItemType eType = ItemType.eNone, object obj = null)
 	{
 		this.eCmd = eCmd;
+		eSelectType = eType;
+		objSelect = obj;
 		isClick = false;
 		gameObject.SetActive(true);
 		btnCard.GetComponent<Text>().text = strDesc == "" ? strTitle : strTitle + "\n" + strDesc;
@@ -43,9 +48,19 @@ public class ScrollItemCard : MonoBehaviour
 		goNew.SetActive(bNew);
 	}
 
+	/// <summary>
+	/// Picks the card: the others are let go, the page selects what it gives and offers to confirm.
+	/// </summary>
 	public void OnClick()
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		if (!btnCard.enabled || !btnCard.interactable)
+			return;
+		if (eSelectType == ItemType.eNone)
+			throw new NotImplementedException("Popups, menus and the tutorial");
+		pageDefence.obj.AllCardUnClick();
+		isClick = true;
+		pageDefence.obj.SetSelectItem(eSelectType, objSelect);
+		pageDefence.obj.goCardSelectSave.SetActive(true);
 	}
 
 	public void OnUnClick()
@@ -58,13 +73,13 @@ public class ScrollItemCard : MonoBehaviour
 		dataPlayerMonster = data;
 		strTooltip = string.Join(",", data.listSkill.ConvertAll(e => "SkillKey" + e));
 		BattleStat stat = GC.GetBaseStat(data, data.bUpgrade, data.nUpgrade, data == GC.current.dataMW);
-		Show(eCmd, BData.GetStrings(BData.GetUnit(data.sID).strName) + " Lv" + data.nLevel, "HP " + Mathf.CeilToInt(stat.fCalcHP) + " ATK " + Mathf.CeilToInt(stat.fCalcAtk) + " DEF " + Mathf.CeilToInt(stat.fCalcDef));
+		Show(eCmd, BData.GetStrings(BData.GetUnit(data.sID).strName) + " Lv" + data.nLevel, "HP " + Mathf.CeilToInt(stat.fCalcHP) + " ATK " + Mathf.CeilToInt(stat.fCalcAtk) + " DEF " + Mathf.CeilToInt(stat.fCalcDef), ItemType.eUnit, data);
 	}
 
 	public void InitRoomCard(CardCmd eCmd, PlayerAreaData data, bool bCompare = false, int nLvGain = 0, float fExp = 0f, float fScale = 1f)
 	{
 		RoomData dataRoom = BData.GetRoom(data.eRoomID);
-		Show(eCmd, BData.GetStrings(dataRoom.strName) + " Lv" + data.nLevel, BData.GetStrings(dataRoom.strDesc));
+		Show(eCmd, BData.GetStrings(dataRoom.strName) + " Lv" + data.nLevel, BData.GetStrings(dataRoom.strDesc), ItemType.eRoom, data);
 	}
 
 	public void InitPrisonerCard(CardCmd eCmd, short sID, long uID = 0, float fScale = 1f, bool isTorture = false)
@@ -74,24 +89,24 @@ public class ScrollItemCard : MonoBehaviour
 
 	public void InitEquipmentCard(CardCmd eCmd, PlayerEquipmentData data)
 	{
-		InitEquipmentCardForDic(BData.GetEquipment(data.sID));
-		this.eCmd = eCmd;
+		EquipmentData dataEquip = BData.GetEquipment(data.sID);
+		Show(eCmd, BData.GetStrings(dataEquip.strName), "HP " + dataEquip.nHP + " ATK " + dataEquip.nAttack + " DEF " + dataEquip.nDefence, ItemType.eEquipment, data);
 	}
 
 	public void InitRelicCard(CardCmd eCmd, RelicKey eKey, bool bNew = false)
 	{
 		strTooltip = "RelicKey" + eKey;
-		Show(eCmd, BData.GetStrings(BData.GetRelic(eKey).strName), GC.GetRelicDesc(eKey));
+		Show(eCmd, BData.GetStrings(BData.GetRelic(eKey).strName), GC.GetRelicDesc(eKey), ItemType.eRelic, eKey);
 	}
 
 	public void InitSimpleCard(CardCmd eCmd, string strTitle, string strSub, string strDesc, Sprite img, Vector2 vSize, float fScale = 1f, TortureToolKey eTool = TortureToolKey.eNone)
 	{
-		Show(eCmd, strTitle, strSub + (strSub != "" && strDesc != "" ? "\n" : "") + strDesc);
+		Show(eCmd, strTitle, strSub + (strSub != "" && strDesc != "" ? "\n" : "") + strDesc, eCmd == CardCmd.eEgg ? ItemType.eEgg : ItemType.eNone, (short)1);
 	}
 
 	public void InitBookCard(CardCmd eCmd, BookKey eKey)
 	{
-		Show(eCmd, GC.GetBookName(eKey, true), GC.GetBookDesc(eKey));
+		Show(eCmd, GC.GetBookName(eKey, true), GC.GetBookDesc(eKey), ItemType.eBook, eKey);
 	}
 
 	public void InitMonComposeCard(CardCmd eCmd)
