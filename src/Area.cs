@@ -1,4 +1,5 @@
 using System;
+using CC;
 using UnityEngine;
 
 /// <summary>
@@ -24,6 +25,7 @@ public class Area : MonoBehaviour
 	public void InitArea(long uID)
 	{
 		uAreaUID = uID;
+		gameObject.name = "Area" + GC.GetPlayerAreaData(uID).nGridX + "_" + GC.GetPlayerAreaData(uID).nGridY;
 		Vector2 vCenter = transform.position;
 		pageDefence.obj.AddAreaCenter(vCenter, this);
 		pageDefence.obj.AddAreaInout(uID, vCenter + new Vector2(vSize.x * 0.5f, 0f));
@@ -37,8 +39,32 @@ public class Area : MonoBehaviour
 		goBuildChk.SetActive(bShow);
 	}
 
+	/// <summary>
+	/// Places the chosen monster of those not placed yet in the area's room, while it has a free slot.
+	/// </summary>
 	public void OnAutoMonsterBatch()
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		pageDefence page = pageDefence.obj;
+		int nPos = Math.Max(page.nSelectBatchMonsterPos, 0);
+		if (scRoom == null || !scRoom.isPossibleBatch || nPos >= page.listNonLocPlayerMon.Count
+			|| GC.GetBatchMonsterByArea(uAreaUID).Count >= scRoom.nMaxBatchMonster)
+			return;
+		page.listNonLocPlayerMon[nPos].uBattleArea = uAreaUID;
+		page.listNonLocPlayerMon.RemoveAt(nPos);
+	}
+
+	/// <summary>
+	/// A click on the area: on the building screen it takes the room card, on the placing screen the monster.
+	/// </summary>
+	public void OnClick()
+	{
+		if (GC.eDungeonUIType == UIActionType.eDungeonSet)
+			pageDefence.obj.SetBuildArea(uAreaUID);
+		else if (GC.eDungeonUIType == UIActionType.eMonsterSet)
+		{
+			OnAutoMonsterBatch();
+			pageDefence.obj.RefreshBatchMonster();
+			pageDefence.obj.RefreshBatchMonsterListSort(false);
+		}
 	}
 }
