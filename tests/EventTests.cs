@@ -51,7 +51,8 @@ public class EventTests
 	{
 		var page = Scenes.Defence(UIActionType.eStartOption);
 		var before = (GC.nGold, GC.uSoul, GC.current.dictRelic.Count, GC.current.dictMonster.Count);
-		page.listEventItem.First(dist => dist.goItem.activeSelf).OnClick();
+		// A new monster opens its placing screen first, so one of the other options is taken.
+		page.listEventItem.First(dist => dist.goItem.activeSelf && !dist.goItem.GetComponent<UnityEngine.UI.Text>().text.StartsWith("eGainMonster")).OnClick();
 		Engine.Run(6f);
 
 		Assert.NotEqual(before, (GC.nGold, GC.uSoul, GC.current.dictRelic.Count, GC.current.dictMonster.Count));
