@@ -26,4 +26,12 @@ public class ScrollItemPlayerMonster : MonoBehaviour
 	{
 		goPlaced.SetActive(bPlaced);
 	}
+
+	// Chooses the monster: a click on a room places it there.
+	public void OnClick()
+	{
+		pageDefence.obj.nSelectBatchMonsterPos = pageDefence.obj.listNonLocPlayerMon.IndexOf(data);
+		pageDefence.obj.SettingLeftCard(ItemType.eUnit, data);
+		isClick = true;
+	}
 }

@@ -563,6 +563,7 @@ public partial class pageDefence : UIMgr
         }
 
         GC.AddRelic(eKey);
+        global::GetRelic.single.ShowRelicAcquired(eKey);
         PlaySoundOneShot("DropAmuletGemsRingsSounds07_getReward");
 
         crGetRelicAni   = WaitAndSettingUIUnder(

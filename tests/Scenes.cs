@@ -13,6 +13,11 @@ static class Scenes
 		Engine.Reset();
 		GC.current = new SaveData();
 		GC.SetVIP(false);
+		// The run's lists outlive a scene, as statics do in the program; each test starts them empty.
+		GC.listDungeonSetData.Clear();
+		GC.listCardSelector.Clear();
+		GC.listBattleReward.Clear();
+		GC.listWaitMessage.Clear();
 		Engine.dictScene["1_Title"] = new[] { typeof(SaveManager), typeof(pageTitle) };
 		Engine.dictScene["2_Defence"] = new[] { typeof(pageDefence), typeof(Shutter), typeof(GetRelic) };
 	}

@@ -1,0 +1,23 @@
+/// <summary>
+/// The answers to the message boxes the defence page asks, by their command.
+/// </summary>
+public partial class pageDefence : UIMgr
+{
+	public override void OnMsgAnswer(string strCmd, bool bYes)
+	{
+		if (!bYes)
+			return;
+		switch (strCmd)
+		{
+			case "SkipBuild":
+				RealSkipBuild();
+				break;
+			case "MonRebatch":
+				PlayerMonsterReBatch(true);
+				break;
+			case "MonsterBatch":
+				SaveMonsterBatch(true);
+				break;
+		}
+	}
+}
