@@ -44,14 +44,21 @@ public class CardTests
 		Assert.Equal(nMonsters + 1, GC.current.dictMonster.Count);
 	}
 
-	[Fact]
-	public void BuildingOnAnEmptyAndOnABuiltSlot()
+	/// <summary>A corridor card built on the first empty area, through the building screen.</summary>
+	Area BuildCorridor()
 	{
 		GC.listDungeonSetData.Add(GC.GetNewPlayerRoom(RoomKey.eCorridor));
 		page.SettingUI(UIActionType.eDungeonSet);
 		var empty = page.dictArea.Values.First(area => GC.GetPlayerAreaData(area.uAreaUID).eRoomID == RoomKey.eNone);
 		empty.OnClick();
 		page.OnDungeonRoomSet();
+		return empty;
+	}
+
+	[Fact]
+	public void BuildingOnAnEmptyAndOnABuiltSlot()
+	{
+		var empty = BuildCorridor();
 		Assert.Equal(RoomKey.eCorridor, GC.GetPlayerAreaData(empty.uAreaUID).eRoomID);
 
 		GC.listDungeonSetData.Add(GC.GetNewPlayerRoom(RoomKey.eBattle, 0, 500));
@@ -76,11 +83,7 @@ public class CardTests
 	[Fact]
 	public void PlacingMonstersWithinTheRoomsCapacity()
 	{
-		GC.listDungeonSetData.Add(GC.GetNewPlayerRoom(RoomKey.eCorridor));
-		page.SettingUI(UIActionType.eDungeonSet);
-		var corridor = page.dictArea.Values.First(area => GC.GetPlayerAreaData(area.uAreaUID).eRoomID == RoomKey.eNone);
-		corridor.OnClick();
-		page.OnDungeonRoomSet();
+		var corridor = BuildCorridor();
 		for (int i = 0; i < 3; i++)
 			GC.CreateNewPlayerMonster(GC.GetNewPlayerMonsterData(101));
 
