@@ -117,9 +117,11 @@ public partial class GC
 			current.listAttend.Add(dateServerTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
 	}
 
+	// The cloud copy was made by this version of the game or an earlier one.
 	public static bool CheckAppVersion()
 	{
-		throw new NotImplementedException("Cloud save and load through the sign-in service's stand-in");
+		string strVersion = SaveManager.cloudData.strVersion;
+		return string.IsNullOrEmpty(strVersion) || new Version(strVersion) <= new Version(Application.version);
 	}
 
 	#region Sorting

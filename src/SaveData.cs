@@ -45,9 +45,9 @@ namespace CC
 		public long uMaseog;
 		public Dictionary<MawangKey, PlayerRebirthData> dictMWRebirth = new Dictionary<MawangKey, PlayerRebirthData>();
 
-		// The value store and logs
-		public Dictionary<ValueKey, int> dictIntValues = new Dictionary<ValueKey, int>();
-		public Dictionary<ValueKey, long> dictLongValues = new Dictionary<ValueKey, long>();
+		// The value store and logs; the player's rebirth level and exp are in every save, for the cloud check compares them.
+		public Dictionary<ValueKey, int> dictIntValues = new Dictionary<ValueKey, int> { { ValueKey.eUserRebirthLv, 0 } };
+		public Dictionary<ValueKey, long> dictLongValues = new Dictionary<ValueKey, long> { { ValueKey.eUserRebirthExp, 0 } };
 		public Dictionary<ValueKey, float> dictFloatValues = new Dictionary<ValueKey, float>();
 		public Dictionary<LogKey, int> dictLog = new Dictionary<LogKey, int>();
 		public Dictionary<WorldKey, int> dictLogWorld = new Dictionary<WorldKey, int>();
