@@ -150,7 +150,6 @@ namespace UnityEngine
 			return (T)(object)c;
 		}
 		public T[] GetComponents<T>() { return listComponent.Where(c => c is T && !c.bDestroyed).Cast<T>().ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
@@ -195,7 +194,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 		internal virtual object Clone() { return MemberwiseClone(); }
 	}
@@ -242,8 +240,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return parentNode == null ? this : parentNode.root; } }
-		public int childCount { get { return listChild.Count; } }
-		public Transform GetChild(int n) { return listChild[n]; }
 		public IEnumerator GetEnumerator() { return listChild.ToList().GetEnumerator(); }
 
 		public void SetParent(Transform tParent, bool worldPositionStays = true)

@@ -105,7 +105,6 @@ namespace UnityEngine
 	{
 		float fAlpha = 1f;
 		public void SetAlpha(float alpha) { fAlpha = alpha; }
-		public float GetAlpha() { return fAlpha; }
 	}
 
 	public class CanvasGroup : Behaviour
