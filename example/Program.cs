@@ -16,6 +16,8 @@ static class Program
 		Engine.dictScene["0_Start"] = new[] { typeof(GPGSMgr), typeof(SaveManager), typeof(pageStart) };
 		Engine.dictScene["1_Title"] = new[] { typeof(pageTitle) };
 		Engine.dictScene["2_Defence"] = new[] { typeof(pageDefence), typeof(Shutter), typeof(GetRelic) };
+		// The defence scene holds four message boxes at the top.
+		Engine.dictListSize["pageDefence.listMessageBox"] = 4;
 		SceneManager.LoadScene("0_Start");
 		Engine.Step();
 

@@ -59,4 +59,20 @@ public class EventTests
 		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
 		Assert.Contains(pageDefence.obj.actionTreeCanvas.listCard, card => card.gameObject.activeSelf && card.btnCard.interactable);
 	}
+
+	[Fact]
+	public void MessagesPastTheFourBoxesWaitUntilABoxIsClosed()
+	{
+		var page = Scenes.Defence(UIActionType.eActionCardTree);
+		for (int i = 0; i < 5; i++)
+			page.SetMessageBox(ItemType.eRoom, "msg" + i, "get");
+		Engine.Run(2f);
+		Assert.Equal(4, page.listMessageBox.Count(box => box.gameObject.activeSelf));
+		Assert.Single(GC.listWaitMessage);
+
+		page.listMessageBox[0].OnClick();
+		Engine.Run(1f);
+		Assert.Empty(GC.listWaitMessage);
+		Assert.Equal("msg4 (get)", page.listMessageBox.Single(box => box.gameObject.activeSelf).GetComponent<UnityEngine.UI.Text>().text);
+	}
 }

@@ -20,6 +20,8 @@ static class Scenes
 		GC.listWaitMessage.Clear();
 		Engine.dictScene["1_Title"] = new[] { typeof(SaveManager), typeof(pageTitle) };
 		Engine.dictScene["2_Defence"] = new[] { typeof(pageDefence), typeof(Shutter), typeof(GetRelic) };
+		// The defence scene holds four message boxes at the top.
+		Engine.dictListSize["pageDefence.listMessageBox"] = 4;
 	}
 
 	/// <summary>The title scene with its SaveManager, tapped once: a new run.</summary>

@@ -13,6 +13,8 @@ namespace UnityEngine
 	{
 		/// <summary>Scene name to the components of its root objects, one root object each.</summary>
 		public static readonly Dictionary<string, Type[]> dictScene = new Dictionary<string, Type[]>();
+		/// <summary>How many items a scene's list field ("Type.field") holds where the code reads fixed places of it; others hold one.</summary>
+		public static readonly Dictionary<string, int> dictListSize = new Dictionary<string, int>();
 		public static float fStep = 1f / 60f;
 
 		internal static readonly List<GameObject> listRoot = new List<GameObject>();
@@ -63,6 +65,7 @@ namespace UnityEngine
 			listDestroy.Clear();
 			listCoroutine.Clear();
 			dictScene.Clear();
+			dictListSize.Clear();
 			strPendingScene = null;
 			Time.time = Time.unscaledTime = 0f;
 			Time.timeScale = 1f;

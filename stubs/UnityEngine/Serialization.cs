@@ -79,12 +79,16 @@ namespace UnityEngine
 				// A list the code creates itself is the component's own; the scene fills only the null ones.
 				if (typeElement == null || !typeof(Object).IsAssignableFrom(typeElement) || value != null)
 					continue;
-				// The template starts hidden, as a pool's items do.
-				var element = Make(mb.transform, f.Name, typeElement, setChain, list);
-				(element as GameObject ?? (element as Component)?.gameObject)?.SetActive(false);
-				var collection = f.FieldType.IsArray ? (object)Array.CreateInstance(typeElement, 1) : Activator.CreateInstance(f.FieldType);
-				if (collection is Array arr) arr.SetValue(element, 0);
-				else ((IList)collection).Add(element);
+				if (!Engine.dictListSize.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int nSize)) nSize = 1;
+				var collection = f.FieldType.IsArray ? (object)Array.CreateInstance(typeElement, nSize) : Activator.CreateInstance(f.FieldType);
+				for (int i = 0; i < nSize; i++)
+				{
+					// The items start hidden, as a pool's do.
+					var element = Make(mb.transform, f.Name, typeElement, setChain, list);
+					(element as GameObject ?? (element as Component)?.gameObject)?.SetActive(false);
+					if (collection is Array arr) arr.SetValue(element, i);
+					else ((IList)collection).Add(element);
+				}
 				f.SetValue(mb, collection);
 			}
 		}
