@@ -16,8 +16,10 @@ static class Program
 		Engine.dictScene["0_Start"] = new[] { typeof(GPGSMgr), typeof(SaveManager), typeof(pageStart) };
 		Engine.dictScene["1_Title"] = new[] { typeof(pageTitle) };
 		Engine.dictScene["2_Defence"] = new[] { typeof(pageDefence), typeof(Shutter), typeof(GetRelic) };
-		// The defence scene holds four message boxes at the top.
+		// The defence scene holds four message boxes at the top, and a first item in the pools the code starts empty.
 		Engine.dictListSize["pageDefence.listMessageBox"] = 4;
+		foreach (string strPool in new[] { "listBattleText", "listBuffText", "listGameMsgBox", "listSelectedRoomExchangeItem" })
+			Engine.dictListSize["pageDefence." + strPool] = 1;
 		SceneManager.LoadScene("0_Start");
 		Engine.Step();
 

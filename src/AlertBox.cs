@@ -1,4 +1,5 @@
-using System;
+using System.Collections;
+using UnityEngine.UI;
 using UnityEngine;
 
 /// <summary>
@@ -6,8 +7,21 @@ using UnityEngine;
 /// </summary>
 public class AlertBox : MonoBehaviour
 {
+	public Text txtTitle;
+	public Text txtDesc;
+
 	public void InitAlert(string strTitle, string strDesc, bool bBoss = false)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		txtTitle.text = strTitle;
+		txtDesc.text = strDesc;
+		gameObject.SetActive(true);
+		StopAllCoroutines();
+		StartCoroutine(WaitAndHide(bBoss ? 3f : 2f));
+	}
+
+	IEnumerator WaitAndHide(float fWait)
+	{
+		yield return new WaitForSeconds(fWait);
+		gameObject.SetActive(false);
 	}
 }

@@ -26,12 +26,20 @@ public class Area : MonoBehaviour
 	{
 		uAreaUID = uID;
 		gameObject.name = "Area" + GC.GetPlayerAreaData(uID).nGridX + "_" + GC.GetPlayerAreaData(uID).nGridY;
-		Vector2 vCenter = transform.position;
-		pageDefence.obj.AddAreaCenter(vCenter, this);
-		pageDefence.obj.AddAreaInout(uID, vCenter + new Vector2(vSize.x * 0.5f, 0f));
-		pageDefence.obj.AddAreaInout(uID, vCenter - new Vector2(vSize.x * 0.5f, 0f));
-		pageDefence.obj.AddAreaInout(uID, vCenter + new Vector2(0f, vSize.y * 0.5f));
-		pageDefence.obj.AddAreaInout(uID, vCenter - new Vector2(0f, vSize.y * 0.5f));
+		pageDefence.obj.AddAreaCenter(transform.position, this);
+		foreach (Vector2 vDoor in arrDoor)
+			pageDefence.obj.AddAreaInout(uID, vDoor);
+	}
+
+	// The middle of each side; two neighbours compute the same point for the side they share.
+	public Vector2[] arrDoor
+	{
+		get
+		{
+			Vector2 vCenter = transform.position;
+			return new[] { vCenter + new Vector2(vSize.x * 0.5f, 0f), vCenter - new Vector2(vSize.x * 0.5f, 0f),
+				vCenter + new Vector2(0f, vSize.y * 0.5f), vCenter - new Vector2(0f, vSize.y * 0.5f) };
+		}
 	}
 
 	public void RefreshBuilChk(bool bShow)

@@ -1,4 +1,5 @@
-using System;
+using System.Collections;
+using UnityEngine.UI;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +9,23 @@ public class BattleText : MonoBehaviour
 {
 	public void SetUnitText(string strText, Vector3 vPos, Color cl, float fMoveX, float fMoveY)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		Text txt = GetComponent<Text>();
+		txt.text = strText;
+		txt.color = cl;
+		transform.position = vPos;
+		gameObject.SetActive(true);
+		StartCoroutine(Rise(new Vector2(fMoveX, fMoveY)));
+	}
+
+	// It drifts by vMove over a second, then hides for the pool to take it again.
+	IEnumerator Rise(Vector2 vMove)
+	{
+		Vector2 vStart = transform.position;
+		for (float fTime = 0f; fTime < 1f; fTime += Time.deltaTime)
+		{
+			transform.position = vStart + vMove * fTime;
+			yield return null;
+		}
+		gameObject.SetActive(false);
 	}
 }

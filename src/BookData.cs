@@ -11,6 +11,8 @@ namespace CC
 		public int nMaxRead;
 		public string strName;
 		public string strDesc;
+		// What it gives when read through.
+		public float fValue01;
 
 		public Sprite icon
 		{

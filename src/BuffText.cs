@@ -1,6 +1,7 @@
-using System;
+using System.Collections;
 using CC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// A floating text of a buff gained or lost.
@@ -9,6 +10,19 @@ public class BuffText : MonoBehaviour
 {
 	public void SetBuffText(BuffKey eKey, bool bGain, int nTotal, Vector3 vPos)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		Text txt = GetComponent<Text>();
+		txt.text = BData.GetBuff(eKey).strName + (bGain ? " + " : " - ") + nTotal;
+		txt.color = bGain ? Color.white : Color.gray;
+		transform.position = vPos;
+		gameObject.SetActive(true);
+		StopAllCoroutines();
+		StartCoroutine(WaitAndHide());
+	}
+
+	// Shown a second, then back to the pool.
+	IEnumerator WaitAndHide()
+	{
+		yield return new WaitForSeconds(1f);
+		gameObject.SetActive(false);
 	}
 }

@@ -101,7 +101,12 @@ public partial class GC
 		return BData.GetStrings(BData.GetBook(eKey).strDesc);
 	}
 
-	public static float GetBookReadValue(BookKey eKey) { throw new NotImplementedException("Popups, menus and the tutorial"); }
+	// What a book read through gives; nothing before.
+	public static float GetBookReadValue(BookKey eKey)
+	{
+		return isBookRead(eKey) ? BData.GetBook(eKey).fValue01 : 0f;
+	}
+
 	public static int ReadBook(BookKey eKey, bool bSleep) { throw new NotImplementedException("Popups, menus and the tutorial"); }
 	public static void RefreshBookDesc() { throw new NotImplementedException("Popups, menus and the tutorial"); }
 	#endregion

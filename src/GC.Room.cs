@@ -87,11 +87,11 @@ public partial class GC
 		return current.dictAreaBlueprint.TryGetValue(uID, out data) ? data : null;
 	}
 
-	// Where an area stands on the dungeon screen: one cell a grid step.
+	// Where an area stands on the dungeon screen: one cell a grid step, from the heroes' entrance on the right towards the dark road on the left.
 	public static Vector3 GetPlayerAreaPosition(long uID)
 	{
 		PlayerAreaData data = GetPlayerAreaData(uID);
-		return new Vector3(data.nGridX * Area.vSize.x, data.nGridY * Area.vSize.y, 0f);
+		return new Vector3(-data.nGridX * Area.vSize.x, data.nGridY * Area.vSize.y, 0f);
 	}
 
 	// The area is left empty.

@@ -100,9 +100,10 @@ public partial class GC
 		get { return 10 + 3 * nRefDay; }
 	}
 
+	// The run's score: the kill scores of heroes, elites and bosses.
 	public static long uGameOverPT
 	{
-		get { throw new NotImplementedException("The night battle, from the first hero to the result or the game over"); }
+		get { return GetLong(ValueKey.eNormalHeroKill) + GetLong(ValueKey.eEliteHeroKill) + GetLong(ValueKey.eBossBattle); }
 	}
 
 	/// <summary>

@@ -1,4 +1,4 @@
-using System;
+using UnityEngine.UI;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +8,7 @@ public class GameMsgBox : MonoBehaviour
 {
 	public void InitMsg(string strMsg)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		GetComponent<Text>().text = strMsg;
+		gameObject.SetActive(true);
 	}
 }

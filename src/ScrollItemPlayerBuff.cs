@@ -1,4 +1,3 @@
-using System;
 using CC;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,6 +12,9 @@ public class ScrollItemPlayerBuff : MonoBehaviour
 
 	public void Refresh(BuffKey eBuff, long nStack, bool bSelected)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		eKey = eBuff;
+		GetComponent<Text>().text = BData.GetBuff(eBuff).strName + " " + nStack;
+		imgPick.gameObject.SetActive(bSelected);
+		gameObject.SetActive(true);
 	}
 }

@@ -4,6 +4,7 @@ namespace CC
 	{
 		eDamaged,
 		eDmgNDeal,
+		eDungeonDead,
 		eDungeonVisit,
 	}
 }

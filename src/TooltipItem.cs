@@ -1,4 +1,4 @@
-using System;
+using UnityEngine.UI;
 using UnityEngine;
 
 /// <summary>
@@ -6,8 +6,13 @@ using UnityEngine;
 /// </summary>
 public class TooltipItem : MonoBehaviour
 {
+	public Text txtTitle;
+	public Text txtDesc;
+
 	public void InitTooltipItem(string strTitle, string strDesc)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		txtTitle.text = strTitle;
+		txtDesc.text = strDesc;
+		gameObject.SetActive(true);
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using CC;
 using UnityEngine;
@@ -46,6 +47,14 @@ public class Unit : MonoBehaviour
 	readonly List<BuffKey> listImmune = new List<BuffKey>();
 	readonly Dictionary<BuffKey, BuffKey> dictReplace = new Dictionary<BuffKey, BuffKey>();
 	readonly Dictionary<SkillKey, int> dictSkillCharge = new Dictionary<SkillKey, int>();
+
+	// The buffs that act once a second, the time to the next tick, to the next action, and how long it stays stiff.
+	static readonly BuffKey[] arrTickBuff = { BuffKey.eRegen, BuffKey.eVamp, BuffKey.ePoison, BuffKey.eCorpsebomb };
+	float fTickTimer;
+	float fAttackTimer;
+	float fStiffTime;
+	// Actions a second.
+	float fAttackSpeed = 1f;
 
 	// What the unit's skills and equipment add; 0 or false is none.
 	public int nAttackRepeatBonus;
@@ -128,10 +137,27 @@ public class Unit : MonoBehaviour
 		dictSkillCharge.Clear();
 		GetStat();
 		fCurrentHP = isMW ? GC.current.fMWHP : fFixMaxHP;
+		fTickTimer = fAttackTimer = fStiffTime = 0f;
+		// A hero joins the battle's lists itself; the rooms add the monsters they create.
+		if (isHero)
+		{
+			pageDefence.obj.listAllUnit.Add(this);
+			pageDefence.obj.listAllHero.Add(this);
+		}
 	}
 
 	public void GetStat()
 	{
+		// A hero's stats are the night's hero stats scaled by its kind: base 100 HP and 10 attack are the night's values.
+		if (isHero)
+		{
+			UnitData dataUnit = BData.GetUnit(sUnitID);
+			fFixMaxHP = GC.fHeroHealth * dataUnit.fHPBase / 100f;
+			fFixAtk = GC.fHeroAttack * dataUnit.fATKBase / 10f;
+			fFixDef = dataUnit.fDEFBase;
+			fAttackSpeed = GC.fHeroSpeed;
+			return;
+		}
 		PlayerMonsterData data = isMW ? GC.current.dataMW : GC.GetPlayerMonster(uID);
 		BattleStat stat = data != null
 			? GC.GetBaseStat(data, data.bUpgrade, data.nUpgrade, isMW)
@@ -147,24 +173,94 @@ public class Unit : MonoBehaviour
 		fCurrentHP = isMW ? Mathf.Min(GC.current.fMWHP, fFixMaxHP) : Mathf.Min(fCurrentHP, fFixMaxHP);
 	}
 
+	/// <summary>
+	/// The battle's clock for this unit: buff ticks once a second, charged skills when full, and an
+	/// action each 1/fAttackSpeed seconds while an enemy stands in its room.
+	/// </summary>
+	protected virtual void Update()
+	{
+		if (!isFighting)
+			return;
+		fTickTimer += Time.deltaTime;
+		if (fTickTimer >= 1f)
+		{
+			fTickTimer -= 1f;
+			foreach (BuffKey eBuff in arrTickBuff)
+				if (!isDead && CheckBuff(eBuff))
+					pageDefence.obj.OnBuffActive(this, eBuff);
+		}
+		foreach (SkillKey eSkill in listSkill.ToArray())
+		{
+			int nCharge = BData.GetSkill(eSkill).nCharge;
+			if (!isDead && nCharge > 0 && GetSkillCharge(eSkill) >= nCharge)
+				pageDefence.obj.OnActiveSkill(this, eSkill);
+		}
+		if (fStiffTime > 0f)
+		{
+			fStiffTime -= Time.deltaTime;
+			return;
+		}
+		isBattle = !isDead && !isMoving && HasEnemy();
+		if (!isBattle)
+			return;
+		fAttackTimer += Time.deltaTime * fAttackSpeed;
+		if (fAttackTimer >= 1f)
+		{
+			fAttackTimer = 0f;
+			pageDefence.obj.OnUnitAction(this, SkillKey.eAttack);
+		}
+	}
+
+	// The night battle runs while its screen is up, heroes are left and the demon lord lives.
+	protected bool isFighting
+	{
+		get
+		{
+			pageDefence page = pageDefence.obj;
+			return !isDead && page != null && GC.eDungeonUIType == UIActionType.eBattle && page.goUIBattle.activeSelf
+				&& !page.bClearHero && page.MWUnit != null && !page.MWUnit.isDead;
+		}
+	}
+
+	// A living enemy in the unit's room.
+	protected bool HasEnemy()
+	{
+		if (nowArea == null || nowArea.scRoom == null)
+			return false;
+		return (isHero ? nowArea.scRoom.listMonster : nowArea.scRoom.listHero).Exists(u => !u.isDead);
+	}
+
+	/// <summary>
+	/// eNone stops the unit where it is (the demon lord has fallen); eDead is the dead unit's state.
+	/// </summary>
 	public void SetState(State eNextState, Unit target)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		eState = eNextState;
+		isBattle = false;
+		isMoving = false;
 	}
 
 	public void SetAttackMotion(bool bAttack = true)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		UnitData data = BData.GetUnit(sUnitID);
+		if (srChildSprite != null)
+			srChildSprite.sprite = bAttack ? data.imgAtk : data.imgIdle;
 	}
 
 	public void SetExecuted()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		SetDamage(fCurrentHP, true);
 	}
 
 	public void SetStiffTime(float fTime)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		fStiffTime = Mathf.Max(fStiffTime, fTime);
+	}
+
+	// The unit can be clicked: a readied power is cast at it.
+	public void OnClick()
+	{
+		pageDefence.obj.OnUnitClick(this);
 	}
 
 	public void PlayBeyondAnimation()
@@ -176,14 +272,29 @@ public class Unit : MonoBehaviour
 	{
 		if (listImmune.Contains(eKey) || nStack <= 0)
 			return;
+		// The night's goddess turns some buffs of each side into others.
+		if (pageDefence.obj != null)
+		{
+			Dictionary<BuffKey, BuffKey> dictSide = isHero ? pageDefence.obj.dictReplaceHeroBuff : pageDefence.obj.dictReplaceMonsterBuff;
+			if (dictSide.ContainsKey(eKey))
+				eKey = dictSide[eKey];
+		}
 		if (dictReplace.ContainsKey(eKey))
 			eKey = dictReplace[eKey];
+		// An Immune stack stops one debuff.
+		if (BData.IsDebuff(eKey) && CheckBuff(BuffKey.eImmune))
+		{
+			ReduceBuff(BuffKey.eImmune, 1);
+			return;
+		}
 		if (!dictBuff.ContainsKey(eKey))
 		{
 			dictBuff.Add(eKey, 0);
 			listUnitBuff.Add(eKey);
 		}
 		dictBuff[eKey] += nStack;
+		if (bShow && pageDefence.obj != null)
+			pageDefence.obj.ShowBuffText(eKey, (int)nStack, (int)dictBuff[eKey], this);
 	}
 
 	public void AddBuff(BuffKey eKey, float fStack)
@@ -195,12 +306,12 @@ public class Unit : MonoBehaviour
 	{
 		SkillData data = BData.GetSkill(eKey);
 		for (int i = 0; i < data.arrBuffKey.Length; i++)
-			AddBuff(data.arrBuffKey[i], data.arrBuffValue[i]);
+			AddBuff(data.arrBuffKey[i], data.arrBuffValue[i] + data.arrBuffAtkFac[i] * (caster != null ? caster.fFixAtk : 0f));
 	}
 
 	public void AddBuff(BookKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		throw new NotImplementedException("Popups, menus and the tutorial");
 	}
 
 	public void AddBuff(PowerKey eKey)
@@ -243,6 +354,8 @@ public class Unit : MonoBehaviour
 		if (!dictBuff.ContainsKey(eKey))
 			return;
 		dictBuff[eKey] -= nStack;
+		if (bShow && pageDefence.obj != null)
+			pageDefence.obj.ShowBuffText(eKey, -(int)nStack, (int)Math.Max(dictBuff[eKey], 0), this);
 		if (dictBuff[eKey] <= 0)
 			RemoveBuffByType(eKey);
 	}
@@ -268,29 +381,90 @@ public class Unit : MonoBehaviour
 		dictReplace.Clear();
 	}
 
+	/// <summary>
+	/// Takes the damage (a negative one heals, up to the maximum): Armor stacks soak it first unless it is true
+	/// damage. Returns the HP lost; at 0 HP the unit dies.
+	/// </summary>
 	public float SetDamage(float fDamage, bool bTrueDamage = false, bool bShow = false)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		if (isDead)
+			return 0f;
+		long nBlock = 0;
+		if (fDamage > 0f && !bTrueDamage && CheckBuff(BuffKey.eArmor))
+		{
+			nBlock = Math.Min(GetBuffStack(BuffKey.eArmor), (long)Mathf.CeilToInt(fDamage));
+			ReduceBuff(BuffKey.eArmor, nBlock);
+			fDamage = Mathf.Max(0f, fDamage - nBlock);
+		}
+		fDamage = fDamage > 0f ? Mathf.Min(fDamage, fCurrentHP) : Mathf.Max(fDamage, fCurrentHP - fFixMaxHP);
+		fCurrentHP -= fDamage;
+		if (isMW)
+		{
+			GC.current.fMWHP = fCurrentHP;
+			pageDefence.obj.bRefreshTopbar = true;
+		}
+		if (isHero && fDamage > GC.fHighestDmg)
+			GC.fHighestDmg = fDamage;
+		pageDefence.obj.ShowBattleText(fDamage, nBlock, 1, this);
+		if (fCurrentHP <= 0f)
+			Dead();
+		return fDamage;
 	}
 
+	// The page hears of the death first; a hero leaves the field a moment later, the demon lord's fall ends the run.
+	void Dead()
+	{
+		isDead = true;
+		SetState(State.eDead, null);
+		if (srChildSprite != null)
+			srChildSprite.sprite = BData.GetUnit(sUnitID).imgDie;
+		pageDefence.obj.OnUnitDead(this);
+		if (isHero)
+			StartCoroutine(WaitAndDestroy());
+		else if (isMW)
+			pageDefence.obj.GameOver();
+	}
+
+	IEnumerator WaitAndDestroy()
+	{
+		yield return new WaitForSeconds(0.5f);
+		pageDefence.obj.OnHeroDestroy(this);
+	}
+
+	/// <summary>
+	/// The unit's attack with its Rage stacks added; Weak takes a quarter off.
+	/// </summary>
 	public float CalcGiveDamage(SkillKey eKey, Unit target)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		float fDamage = fFixAtk + GetBuffStack(BuffKey.eRage);
+		if (CheckBuff(BuffKey.eWeak))
+			fDamage *= 0.75f;
+		return fDamage;
 	}
 
+	/// <summary>
+	/// A Block stack stops one single-target hit; an area hit goes past it. Defence takes its value off, down to 1.
+	/// </summary>
 	public float CalcTakeDamage(float fDamage, SkillKey eKey = SkillKey.eNone, bool bArea = false)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		if (fDamage <= 0f)
+			return 0f;
+		if (!bArea && CheckBuff(BuffKey.eBlock))
+		{
+			ReduceBuff(BuffKey.eBlock, 1);
+			return 0f;
+		}
+		return Mathf.Max(1f, fDamage - fFixDef);
 	}
 
 	public float CalcGiveHeal(float fHeal, SkillKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		return fHeal;
 	}
 
 	public float CalcTakeHeal(float fHeal, SkillKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		return isDead ? 0f : fHeal;
 	}
 
 	public float GetSkillValue01(SkillKey eKey)
@@ -315,7 +489,7 @@ public class Unit : MonoBehaviour
 
 	public float GetSkillValueAtk(SkillKey eKey)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		return CheckSkill(eKey) ? BData.GetSkill(eKey).fAtkFac : 0f;
 	}
 
 	public int GetSkillCharge(SkillKey eKey)
@@ -336,36 +510,52 @@ public class Unit : MonoBehaviour
 
 	public void OnStartAction()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		isBattle = true;
 	}
 
+	// Each action wears off one stack of what held it: Stun and Entangle.
 	public void OnUnitEndAction()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		ReduceBuff(BuffKey.eStun, 1);
+		ReduceBuff(BuffKey.eEntangle, 1);
 	}
 
+	// An attack made and a hit dealt charge the skills that charge on dealing.
 	public void OnAttack()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		ChargeSkills(SkillType.eDmgNDeal);
 	}
 
 	public void OnDealDamage()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		ChargeSkills(SkillType.eDmgNDeal);
 	}
 
+	void ChargeSkills(SkillType eType)
+	{
+		foreach (SkillKey eSkill in listSkill)
+		{
+			SkillData data = BData.GetSkill(eSkill);
+			if (data.eType == eType && data.nCharge > 0)
+				AddSkillCharge(eSkill);
+		}
+	}
+
+	// Half an action sooner.
 	public void AddAttackTimer()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		fAttackTimer += 0.5f;
 	}
 
+	// A death in the dungeon charges the skills that charge on one.
 	public void OnActiveSkillDungeonDead()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		ChargeSkills(SkillType.eDungeonDead);
 	}
 
-	public bool CheckEquipment(int nSlot)
+	public bool CheckEquipment(int nID)
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		PlayerMonsterData data = isMW ? GC.current.dataMW : GC.GetPlayerMonster(uID);
+		return data != null && data.listNewEquipment.Exists(eq => eq.sID == nID);
 	}
 }

@@ -18,6 +18,11 @@ public partial class pageDefence : UIMgr
 			case "MonsterBatch":
 				SaveMonsterBatch(true);
 				break;
+			// The rewards left are given up.
+			case "NextDay":
+				bBattleRewardEnd = true;
+				NextScene(true);
+				break;
 		}
 	}
 }

@@ -20,8 +20,10 @@ static class Scenes
 		GC.listWaitMessage.Clear();
 		Engine.dictScene["1_Title"] = new[] { typeof(SaveManager), typeof(pageTitle) };
 		Engine.dictScene["2_Defence"] = new[] { typeof(pageDefence), typeof(Shutter), typeof(GetRelic) };
-		// The defence scene holds four message boxes at the top.
+		// The defence scene holds four message boxes at the top, and a first item in the pools the code starts empty.
 		Engine.dictListSize["pageDefence.listMessageBox"] = 4;
+		foreach (string strPool in new[] { "listBattleText", "listBuffText", "listGameMsgBox", "listSelectedRoomExchangeItem" })
+			Engine.dictListSize["pageDefence." + strPool] = 1;
 	}
 
 	/// <summary>The title scene with its SaveManager, tapped once: a new run.</summary>

@@ -13,7 +13,8 @@ namespace UnityEngine
 	{
 		/// <summary>Scene name to the components of its root objects, one root object each.</summary>
 		public static readonly Dictionary<string, Type[]> dictScene = new Dictionary<string, Type[]>();
-		/// <summary>How many items a scene's list field ("Type.field") holds where the code reads fixed places of it; others hold one.</summary>
+		/// <summary>How many items the scene gives a list field ("Type.field") that the code reads at fixed places or
+		/// initialises empty; the scene's items replace the empty list, as Unity's data does. Other null lists get one.</summary>
 		public static readonly Dictionary<string, int> dictListSize = new Dictionary<string, int>();
 		public static float fStep = 1f / 60f;
 

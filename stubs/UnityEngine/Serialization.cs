@@ -76,10 +76,11 @@ namespace UnityEngine
 					continue;
 				}
 				var typeElement = ElementType(f.FieldType);
-				// A list the code creates itself is the component's own; the scene fills only the null ones.
-				if (typeElement == null || !typeof(Object).IsAssignableFrom(typeElement) || value != null)
+				// A list the code creates itself is the component's own, unless the scene table names it; else only null ones are filled.
+				bool bNamed = Engine.dictListSize.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int nSize);
+				if (typeElement == null || !typeof(Object).IsAssignableFrom(typeElement) || (value != null && !(bNamed && ((ICollection)value).Count == 0)))
 					continue;
-				if (!Engine.dictListSize.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int nSize)) nSize = 1;
+				if (!bNamed) nSize = 1;
 				var collection = f.FieldType.IsArray ? (object)Array.CreateInstance(typeElement, nSize) : Activator.CreateInstance(f.FieldType);
 				for (int i = 0; i < nSize; i++)
 				{
