@@ -223,7 +223,20 @@ public partial class GC
 	}
 	public static PlayerMonsterData AddMonsterExpFromStore(PlayerMonsterData data) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
 	public static void ChangeEquipmentUnit(PlayerMonsterData dataFrom, PlayerMonsterData dataTo) { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }
-	public static PlayerEquipmentData CreateNewPlayerEquipment(bool bRare, List<short> listExcept = null) { throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters"); }
+
+	/// <summary>
+	/// A random piece of equipment, rare (grade 3 and up) or common, other than those excepted while others are left.
+	/// </summary>
+	public static PlayerEquipmentData CreateNewPlayerEquipment(bool bRare, List<short> listExcept = null)
+	{
+		List<EquipmentData> list = BData.dictEquipment.Values.Where(data => (data.byGrade >= 3) == bRare).ToList();
+		if (listExcept != null && list.Exists(data => !listExcept.Contains(data.sID)))
+			list.RemoveAll(data => listExcept.Contains(data.sID));
+		PlayerEquipmentData dataNew = new PlayerEquipmentData();
+		dataNew.sID = list[GetRandom(0, list.Count)].sID;
+		return dataNew;
+	}
+
 	public static bool CheckSpecialModiMonster(short sID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
 	public static void MakeSpecialModiMonster(short sID, List<PlayerMonsterData> listMaterial) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
 	public static bool IsSkinMatch(UnitSkinKey eSkin, short sID) { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }

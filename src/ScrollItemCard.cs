@@ -161,13 +161,15 @@ public class ScrollItemCard : MonoBehaviour
 		gameObject.SetActive(false);
 	}
 
+	// The relic lost shows a second and goes.
 	public void ShowDisappearRelic()
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		gameObject.SetActive(true);
+		StartCoroutine(HideAfter(1f));
 	}
 
 	public void ShowTooltip()
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		GC.SetTooltip(strTooltip, rtTransform, rtTransform.parent as RectTransform);
 	}
 }
