@@ -32,7 +32,7 @@ public static partial class BData
 	public static Dictionary<short, TortureEffectData> dictTortureEffect = Load<Dictionary<short, TortureEffectData>>("TortureEffect");
 
 	static readonly Dictionary<PowerKey, PowerData> dictPower = Load<List<PowerData>>("Power").ToDictionary(data => data.eID);
-	static readonly Dictionary<SkillKey, SkillData> dictSkill = Load<List<SkillData>>("Skill").ToDictionary(data => data.eID);
+	public static readonly Dictionary<SkillKey, SkillData> dictSkill = Load<List<SkillData>>("Skill").ToDictionary(data => data.eID);
 	static readonly Dictionary<MawangKey, MawangData> dictMawang = Load<List<MawangData>>("Mawang").ToDictionary(data => data.eID);
 	static readonly Dictionary<EventKey, EventData> dictEvent = Load<List<EventData>>("Event").ToDictionary(data => data.eKey);
 	static readonly Dictionary<EventKey, StartOptionData> dictStartOption = Load<List<StartOptionData>>("StartOption").ToDictionary(data => data.eKey);

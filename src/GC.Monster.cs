@@ -221,8 +221,24 @@ public partial class GC
 	{
 		current.dictMWStat[eKey] = (current.dictMWStat.ContainsKey(eKey) ? current.dictMWStat[eKey] : 0) + nValue;
 	}
-	public static PlayerMonsterData AddMonsterExpFromStore(PlayerMonsterData data) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static void ChangeEquipmentUnit(PlayerMonsterData dataFrom, PlayerMonsterData dataTo) { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }
+
+	// The dealer's level-up: the exp of one level, spent at once.
+	public static PlayerMonsterData AddMonsterExpFromStore(PlayerMonsterData data)
+	{
+		data.nNewExp += CalcNeedExpMonster(data.nLevel, data.byGrade);
+		AutoLevelUpMonster(data, true);
+		return data;
+	}
+
+
+	// The two monsters swap their equipment.
+	public static void ChangeEquipmentUnit(PlayerMonsterData dataFrom, PlayerMonsterData dataTo)
+	{
+		List<PlayerEquipmentData> list = dataFrom.listNewEquipment;
+		dataFrom.listNewEquipment = dataTo.listNewEquipment;
+		dataTo.listNewEquipment = list;
+	}
+
 
 	/// <summary>
 	/// A random piece of equipment, rare (grade 3 and up) or common, other than those excepted while others are left.
@@ -239,12 +255,28 @@ public partial class GC
 
 	public static bool CheckSpecialModiMonster(short sID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
 	public static void MakeSpecialModiMonster(short sID, List<PlayerMonsterData> listMaterial) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static bool IsSkinMatch(UnitSkinKey eSkin, short sID) { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }
+
+	// A skin fits the unit it was made for.
+	public static bool IsSkinMatch(UnitSkinKey eSkin, short sID)
+	{
+		return BData.GetUnitSkinData(eSkin).sUnitID == sID;
+	}
+
 	public static long CalcNeedExpUserRebirth(int nLv) { throw new NotImplementedException("Popups, menus and the tutorial"); }
 	public static long CalcNeedExpMawangRebirth(int nLv) { throw new NotImplementedException("Popups, menus and the tutorial"); }
 	public static float GetMWBeyondValue(BeyondTSKey eKey, int nValue) { throw new NotImplementedException("Popups, menus and the tutorial"); }
-	public static List<SkillKey> listPossibleSkill { get { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); } }
-	public static int GetChangeUnitSkillPrice(int nCount) { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }
+
+	// The skills a monster can learn: every skill but the plain attack and those the run has banned.
+	public static List<SkillKey> listPossibleSkill
+	{
+		get { return BData.dictSkill.Keys.Where(e => e != SkillKey.eAttack && !current.listBanUnlockSkill.Contains(e)).ToList(); }
+	}
+
+	// Each skill changed costs more the more the run has changed already.
+	public static int GetChangeUnitSkillPrice(int nCount)
+	{
+		return nCount * (20 + 10 * GetInt(ValueKey.eChangeUnitSkill));
+	}
 
 	#region Prisoners
 	public static PlayerPrisonerData GetPlayerPrisoner(long uID)

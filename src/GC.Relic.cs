@@ -189,7 +189,20 @@ public partial class GC
 	{
 		return Mathf.RoundToInt(GetGoddessValue01(eType));
 	}
-	public static int AddHeroUpgrade(HeroUpgradeKey eKey) { throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade"); }
+
+	/// <summary>
+	/// The heroes take the upgrade card from now on. Returns what the page does next: 0, go on (the card
+	/// changes neither the dungeon nor the monsters).
+	/// </summary>
+	public static int AddHeroUpgrade(HeroUpgradeKey eKey)
+	{
+		PlayerHeroUpgradeData data = new PlayerHeroUpgradeData();
+		data.eKey = eKey;
+		current.dictHeroUpgrade.Add(AddLong(ValueKey.eHeroUpgradeUID), data);
+		RefreshHeroUpgrade();
+		return 0;
+	}
+
 	// The hero-upgrade cards the heroes hold, by what they do.
 	static Dictionary<HeroUpgradeCmd, List<HeroUpgradeKey>> dictHeroUpgradeByCmd = new Dictionary<HeroUpgradeCmd, List<HeroUpgradeKey>>();
 

@@ -174,6 +174,12 @@ public partial class GC
 		foreach (Area area in pageDefence.obj.dictArea.Values)
 			area.isAdjacentAlter = listAdjacentAlter.Contains(area.uAreaUID);
 	}
-	public static PlayerAreaData AddRoomExpFromStore(PlayerAreaData data) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	// The dealer's level-up of a room: the exp of one level, spent at once.
+	public static PlayerAreaData AddRoomExpFromStore(PlayerAreaData data)
+	{
+		AddExpPlayerRoom(data, CalcNeedExpRoom(data.eRoomID, data.nLevel));
+		AutoLevelUpRoom(data);
+		return data;
+	}
 	public static void MakeSpecialModiRoom(RoomKey eRoom, List<PlayerAreaData> listMaterial) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
 }

@@ -169,14 +169,28 @@ public partial class GC
 		return Math.Floor(fValue).ToString("N0", CultureInfo.InvariantCulture);
 	}
 
+	/// <summary>
+	/// The tooltip of a card: strText lists, comma-separated, skill keys ("SkillKeyeX"), relic keys ("RelicKeyeX")
+	/// or plain text, each a line.
+	/// </summary>
 	public static void SetTooltip(string strText, RectTransform rtTarget, RectTransform rtParent, bool bUp = false, RectTransform rtBoard = null)
 	{
-		throw new NotImplementedException("Popups, menus and the tutorial");
+		List<string> listLine = new List<string>();
+		foreach (string str in strText.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+		{
+			if (str.StartsWith("SkillKey"))
+				listLine.Add(BData.GetStrings(BData.GetSkill((SkillKey)Enum.Parse(typeof(SkillKey), str.Substring(8))).strName));
+			else if (str.StartsWith("RelicKey"))
+				listLine.Add(GetRelicDesc((RelicKey)Enum.Parse(typeof(RelicKey), str.Substring(8))));
+			else
+				listLine.Add(BData.GetStrings(str));
+		}
+		Tooltip.Show(string.Empty, string.Join("\n", listLine), rtParent);
 	}
 
 	public static void SetSimpleTooltip(string strName, string strDesc, RectTransform rtTarget, RectTransform rtParent, bool bUp, RectTransform rtBoard)
 	{
-		throw new NotImplementedException("Popups, menus and the tutorial");
+		Tooltip.Show(strName, strDesc, rtParent);
 	}
 	#endregion
 }

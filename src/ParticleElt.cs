@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -8,6 +7,7 @@ public class ParticleElt : MonoBehaviour
 {
 	public void Play(Vector2 vPos)
 	{
-		throw new NotImplementedException("Monster screens: list, compose, demon-lord compose, equipment, skill change, level-up, hero upgrade");
+		transform.position = vPos;
+		gameObject.SetActive(true);
 	}
 }

@@ -55,12 +55,62 @@ public class ScrollItemCard : MonoBehaviour
 	{
 		if (!btnCard.enabled || !btnCard.interactable)
 			return;
+		pageDefence page = pageDefence.obj;
+		// A result of the choice compose is chosen on the compose screen itself.
+		if (eCmd == CardCmd.eMonComposeChoice)
+		{
+			page.AllCardUnClick();
+			isClick = true;
+			page.SelectMonComposeChoice(dataPlayerMonster, true);
+			return;
+		}
+		if (eCmd == CardCmd.eMonComposeItem || eCmd == CardCmd.eMWComposeItem)
+		{
+			PickMaterial(page);
+			return;
+		}
+		// The equipment swap takes two monsters; a chosen one is let go from its slot.
+		if (eCmd == CardCmd.eEquipChangeItem)
+		{
+			page.SelectEquipmentChangeUnit(dataPlayerMonster);
+			return;
+		}
+		if (this == page.itemEquipChangeFirst || this == page.itemEquipChangeSecond)
+		{
+			page.RemoveEquipmentChangeUnit(this);
+			return;
+		}
 		if (eSelectType == ItemType.eNone)
 			throw new NotImplementedException("Popups, menus and the tutorial");
-		pageDefence.obj.AllCardUnClick();
+		page.AllCardUnClick();
 		isClick = true;
-		pageDefence.obj.SetSelectItem(eSelectType, objSelect);
-		pageDefence.obj.goCardSelectSave.SetActive(true);
+		page.SetSelectItem(eSelectType, objSelect);
+		// Each card screen has its own confirm button.
+		GameObject goConfirm = GC.eDungeonUIType == UIActionType.eCompareAndList ? page.goMWComposeConfirm
+			: GC.eDungeonUIType == UIActionType.eViewCardList ? page.goPlayerCardListSelect : page.goCardSelectSave;
+		goConfirm.SetActive(true);
+	}
+
+	/// <summary>
+	/// A compose material is picked, or let go: two at most; the confirm shows when the materials are complete.
+	/// </summary>
+	void PickMaterial(pageDefence page)
+	{
+		List<PlayerMonsterData> list = page.listComposeMon;
+		if (list.Contains(dataPlayerMonster))
+			list.Remove(dataPlayerMonster);
+		else if (list.Count < 2)
+			list.Add(dataPlayerMonster);
+		isClick = list.Contains(dataPlayerMonster);
+		bool bMonster = eCmd == CardCmd.eMonComposeItem;
+		page.SetTopDesc(true, BData.GetStrings(bMonster ? "UI0148" : "UI0155").Replace("[V1]", list.Count.ToString()).Replace("[V2]", "2"));
+		if (bMonster)
+		{
+			page.SortMonsterComposeList(true);
+			page.goMonsterComposeSelect.SetActive(list.Count == 2);
+		}
+		else
+			page.goMWComposeConfirm.SetActive(list.Count > 0);
 	}
 
 	public void OnUnClick()
@@ -109,9 +159,11 @@ public class ScrollItemCard : MonoBehaviour
 		Show(eCmd, GC.GetBookName(eKey, true), GC.GetBookDesc(eKey), ItemType.eBook, eKey);
 	}
 
+	// The choice of the plain compose, whose result is drawn.
 	public void InitMonComposeCard(CardCmd eCmd)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		dataPlayerMonster = null;
+		Show(eCmd, BData.GetStrings("ui_mon_compose_random"), "");
 	}
 
 	public void InitUnitCardForDic(UnitData data, float fScale = 1f, bool bPrisoner = false, bool bFallen = false, bool bLock = false)
@@ -134,14 +186,15 @@ public class ScrollItemCard : MonoBehaviour
 		Show(CardCmd.None, BData.GetStrings(data.strName), "HP " + data.nHP + " ATK " + data.nAttack + " DEF " + data.nDefence);
 	}
 
+	// What the card's change makes of it.
 	public void SetUnitCompareDesc(PlayerMonsterData dataBefore, PlayerMonsterData dataAfter)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		btnCard.GetComponent<Text>().text += "\nLv" + dataBefore.nLevel + " > Lv" + dataAfter.nLevel;
 	}
 
 	public void SetRoomCompareDesc(PlayerAreaData dataBefore, PlayerAreaData dataAfter)
 	{
-		throw new NotImplementedException("Reward cards, relics, building rooms and placing monsters");
+		btnCard.GetComponent<Text>().text += "\nLv" + dataBefore.nLevel + " > Lv" + dataAfter.nLevel;
 	}
 
 	/// <summary>

@@ -1,4 +1,3 @@
-using System;
 using CC;
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,5 +20,14 @@ public class ScrollItemHeroUpgrade : MonoBehaviour
 		gameObject.SetActive(true);
 		btnCard.GetComponent<Text>().text = BData.GetStrings(BData.GetHeroUpgradeData(eKey).strName);
 		btnCard.interactable = bClick;
+	}
+
+	// Picking the card offers to confirm it.
+	public void OnClick()
+	{
+		if (!btnCard.interactable)
+			return;
+		isClick = true;
+		pageDefence.obj.SetSelectHeroUpgrade(this);
 	}
 }

@@ -6,5 +6,7 @@ namespace CC
 	public class UnitSkinData
 	{
 		public string strController;
+		// The unit it is made for.
+		public short sUnitID;
 	}
 }

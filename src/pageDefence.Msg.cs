@@ -1,3 +1,5 @@
+using CC;
+
 /// <summary>
 /// The answers to the message boxes the defence page asks, by their command.
 /// </summary>
@@ -17,6 +19,18 @@ public partial class pageDefence : UIMgr
 				break;
 			case "MonsterBatch":
 				SaveMonsterBatch(true);
+				break;
+			// A card screen left without its choice.
+			case "SkipMonEquipSet":
+			case "SkipMWCompose":
+			case "SkipMonCompose":
+			case "SkipUnitSkillChange":
+			case "NoneMonsterLvUp":
+			case "NoneRoomLvUp":
+			case "NoneMonEquipChange":
+			case "SkipRewardSelect":
+				eNowSceneTypeSub = SceneType.eNone;
+				NextScene(true);
 				break;
 			// The rewards left are given up.
 			case "NextDay":
