@@ -58,16 +58,23 @@ public partial class GC
 	public static ObscuredLong uRefSoul;
 	public static ObscuredInt nRefDay;
 
+	// The defence page redraws its top bar when gold or soul change.
+	static void RefreshTopBar()
+	{
+		if (pageDefence.obj != null)
+			pageDefence.obj.bRefreshTopbar = true;
+	}
+
 	public static long nGold
 	{
 		get { return GetLong(ValueKey.eGold); }
-		set { SetLong(ValueKey.eGold, value); nRefGold = value; }
+		set { SetLong(ValueKey.eGold, value); nRefGold = value; RefreshTopBar(); }
 	}
 
 	public static long uSoul
 	{
 		get { return GetLong(ValueKey.eSoul); }
-		set { SetLong(ValueKey.eSoul, value); uRefSoul = value; }
+		set { SetLong(ValueKey.eSoul, value); uRefSoul = value; RefreshTopBar(); }
 	}
 
 	public static int nDay
