@@ -1,4 +1,3 @@
-using System;
 using CC;
 using UnityEngine;
 using UnityEngine.UI;
@@ -31,12 +30,47 @@ public class ActionCard : MonoBehaviour
 		gameObject.SetActive(true);
 	}
 
+	/// <summary>
+	/// A tree card is picked for the day; a dark dealer's or a dungeon card's action opens its screen.
+	/// </summary>
 	public void OnClick()
 	{
 		if (!btnCard.interactable)
 			return;
-		if (eCmd != CardCmd.eActionSelect)
-			throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
-		pageDefence.obj.selectActionTree(data.eKey, nX, nY, nLoc);
+		pageDefence page = pageDefence.obj;
+		switch (eCmd)
+		{
+			case CardCmd.eActionSelect:
+				page.selectActionTree(data.eKey, nX, nY, nLoc);
+				break;
+			case CardCmd.eConsciousness:
+			case CardCmd.eDecadence:
+			case CardCmd.eSacrifice:
+				page.SettingUI(UIActionType.eDarkDealerSub);
+				page.InitDarkDealer(eCmd == CardCmd.eConsciousness ? CardCmd.eMonConsciousness : eCmd == CardCmd.eDecadence ? CardCmd.ePrisonerDeca : CardCmd.ePrisonerSacrifice);
+				break;
+			// The demon lord rests: a third of his HP back, and the no-rest quest is lost.
+			case CardCmd.eRest:
+				GC.HealMawangByRate(0.3f);
+				GC.SetLog(LogKey.eNoRestDays, 0);
+				GC.SetQuestFail(QuestType.eSurvivalNoRest);
+				page.NextScene(true);
+				break;
+			case CardCmd.eRoomUpgrade:
+				page.SettingUI(UIActionType.eRoomUpgrade);
+				break;
+			case CardCmd.eMonUpgrade:
+				page.InitPlayerCardList(CardCmd.eMonUpgrade);
+				break;
+			case CardCmd.eReadBook:
+				((PopupBook)UIMgr.AddPage("PopupBook")).Init(true);
+				break;
+			case CardCmd.eTorture:
+				page.SettingUI(UIActionType.eTorture);
+				break;
+			case CardCmd.eRoomExchange:
+				page.SettingUI(UIActionType.eRoomExchange);
+				break;
+		}
 	}
 }

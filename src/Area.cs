@@ -62,17 +62,32 @@ public class Area : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A click on the area: on the building screen it takes the room card, on the placing screen the monster.
+	/// A click on the area: on the building screen it takes the room card, on the placing screen the monster;
+	/// on the room screens it picks the room to exchange, to upgrade, or as a material.
 	/// </summary>
 	public void OnClick()
 	{
-		if (GC.eDungeonUIType == UIActionType.eDungeonSet)
-			pageDefence.obj.SetBuildArea(uAreaUID);
-		else if (GC.eDungeonUIType == UIActionType.eMonsterSet)
+		pageDefence page = pageDefence.obj;
+		switch (GC.eDungeonUIType)
 		{
-			OnAutoMonsterBatch();
-			pageDefence.obj.RefreshBatchMonster();
-			pageDefence.obj.RefreshBatchMonsterListSort(false);
+			case UIActionType.eDungeonSet:
+				page.SetBuildArea(uAreaUID);
+				break;
+			case UIActionType.eMonsterSet:
+				OnAutoMonsterBatch();
+				page.RefreshBatchMonster();
+				page.RefreshBatchMonsterListSort(false);
+				break;
+			case UIActionType.eRoomExchange:
+				page.SelectExchangeRoom(uAreaUID);
+				break;
+			case UIActionType.eRoomUpgrade:
+				page.SelectRoomUpgrade(uAreaUID);
+				break;
+			case UIActionType.eRoomSpecialModi:
+				if (scRoom != null)
+					page.SelectSpecialModiMaterial(uAreaUID);
+				break;
 		}
 	}
 }

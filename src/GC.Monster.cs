@@ -253,8 +253,28 @@ public partial class GC
 		return dataNew;
 	}
 
-	public static bool CheckSpecialModiMonster(short sID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static void MakeSpecialModiMonster(short sID, List<PlayerMonsterData> listMaterial) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+
+	// A special monster is made once: refused while the run holds one.
+	public static bool CheckSpecialModiMonster(short sID)
+	{
+		return GetPlayerMonsterList(false).Exists(data => data.sID == sID);
+	}
+
+	/// <summary>
+	/// The materials make the special monster, for the dealer's price; it goes to the placing screen.
+	/// </summary>
+	public static void MakeSpecialModiMonster(short sID, List<PlayerMonsterData> listMaterial)
+	{
+		foreach (PlayerMonsterData data in listMaterial)
+			RemovePlayerMonster(data.uID, false);
+		PlayerMonsterData dataNew = CreateNewPlayerMonster(GetNewPlayerMonsterData(sID, 0), false);
+		nGold -= GetStorePrice(ActionStoreKey.eMonModi);
+		AddLog(LogKey.eSpecialModiMonOneGame, 1);
+		pageDefence.obj.ShowCombineMonsters(listMaterial, dataNew);
+		pageDefence.obj.RefreshBatchMonster();
+		pageDefence.obj.SettingUI(UIActionType.eMonsterSet);
+	}
+
 
 	// A skin fits the unit it was made for.
 	public static bool IsSkinMatch(UnitSkinKey eSkin, short sID)
@@ -331,12 +351,75 @@ public partial class GC
 	{
 		get { return current.dictAreaBlueprint.Values.Where(data => BData.GetRoom(data.eRoomID).bPrison).Sum(data => (int)(BData.GetRoom(data.eRoomID).fValue01 + BData.GetRoom(data.eRoomID).fGrow01 * data.nLevel)); }
 	}
-	public static int GetTortureTerm(TortureToolKey eKey, long uMonsterID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static bool GetExperienceTorture(short sID, TortureToolKey eKey) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static float GetTortureDmgValue(TortureToolKey eKey, int nEffect, bool bSadism) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static float GetTortureDmgBonus(TortureToolKey eKey) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static int GetConsciousnessPrice(short sID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static int GetDecadencePrice(short sID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static int GetSacrificePrice(short sID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+
+	// A torture takes three days, two with a sadistic torturer.
+	public static int GetTortureTerm(TortureToolKey eKey, long uMonsterID)
+	{
+		PlayerMonsterData data = GetPlayerMonster(uMonsterID);
+		return data != null && data.listSkill.Contains(SkillKey.eSadism) ? 2 : 3;
+	}
+
+	// Whether the tool's effect on that hero is known, and so the damage it will do.
+	public static bool GetExperienceTorture(short sID, TortureToolKey eKey)
+	{
+		return BData.GetTortureEffect(sID, eKey) > 0;
+	}
+
+	// The mental damage by the effect, from immune (1) to best (6); a sadist does half again.
+	public static float GetTortureDmgValue(TortureToolKey eKey, int nEffect, bool bSadism)
+	{
+		float[] arrDmg = { 0f, 0f, 5f, 10f, 20f, 30f };
+		float fDmg = nEffect >= 1 && nEffect <= arrDmg.Length ? arrDmg[nEffect - 1] : 0f;
+		return bSadism ? fDmg * 1.5f : fDmg;
+	}
+
+	public static float GetTortureDmgBonus(TortureToolKey eKey)
+	{
+		return BData.GetTortureToolData(eKey).fDmgBonus;
+	}
+
+	/// <summary>
+	/// A torture begins: the prisoner takes its damage when it ends, and the tool is busy until then.
+	/// </summary>
+	public static void StartTorture(PlayerTortureData data)
+	{
+		PlayerPrisonerData dataPrisoner = GetPlayerPrisoner(data.uPrisonerID);
+		PlayerMonsterData dataMonster = GetPlayerMonster(data.uTortureMonsterID);
+		float fDmg = GetTortureDmgValue(data.eTortureKey, BData.GetTortureEffect(dataPrisoner.sID, data.eTortureKey), dataMonster.listSkill.Contains(SkillKey.eSadism));
+		dataPrisoner.nDmgMental += (int)Math.Round(fDmg * (1f + GetTortureDmgBonus(data.eTortureKey)));
+		data.nEndDay = nDay + GetTortureTerm(data.eTortureKey, data.uTortureMonsterID);
+		current.dictTorture[data.uPrisonerID] = data;
+		current.listUseTortureTool.Add(data.eTortureKey);
+	}
+
+	// The tortures whose day has come end: the prisoner's mental falls and the end is shown at the tree.
+	public static void RefreshTorture()
+	{
+		foreach (PlayerTortureData data in current.dictTorture.Values.Where(data => nDay >= data.nEndDay).ToList())
+		{
+			PlayerPrisonerData dataPrisoner = GetPlayerPrisoner(data.uPrisonerID);
+			dataPrisoner.nMental = Math.Max(0, dataPrisoner.nMental - dataPrisoner.nDmgMental);
+			dataPrisoner.nDmgMental = 0;
+			current.listUseTortureTool.Remove(data.eTortureKey);
+			current.dictTorture.Remove(data.uPrisonerID);
+			dictCompleteTorture[data.uPrisonerID] = data;
+		}
+	}
+
+	// The dark dealer's prices in soul, and the soul a sacrifice gives: more for a higher grade.
+	public static int GetConsciousnessPrice(short sID)
+	{
+		return 10 * (BData.GetUnit(sID).byGrade + 1);
+	}
+
+	public static int GetDecadencePrice(short sID)
+	{
+		return 20 * (BData.GetUnit(sID).byGrade + 1);
+	}
+
+	public static int GetSacrificePrice(short sID)
+	{
+		return 15 * (BData.GetUnit(sID).byGrade + 1);
+	}
 	#endregion
 }

@@ -181,5 +181,20 @@ public partial class GC
 		AutoLevelUpRoom(data);
 		return data;
 	}
-	public static void MakeSpecialModiRoom(RoomKey eRoom, List<PlayerAreaData> listMaterial) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+	/// <summary>
+	/// The material rooms make the special room, for the dealer's price: it stands where the first one stood,
+	/// the others' areas are left empty, and the dealer's store comes back.
+	/// </summary>
+	public static void MakeSpecialModiRoom(RoomKey eRoom, List<PlayerAreaData> listMaterial)
+	{
+		for (int i = 1; i < listMaterial.Count; i++)
+			RemovePlayerArea(listMaterial[i].uID);
+		PlayerAreaData data = CreateNewPlayerRoom(listMaterial[0].uID, GetNewPlayerRoom(eRoom));
+		nGold -= GetStorePrice(ActionStoreKey.eRoomModi);
+		AddLog(LogKey.eSpecialModiRoomOneGame, 1);
+		SetLog(LogKey.eNoSpecialModiRoomDays, 0);
+		pageDefence.obj.RefreshDungeon(false);
+		pageDefence.obj.ShowAcquireRoom(data);
+		pageDefence.obj.SettingUI(UIActionType.eActionDealer);
+	}
 }

@@ -81,9 +81,44 @@ public partial class GC
 	{
 		return BData.dictActionStore[eKey].nPrice;
 	}
-	public static int MonsterSale(List<long> listUID) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static int EquipmentSale(List<PlayerMonsterData> list) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static int GetMonsterSalePrice(PlayerMonsterData data) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
-	public static int GetEquipmentSalePrice(PlayerEquipmentData data) { throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession"); }
+
+	/// <summary>
+	/// The monsters are sold: they leave the run and their price is paid in gold, which is returned.
+	/// </summary>
+	public static int MonsterSale(List<long> listUID)
+	{
+		int nPrice = 0;
+		foreach (long uID in listUID)
+		{
+			nPrice += GetMonsterSalePrice(GetPlayerMonster(uID));
+			RemovePlayerMonster(uID, false);
+		}
+		nGold += nPrice;
+		return nPrice;
+	}
+
+	// The equipment of each monster is sold, as MonsterSale.
+	public static int EquipmentSale(List<PlayerMonsterData> list)
+	{
+		int nPrice = 0;
+		foreach (PlayerMonsterData data in list)
+		{
+			nPrice += GetEquipmentSalePrice(data.listNewEquipment[0]);
+			data.listNewEquipment.RemoveAt(0);
+		}
+		nGold += nPrice;
+		return nPrice;
+	}
+
+	// A higher grade and level sell for more.
+	public static int GetMonsterSalePrice(PlayerMonsterData data)
+	{
+		return 20 * (data.byGrade + 1) + 5 * data.nLevel;
+	}
+
+	public static int GetEquipmentSalePrice(PlayerEquipmentData data)
+	{
+		return 15 * BData.GetEquipment(data.sID).byGrade;
+	}
 	#endregion
 }

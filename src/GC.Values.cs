@@ -80,7 +80,7 @@ public partial class GC
 	public static int nDay
 	{
 		get { return current.nDay; }
-		set { current.nDay = value; nRefDay = value; }
+		set { current.nDay = value; nRefDay = value; RefreshTorture(); }
 	}
 
 	public static int nDungeonMaxSoul

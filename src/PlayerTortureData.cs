@@ -11,5 +11,7 @@ namespace CC
 		public long uPrisonerID;
 		public long uTortureMonsterID;
 		public TortureToolKey eTortureKey;
+		// The day it ends.
+		public int nEndDay;
 	}
 }

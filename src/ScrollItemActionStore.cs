@@ -1,10 +1,10 @@
-using System;
 using CC;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// An item of a store, or an entry of a sale list.
+/// An item of a store, or an entry of a sale list: a click picks the store item, or marks the monster
+/// or its equipment for sale and takes the mark back.
 /// </summary>
 public class ScrollItemActionStore : MonoBehaviour
 {
@@ -13,12 +13,17 @@ public class ScrollItemActionStore : MonoBehaviour
 	[HideInInspector] public long uPrice;
 	[HideInInspector] public bool isClick;
 
+	// The monster of a sale entry, and whether its equipment is what is sold.
+	PlayerMonsterData dataSale;
+	bool bEquipment;
+
 	/// <summary>
 	/// Shows the store item and its price.
 	/// </summary>
 	public void InitStoreItem(ActionStoreKey eKey)
 	{
 		data = BData.dictActionStore[eKey];
+		dataSale = null;
 		isClick = false;
 		gameObject.SetActive(true);
 		itemCard.gameObject.SetActive(true);
@@ -27,12 +32,24 @@ public class ScrollItemActionStore : MonoBehaviour
 
 	public void InitMonsterSale(PlayerMonsterData data)
 	{
-		throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
+		InitSale(data, false);
+		itemCard.InitUnitCard(CardCmd.eUnitDetail, data);
+		itemCard.btnCard.GetComponent<Text>().text += "\n" + GC.GetMonsterSalePrice(data) + "G";
 	}
 
 	public void InitEquipmentSale(PlayerMonsterData data)
 	{
-		throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
+		InitSale(data, true);
+		itemCard.InitEquipmentCard(CardCmd.eEquipmentDetail, data.listNewEquipment[0]);
+		itemCard.btnCard.GetComponent<Text>().text += "\n" + GC.GetEquipmentSalePrice(data.listNewEquipment[0]) + "G";
+	}
+
+	void InitSale(PlayerMonsterData data, bool bEquipment)
+	{
+		dataSale = data;
+		this.bEquipment = bEquipment;
+		isClick = false;
+		gameObject.SetActive(true);
 	}
 
 	// The price now, and whether the gold pays it.
@@ -43,8 +60,32 @@ public class ScrollItemActionStore : MonoBehaviour
 		itemCard.btnCard.interactable = GC.nRefGold >= uPrice;
 	}
 
+	public void OnClick()
+	{
+		pageDefence page = pageDefence.obj;
+		if (dataSale != null)
+		{
+			isClick = !isClick;
+			if (bEquipment && isClick)
+				page.AddSaleEquipment(dataSale);
+			else if (bEquipment)
+				page.RemoveSaleEquipment(dataSale);
+			else if (isClick)
+				page.AddSaleMonster(dataSale.uID);
+			else
+				page.RemoveSaleMonster(dataSale.uID);
+			return;
+		}
+		if (!itemCard.btnCard.interactable)
+			return;
+		page.AllCardUnClick();
+		isClick = true;
+		page.SetSelectItem(ItemType.eStoreItem, this);
+		page.btnActionStoreSelect.gameObject.SetActive(true);
+	}
+
 	public void OnUnClick()
 	{
-		throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
+		isClick = false;
 	}
 }

@@ -20,6 +20,9 @@ public class ScrollItemCard : MonoBehaviour
 	public bool isClick { get; set; }
 
 	CardCmd eCmd;
+	// The prisoner and the torture tool of a torture card.
+	long uPrisonerUID;
+	TortureToolKey eTortureTool;
 	// What picking the card selects, where it can be picked.
 	ItemType eSelectType;
 	object objSelect;
@@ -49,31 +52,47 @@ public class ScrollItemCard : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Picks the card: the others are let go, the page selects what it gives and offers to confirm.
+	/// Picks the card: the others are let go, the page selects what it gives and offers to confirm; a second
+	/// click lets it go. The compose, equipment swap, special modification and torture screens take their
+	/// picks their own way.
 	/// </summary>
 	public void OnClick()
 	{
 		if (!btnCard.enabled || !btnCard.interactable)
 			return;
 		pageDefence page = pageDefence.obj;
-		// A result of the choice compose is chosen on the compose screen itself.
-		if (eCmd == CardCmd.eMonComposeChoice)
+		switch (eCmd)
 		{
-			page.AllCardUnClick();
-			isClick = true;
-			page.SelectMonComposeChoice(dataPlayerMonster, true);
-			return;
-		}
-		if (eCmd == CardCmd.eMonComposeItem || eCmd == CardCmd.eMWComposeItem)
-		{
-			PickMaterial(page);
-			return;
-		}
-		// The equipment swap takes two monsters; a chosen one is let go from its slot.
-		if (eCmd == CardCmd.eEquipChangeItem)
-		{
-			page.SelectEquipmentChangeUnit(dataPlayerMonster);
-			return;
+			// A result of the choice compose is chosen on the compose screen itself.
+			case CardCmd.eMonComposeChoice:
+				page.AllCardUnClick();
+				isClick = true;
+				page.SelectMonComposeChoice(dataPlayerMonster, true);
+				return;
+			case CardCmd.eMonComposeItem:
+			case CardCmd.eMWComposeItem:
+				PickMaterial(page);
+				return;
+			// The equipment swap takes two monsters; a chosen one is let go from its slot.
+			case CardCmd.eEquipChangeItem:
+				page.SelectEquipmentChangeUnit(dataPlayerMonster);
+				return;
+			// A material goes to the first empty slot that asks for its kind.
+			case CardCmd.eMonModiMaterial:
+				SpecialModiSlot slot = page.itemSpecialMonsterModi.listMaterialItem.Find(item => item.uSelectID == 0 && item.sUnitID == dataPlayerMonster.sID);
+				if (slot != null)
+					slot.uSelectID = dataPlayerMonster.uID;
+				page.RefreshSpecialMonsterModiMaterial();
+				return;
+			case CardCmd.eMaterialPrisoner:
+				page.SelectTorturePrisoner(uPrisonerUID, isClick);
+				return;
+			case CardCmd.eMaterialTortureTool:
+				page.SelectTortureTool(eTortureTool, isClick);
+				return;
+			case CardCmd.eMaterialTortureMonster:
+				page.SelectTortureMosnter(dataPlayerMonster.uID, isClick);
+				return;
 		}
 		if (this == page.itemEquipChangeFirst || this == page.itemEquipChangeSecond)
 		{
@@ -82,12 +101,19 @@ public class ScrollItemCard : MonoBehaviour
 		}
 		if (eSelectType == ItemType.eNone)
 			throw new NotImplementedException("Popups, menus and the tutorial");
-		page.AllCardUnClick();
-		isClick = true;
-		page.SetSelectItem(eSelectType, objSelect);
 		// Each card screen has its own confirm button.
 		GameObject goConfirm = GC.eDungeonUIType == UIActionType.eCompareAndList ? page.goMWComposeConfirm
 			: GC.eDungeonUIType == UIActionType.eViewCardList ? page.goPlayerCardListSelect : page.goCardSelectSave;
+		if (isClick)
+		{
+			isClick = false;
+			page.SetSelectItem(eSelectType, null, true);
+			goConfirm.SetActive(false);
+			return;
+		}
+		page.AllCardUnClick();
+		isClick = true;
+		page.SetSelectItem(eSelectType, objSelect);
 		goConfirm.SetActive(true);
 	}
 
@@ -134,7 +160,8 @@ public class ScrollItemCard : MonoBehaviour
 
 	public void InitPrisonerCard(CardCmd eCmd, short sID, long uID = 0, float fScale = 1f, bool isTorture = false)
 	{
-		Show(eCmd, BData.GetStrings(BData.GetUnit(sID).strName), "");
+		uPrisonerUID = uID;
+		Show(eCmd, BData.GetStrings(BData.GetUnit(sID).strName), "", ItemType.eHero, sID);
 	}
 
 	public void InitEquipmentCard(CardCmd eCmd, PlayerEquipmentData data)
@@ -151,6 +178,7 @@ public class ScrollItemCard : MonoBehaviour
 
 	public void InitSimpleCard(CardCmd eCmd, string strTitle, string strSub, string strDesc, Sprite img, Vector2 vSize, float fScale = 1f, TortureToolKey eTool = TortureToolKey.eNone)
 	{
+		eTortureTool = eTool;
 		Show(eCmd, strTitle, strSub + (strSub != "" && strDesc != "" ? "\n" : "") + strDesc, eCmd == CardCmd.eEgg ? ItemType.eEgg : ItemType.eNone, (short)1);
 	}
 

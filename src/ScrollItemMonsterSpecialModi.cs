@@ -1,23 +1,45 @@
-using System;
 using System.Collections.Generic;
 using CC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// A monster recipe of the special modification.
+/// A monster recipe of the special modification: the monster made and a slot for each monster it takes.
+/// An entry of the recipe list is picked by a click.
 /// </summary>
 public class ScrollItemMonsterSpecialModi : MonoBehaviour
 {
 	public SpecialModiSlot itemMain;
 	public List<SpecialModiSlot> listMaterialItem;
 
+	// The list's entry of the monster its main slot names.
 	public void InitItem(RectTransform rtBoard)
 	{
-		throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
+		InitItem(BData.GetUnit(itemMain.sUnitID), rtBoard);
 	}
 
 	public void InitItem(UnitData data, RectTransform rtBoard, object objSelect = null)
 	{
-		throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
+		itemMain.sUnitID = data.sID;
+		itemMain.GetComponent<Text>().text = BData.GetStrings(data.strName);
+		for (int i = 0; i < data.listRecipe.Count; i++)
+		{
+			if (i == listMaterialItem.Count)
+			{
+				GameObject go = Instantiate(listMaterialItem[0].gameObject);
+				go.transform.SetParent(listMaterialItem[0].transform.parent, false);
+				listMaterialItem.Add(go.GetComponent<SpecialModiSlot>());
+			}
+			listMaterialItem[i].sUnitID = data.listRecipe[i];
+			listMaterialItem[i].uSelectID = 0;
+			listMaterialItem[i].GetComponent<Text>().text = BData.GetStrings(BData.GetUnit(data.listRecipe[i]).strName);
+			listMaterialItem[i].gameObject.SetActive(true);
+		}
+		gameObject.SetActive(true);
+	}
+
+	public void OnClick()
+	{
+		pageDefence.obj.SetSelectItem(ItemType.eUnit, GC.GetNewPlayerMonsterData(itemMain.sUnitID));
 	}
 }

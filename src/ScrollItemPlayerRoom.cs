@@ -1,21 +1,31 @@
-using System;
 using CC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// A room chosen for the room exchange.
+/// A slot of the room exchange: empty, or a room chosen; a click on a chosen room lets it go.
 /// </summary>
 public class ScrollItemPlayerRoom : MonoBehaviour
 {
 	[HideInInspector] public PlayerAreaData data;
 
+	// Shown, empty.
 	public void ItemActive()
 	{
-		throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
+		data = null;
+		GetComponent<Text>().text = "";
+		gameObject.SetActive(true);
 	}
 
 	public void InitItem(PlayerAreaData dataArea)
 	{
-		throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
+		data = dataArea;
+		GetComponent<Text>().text = BData.GetStrings(BData.GetRoom(dataArea.eRoomID).strName) + " Lv" + dataArea.nLevel;
+	}
+
+	public void OnClick()
+	{
+		if (data != null)
+			pageDefence.obj.RemoveExchangeRoom(this);
 	}
 }

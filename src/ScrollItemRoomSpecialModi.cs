@@ -1,23 +1,46 @@
-using System;
 using System.Collections.Generic;
 using CC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// A room recipe of the special modification.
+/// A room recipe of the special modification: the room made and a slot for each room it takes. An entry
+/// of the recipe list is picked by a click.
 /// </summary>
 public class ScrollItemRoomSpecialModi : MonoBehaviour
 {
 	public SpecialModiSlot itemMain;
 	public List<SpecialModiSlot> listMaterialItem;
 
+	// The list's entry of the room its main slot names.
 	public void InitItem(RectTransform rtBoard)
 	{
-		throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
+		InitItem(BData.GetRoom((RoomKey)System.Enum.Parse(typeof(RoomKey), itemMain.strRoomKey)), rtBoard);
 	}
 
 	public void InitItem(RoomData data, RectTransform rtBoard)
 	{
-		throw new NotImplementedException("Dealers, stores, the dark dealer, sales, special modification, room exchange and upgrade, torture, succession");
+		itemMain.eRoomKey = data.eRoomKey;
+		itemMain.strRoomKey = data.eRoomKey.ToString();
+		itemMain.GetComponent<Text>().text = BData.GetStrings(data.strName);
+		for (int i = 0; i < data.listRecipe.Count; i++)
+		{
+			if (i == listMaterialItem.Count)
+			{
+				GameObject go = Instantiate(listMaterialItem[0].gameObject);
+				go.transform.SetParent(listMaterialItem[0].transform.parent, false);
+				listMaterialItem.Add(go.GetComponent<SpecialModiSlot>());
+			}
+			listMaterialItem[i].eRoomKey = data.listRecipe[i];
+			listMaterialItem[i].uSelectID = 0;
+			listMaterialItem[i].GetComponent<Text>().text = BData.GetStrings(BData.GetRoom(data.listRecipe[i]).strName);
+			listMaterialItem[i].gameObject.SetActive(true);
+		}
+		gameObject.SetActive(true);
+	}
+
+	public void OnClick()
+	{
+		pageDefence.obj.SetSelectItem(ItemType.eRoom, GC.GetNewPlayerRoom(itemMain.eRoomKey));
 	}
 }

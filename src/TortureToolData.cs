@@ -10,6 +10,8 @@ namespace CC
 		public TortureToolKey eKey;
 		public string strName;
 		public string strDesc;
+		// How much more mental damage it does.
+		public float fDmgBonus;
 
 		public Sprite icon
 		{

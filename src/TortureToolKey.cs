@@ -3,5 +3,6 @@ namespace CC
 	public enum TortureToolKey
 	{
 		eNone,
+		eWhip,
 	}
 }

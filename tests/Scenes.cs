@@ -18,6 +18,7 @@ static class Scenes
 		GC.listCardSelector.Clear();
 		GC.listBattleReward.Clear();
 		GC.listWaitMessage.Clear();
+		GC.dictCompleteTorture.Clear();
 		Engine.dictScene["1_Title"] = new[] { typeof(GPGSMgr), typeof(SaveManager), typeof(pageTitle) };
 		Engine.dictScene["2_Defence"] = new[] { typeof(pageDefence), typeof(Shutter), typeof(GetRelic) };
 		// The defence scene holds four message boxes at the top, and a first item in the pools the code starts empty.
