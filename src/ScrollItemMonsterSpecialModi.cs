@@ -24,16 +24,9 @@ public class ScrollItemMonsterSpecialModi : MonoBehaviour
 		itemMain.GetComponent<Text>().text = BData.GetStrings(data.strName);
 		for (int i = 0; i < data.listRecipe.Count; i++)
 		{
-			if (i == listMaterialItem.Count)
-			{
-				GameObject go = Instantiate(listMaterialItem[0].gameObject);
-				go.transform.SetParent(listMaterialItem[0].transform.parent, false);
-				listMaterialItem.Add(go.GetComponent<SpecialModiSlot>());
-			}
-			listMaterialItem[i].sUnitID = data.listRecipe[i];
-			listMaterialItem[i].uSelectID = 0;
-			listMaterialItem[i].GetComponent<Text>().text = BData.GetStrings(BData.GetUnit(data.listRecipe[i]).strName);
-			listMaterialItem[i].gameObject.SetActive(true);
+			SpecialModiSlot slot = SpecialModiSlot.Get(listMaterialItem, i);
+			slot.sUnitID = data.listRecipe[i];
+			slot.GetComponent<Text>().text = BData.GetStrings(BData.GetUnit(data.listRecipe[i]).strName);
 		}
 		gameObject.SetActive(true);
 	}
