@@ -6,5 +6,7 @@ namespace CC
 	public class BeyondData
 	{
 		public string strDesc;
+		// The bonus of one point.
+		public float fValue;
 	}
 }

@@ -13,6 +13,8 @@ namespace CC
 		public string strDesc;
 		// What it gives when read through.
 		public float fValue01;
+		// The buff a read book gives.
+		public BuffKey eBuff;
 
 		public Sprite icon
 		{

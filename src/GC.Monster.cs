@@ -282,9 +282,20 @@ public partial class GC
 		return BData.GetUnitSkinData(eSkin).sUnitID == sID;
 	}
 
-	public static long CalcNeedExpUserRebirth(int nLv) { throw new NotImplementedException("Popups, menus and the tutorial"); }
-	public static long CalcNeedExpMawangRebirth(int nLv) { throw new NotImplementedException("Popups, menus and the tutorial"); }
-	public static float GetMWBeyondValue(BeyondTSKey eKey, int nValue) { throw new NotImplementedException("Popups, menus and the tutorial"); }
+	// The exp each rebirth level of the player and of the demon lord takes grows with the level.
+	public static long CalcNeedExpUserRebirth(int nLv)
+	{
+		return 100L * (nLv + 1);
+	}
+	public static long CalcNeedExpMawangRebirth(int nLv)
+	{
+		return 100L * (nLv + 1);
+	}
+	// A beyond stat's bonus for the points put in it.
+	public static float GetMWBeyondValue(BeyondTSKey eKey, int nValue)
+	{
+		return BData.GetBeyondData(eKey).fValue * nValue;
+	}
 
 	// The skills a monster can learn: every skill but the plain attack and those the run has banned.
 	public static List<SkillKey> listPossibleSkill

@@ -98,7 +98,8 @@ public partial class GC
 
 	public static string GetBookDesc(BookKey eKey)
 	{
-		return BData.GetStrings(BData.GetBook(eKey).strDesc);
+		string strDesc;
+		return dictBookDesc.TryGetValue(eKey, out strDesc) ? strDesc : BData.GetStrings(BData.GetBook(eKey).strDesc);
 	}
 
 	// What a book read through gives; nothing before.
@@ -107,8 +108,30 @@ public partial class GC
 		return isBookRead(eKey) ? BData.GetBook(eKey).fValue01 : 0f;
 	}
 
-	public static int ReadBook(BookKey eKey, bool bSleep) { throw new NotImplementedException("Popups, menus and the tutorial"); }
-	public static void RefreshBookDesc() { throw new NotImplementedException("Popups, menus and the tutorial"); }
+	/// <summary>
+	/// Reads the book once: 2 when read, one step on (the book is cleared when its steps are full); 1 when the
+	/// demon lord sleeps instead; 0 when it is read through already.
+	/// </summary>
+	public static int ReadBook(BookKey eKey, bool bSleep)
+	{
+		PlayerBookData data = GetPlayerBook(eKey);
+		if (data.isAllRead)
+			return 0;
+		if (bSleep)
+			return 1;
+		data.nTotalReadCnt++;
+		if (data.isAllRead)
+			data.nReadClearCnt++;
+		return 2;
+	}
+	// The books' descriptions with the value each gives in place of [V1].
+	public static void RefreshBookDesc()
+	{
+		foreach (BookData data in BData.dictBook.Values)
+			dictBookDesc[data.eKey] = BData.GetStrings(data.strDesc).Replace("[V1]", data.fValue01.ToString("P0"));
+	}
+
+	static readonly Dictionary<BookKey, string> dictBookDesc = new Dictionary<BookKey, string>();
 	#endregion
 
 	#region Quests
@@ -173,7 +196,10 @@ public partial class GC
 	{
 		return CheckPlayerWorld(eKey) ? BData.GetWorld(eKey).fValue : 0f;
 	}
-	public static string GetWorldDesc(WorldKey eKey) { throw new NotImplementedException("Popups, menus and the tutorial"); }
+	public static string GetWorldDesc(WorldKey eKey)
+	{
+		return BData.GetStrings(BData.GetWorld(eKey).strDesc).Replace("[V1]", BData.GetWorld(eKey).fValue.ToString());
+	}
 	// The goddesses' blessings on the heroes of this battle, which the defence page draws.
 	public static bool CheckGoddess(GoddessType eType)
 	{

@@ -76,7 +76,10 @@ public partial class GC
 		return current.dictShop.ContainsKey(eID) && current.dictShop[eID] > 0;
 	}
 
-	public static string GetRebirthStoreName(ValueKey eKey) { throw new NotImplementedException("Popups, menus and the tutorial"); }
+	public static string GetRebirthStoreName(ValueKey eKey)
+	{
+		return BData.GetStrings(BData.GetRebirthStore(eKey).strName);
+	}
 	public static long GetStorePrice(ActionStoreKey eKey)
 	{
 		return BData.dictActionStore[eKey].nPrice;

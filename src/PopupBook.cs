@@ -236,5 +236,11 @@ public class PopupBook : UIPage {
 
 		OnClose();
 	}
+
+	// The book's end, or the demon lord asleep over it: the pop-up closes and the day goes on.
+	public override void OnMsgAnswer(string strCmd, bool bYes) {
+		if (strCmd == "SleepByBook") bReadAction = true;
+		if (strCmd == "BookClear" || strCmd == "SleepByBook") OnClose();
+	}
 #endregion
 }

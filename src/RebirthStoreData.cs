@@ -8,5 +8,6 @@ namespace CC
 		public int nMax;
 		// What one purchase adds.
 		public float fValue;
+		public string strName;
 	}
 }

@@ -1,14 +1,23 @@
-using System;
 using CC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// A book of the book list.
+/// A book of the book list: a click opens its detail.
 /// </summary>
 public class ScrollItemBook : MonoBehaviour
 {
+	BookKey eKey;
+
 	public void Init(BookKey eKey)
 	{
-		throw new NotImplementedException("Popups, menus and the tutorial");
+		this.eKey = eKey;
+		GetComponent<Text>().text = GC.GetBookName(eKey, false);
+		gameObject.SetActive(true);
+	}
+
+	public void OnClick()
+	{
+		PopupBook.single.OpenDetail(eKey);
 	}
 }

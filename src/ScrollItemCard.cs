@@ -60,6 +60,12 @@ public class ScrollItemCard : MonoBehaviour
 	{
 		if (!btnCard.enabled || !btnCard.interactable)
 			return;
+		// A card of the card list popup shows its tooltip there.
+		if (UIMgr.focused is PopupCardList popupList)
+		{
+			popupList.OnClick(this);
+			return;
+		}
 		pageDefence page = pageDefence.obj;
 		switch (eCmd)
 		{
@@ -99,8 +105,9 @@ public class ScrollItemCard : MonoBehaviour
 			page.RemoveEquipmentChangeUnit(this);
 			return;
 		}
+		// A card that only shows something picks nothing.
 		if (eSelectType == ItemType.eNone)
-			throw new NotImplementedException("Popups, menus and the tutorial");
+			return;
 		// Each card screen has its own confirm button.
 		GameObject goConfirm = GC.eDungeonUIType == UIActionType.eCompareAndList ? page.goMWComposeConfirm
 			: GC.eDungeonUIType == UIActionType.eViewCardList ? page.goPlayerCardListSelect : page.goCardSelectSave;

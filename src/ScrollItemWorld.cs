@@ -1,9 +1,9 @@
-using System;
 using CC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// A world of the encyclopedia.
+/// A world of the encyclopedia: a known one shows its name and, clicked, its description.
 /// </summary>
 public class ScrollItemWorld : MonoBehaviour
 {
@@ -12,6 +12,14 @@ public class ScrollItemWorld : MonoBehaviour
 
 	public void Init(WorldKey eWorld, bool bLocked)
 	{
-		throw new NotImplementedException("Popups, menus and the tutorial");
+		eKey = eWorld;
+		isViewable = !bLocked;
+		GetComponent<Text>().text = bLocked ? "?" : BData.GetStrings(BData.GetWorld(eWorld).strName);
+		gameObject.SetActive(true);
+	}
+
+	public void OnClick()
+	{
+		PopupDic.obj.OnClickWorld(this);
 	}
 }

@@ -1,19 +1,22 @@
-using System;
 using CC;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// The paged tutorial.
+/// The tutorial panel of a popup: the text of its kind ("ui_tutorial_" and the kind's name in lower case).
 /// </summary>
 public class TutorialControl : MonoBehaviour
 {
+	public Text txtTutorial;
+
 	public void ShowTutorial(TutorialKinds eKind)
 	{
-		throw new NotImplementedException("Popups, menus and the tutorial");
+		txtTutorial.text = BData.GetStrings("ui_tutorial_" + eKind.ToString().Substring(1).ToLower());
+		gameObject.SetActive(true);
 	}
 
 	public void CloseTutorial()
 	{
-		throw new NotImplementedException("Popups, menus and the tutorial");
+		gameObject.SetActive(false);
 	}
 }

@@ -263,9 +263,10 @@ public class Unit : MonoBehaviour
 		pageDefence.obj.OnUnitClick(this);
 	}
 
+	// The demon lord's beyond animation plays once.
 	public void PlayBeyondAnimation()
 	{
-		throw new NotImplementedException("The night battle, from the first hero to the result or the game over");
+		isBeyondAniPlay = false;
 	}
 
 	public void AddBuff(BuffKey eKey, long nStack, bool bShow = true)
@@ -309,9 +310,10 @@ public class Unit : MonoBehaviour
 			AddBuff(data.arrBuffKey[i], data.arrBuffValue[i] + data.arrBuffAtkFac[i] * (caster != null ? caster.fFixAtk : 0f));
 	}
 
+	// A read book's buff, as strong as the book's value.
 	public void AddBuff(BookKey eKey)
 	{
-		throw new NotImplementedException("Popups, menus and the tutorial");
+		AddBuff(BData.GetBook(eKey).eBuff, GC.GetBookReadValue(eKey));
 	}
 
 	public void AddBuff(PowerKey eKey)

@@ -11,6 +11,7 @@ namespace CC
 		public bool bLock;
 		public int nChance;
 		public string strName;
+		public string strDesc;
 		public float fValue;
 
 		public Sprite sprite

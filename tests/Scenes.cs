@@ -25,6 +25,11 @@ static class Scenes
 		Engine.dictListSize["pageDefence.listMessageBox"] = 4;
 		foreach (string strPool in new[] { "listBattleText", "listBuffText", "listGameMsgBox", "listSelectedRoomExchangeItem" })
 			Engine.dictListSize["pageDefence." + strPool] = 1;
+		// The difficulty page has a row for each level of a tier.
+		Engine.dictListSize["PopupDifficult.textDiffDescRight"] = Engine.dictListSize["PopupDifficult.textDiffDescLeft"] = 10;
+		// The encyclopedia has seven tabs; the battle information a slot for each of the demon lord's four powers.
+		Engine.dictListSize["PopupDic.btList"] = Engine.dictListSize["PopupDic.goTabs"] = 7;
+		Engine.dictListSize["PopupBattleInfo.listMWPowerItem"] = Engine.dictListSize["PopupBattleInfo.listMWPowerDesc"] = 4;
 	}
 
 	/// <summary>The title scene with its SaveManager, tapped once: a new run.</summary>

@@ -84,9 +84,10 @@ namespace UnityEngine
 				var collection = f.FieldType.IsArray ? (object)Array.CreateInstance(typeElement, nSize) : Activator.CreateInstance(f.FieldType);
 				for (int i = 0; i < nSize; i++)
 				{
-					// The items start hidden, as a pool's do.
+					// A null list's one item is a template and starts hidden, as a pool's do; the scene's own lists show theirs.
 					var element = Make(mb.transform, f.Name, typeElement, setChain, list);
-					(element as GameObject ?? (element as Component)?.gameObject)?.SetActive(false);
+					if (!bNamed)
+						(element as GameObject ?? (element as Component)?.gameObject)?.SetActive(false);
 					if (collection is Array arr) arr.SetValue(element, i);
 					else ((IList)collection).Add(element);
 				}

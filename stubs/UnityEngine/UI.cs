@@ -53,7 +53,13 @@ namespace UnityEngine.UI
 	public class Selectable : MonoBehaviour
 	{
 		public bool interactable = true;
-		public Image image;
+		Image imgTarget;
+		// The graphic it tints: the Image on its own object unless set.
+		public Image image
+		{
+			get { return imgTarget ?? (imgTarget = GetComponent<Image>()); }
+			set { imgTarget = value; }
+		}
 	}
 
 	public class Button : Selectable

@@ -1,0 +1,28 @@
+using UnityEngine.UI;
+
+/// <summary>
+/// A page that src opens by name to show the run's data as text, closed by its OnClose.
+/// </summary>
+public abstract class PopupTextPage : UIPage
+{
+	public Text txtDesc;
+
+	// What the page shows, a line each.
+	protected abstract string strDesc { get; }
+
+	protected override void Start()
+	{
+		base.Start();
+		Refresh();
+	}
+
+	public void Refresh()
+	{
+		txtDesc.text = strDesc;
+	}
+
+	public void OnClose()
+	{
+		UIMgr.RemoveTop();
+	}
+}
