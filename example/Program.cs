@@ -9,9 +9,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-static class Program
+public static class Program
 {
-	static void Main()
+	/// <summary>The scene table: each scene's root components, and the item counts of the lists its data holds.</summary>
+	public static void SceneTable()
 	{
 		Engine.dictScene["0_Start"] = new[] { typeof(GPGSMgr), typeof(SaveManager), typeof(pageStart) };
 		Engine.dictScene["1_Title"] = new[] { typeof(pageTitle) };
@@ -25,6 +26,11 @@ static class Program
 		// The encyclopedia has seven tabs; the battle information a slot for each of the demon lord's four powers.
 		Engine.dictListSize["PopupDic.btList"] = Engine.dictListSize["PopupDic.goTabs"] = 7;
 		Engine.dictListSize["PopupBattleInfo.listMWPowerItem"] = Engine.dictListSize["PopupBattleInfo.listMWPowerDesc"] = 4;
+	}
+
+	static void Main()
+	{
+		SceneTable();
 		SceneManager.LoadScene("0_Start");
 		Engine.Step();
 

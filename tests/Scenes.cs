@@ -19,17 +19,9 @@ static class Scenes
 		GC.listBattleReward.Clear();
 		GC.listWaitMessage.Clear();
 		GC.dictCompleteTorture.Clear();
+		Program.SceneTable();
+		// The tests start at the title, which keeps the managers the start scene would have made.
 		Engine.dictScene["1_Title"] = new[] { typeof(GPGSMgr), typeof(SaveManager), typeof(pageTitle) };
-		Engine.dictScene["2_Defence"] = new[] { typeof(pageDefence), typeof(Shutter), typeof(GetRelic) };
-		// The defence scene holds four message boxes at the top, and a first item in the pools the code starts empty.
-		Engine.dictListSize["pageDefence.listMessageBox"] = 4;
-		foreach (string strPool in new[] { "listBattleText", "listBuffText", "listGameMsgBox", "listSelectedRoomExchangeItem" })
-			Engine.dictListSize["pageDefence." + strPool] = 1;
-		// The difficulty page has a row for each level of a tier.
-		Engine.dictListSize["PopupDifficult.textDiffDescRight"] = Engine.dictListSize["PopupDifficult.textDiffDescLeft"] = 10;
-		// The encyclopedia has seven tabs; the battle information a slot for each of the demon lord's four powers.
-		Engine.dictListSize["PopupDic.btList"] = Engine.dictListSize["PopupDic.goTabs"] = 7;
-		Engine.dictListSize["PopupBattleInfo.listMWPowerItem"] = Engine.dictListSize["PopupBattleInfo.listMWPowerDesc"] = 4;
 	}
 
 	/// <summary>The title scene with its SaveManager, tapped once: a new run.</summary>
