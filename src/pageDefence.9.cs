@@ -521,7 +521,7 @@ public partial class pageDefence : UIMgr
     {
         // Add throws on a duplicate key, so two fields that reference the same GameObject would
         // break this first build.
-        if(dictUIActive == null)
+        if(dictUIActive == null || dictUIActive.Count == 0)
         {
             dictUIActive = new Dictionary<GameObject, bool>();
             dictUIActive.Add(goUIBattle, false);

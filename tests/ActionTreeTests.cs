@@ -54,6 +54,33 @@ public class ActionTreeTests
 	}
 
 	[Fact]
+	public void AnotherScreenHidesTheTreeAndItsCardsCantBeTaken()
+	{
+		Scenes.NewRun();
+		var page = Scenes.Defence(UIActionType.eStartOption);
+
+		Assert.True(page.goUIActionEvent.activeInHierarchy);
+		Assert.False(page.actionTreeCanvas.gameObject.activeInHierarchy);
+		Assert.DoesNotContain(Engine.Roots().SelectMany(go => go.GetComponentsInChildren<ActionCard>()), card => card.isActiveAndEnabled);
+	}
+
+	[Fact]
+	public void ATopBarMenusSecondClickBringsBackThePanelsFromBefore()
+	{
+		var tree = OpenTree();
+		var page = pageDefence.obj;
+
+		page.OnClickMonsterListMenu();
+		Assert.False(tree.gameObject.activeSelf);
+		Assert.True(page.goUIMonsterList.activeSelf);
+
+		page.OnClickMonsterListMenu();
+		Assert.True(tree.gameObject.activeSelf);
+		Assert.False(page.goUIMonsterList.activeSelf);
+		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
+	}
+
+	[Fact]
 	public void TheTreeHasTheBattleRowFirstAndTheDungeonAndBossRowsLast()
 	{
 		GC.current.dataMW = GC.GetNewPlayerMonsterData(301);
