@@ -71,7 +71,9 @@ public class Area : MonoBehaviour
 		switch (GC.eDungeonUIType)
 		{
 			case UIActionType.eDungeonSet:
-				page.SetBuildArea(uAreaUID);
+				// The demon lord's dark road takes no other room, as everywhere rooms are changed.
+				if (GC.GetPlayerAreaData(uAreaUID).eRoomID != RoomKey.eDarkRoad)
+					page.SetBuildArea(uAreaUID);
 				break;
 			case UIActionType.eMonsterSet:
 				OnAutoMonsterBatch();

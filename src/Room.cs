@@ -13,7 +13,7 @@ public class Room : MonoBehaviour
 	public RoomKey eRoom;
 	public float fValue1;
 	public int nMaxBatchMonster;
-	public int nMonsterCntInRoom;
+	public int nMonsterCntInRoom { get { return listMonster.Count; } }
 	public bool isPossibleBatch;
 	[HideInInspector] public Area scArea;
 	[HideInInspector] public List<Unit> listMonster = new List<Unit>();
@@ -39,7 +39,6 @@ public class Room : MonoBehaviour
 		fValue1 = GC.GetRoomValue1(eKey, dataArea.nLevel);
 		nMaxBatchMonster = data.nBatchMonster;
 		isPossibleBatch = bVisit && eType == RoomType.eFight;
-		nMonsterCntInRoom = 0;
 		listMonster.Clear();
 		listHero.Clear();
 		area.srAreaFrame.enabled = false;
@@ -58,7 +57,6 @@ public class Room : MonoBehaviour
 		unit.SetUnit(data.sID, data.nLevel, data.byGrade, data.listSkill, data.uID, data == GC.current.dataMW, false, data.eSkinKey);
 		unit.nowArea = scArea;
 		listMonster.Add(unit);
-		nMonsterCntInRoom++;
 		pageDefence.obj.listAllUnit.Add(unit);
 		pageDefence.obj.listAllMonster.Add(unit);
 		return unit;

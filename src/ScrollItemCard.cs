@@ -105,8 +105,11 @@ public class ScrollItemCard : MonoBehaviour
 			page.RemoveEquipmentChangeUnit(this);
 			return;
 		}
-		// A card that only shows something picks nothing.
-		if (eSelectType == ItemType.eNone)
+		// A card of the card selector is picked with its own command, which the confirm runs (a battle reward deals
+		// rooms, eggs, composes and more in one selector); elsewhere a card that only shows something picks nothing.
+		if (page.listCardSelectItem.Contains(gameObject))
+			page.eCardSelectCmd = eCmd;
+		else if (eSelectType == ItemType.eNone)
 			return;
 		// Each card screen has its own confirm button.
 		GameObject goConfirm = GC.eDungeonUIType == UIActionType.eCompareAndList ? page.goMWComposeConfirm

@@ -97,6 +97,7 @@ public partial class pageDefence : UIMgr
             case CardCmd.eBook:
                 if (objSeleItem == null) return;
                 GC.AddBook((BookKey)objSeleItem);
+                global::GetRelic.single.ShowBookAcquired((BookKey)objSeleItem);
                 UIMgr.PlaySoundOneShot("DropAmuletGemsRingsSounds07_getReward");
                 NextScene(true);
                 break;

@@ -46,6 +46,84 @@ public class BattleTests
 		Assert.Equal(UIActionType.eActionCardTree, GC.eDungeonUIType);
 	}
 
+	/// <summary>The battle reward's cards, dealt again with another seed until one of them gives what is asked; that one is picked.</summary>
+	static ScrollItemCard RewardCard(pageDefence page, ItemType eType)
+	{
+		for (int nSeed = 0; ; nSeed++)
+		{
+			if (GC.eDungeonUIType != UIActionType.eCardSelector || nSeed > 0)
+			{
+				GC.SetRandomSeed(RandomKey.eBattleReward, nSeed);
+				page.InitSelector(CardCmd.eBattleReward, 3);
+			}
+			foreach (var card in page.listCardSelectItem.Select(go => go.GetComponent<ScrollItemCard>()))
+			{
+				card.OnClick();
+				if (page.eSeleType == eType && card.isClick)
+					return card;
+			}
+		}
+	}
+
+	[Fact]
+	public void ABattlesRewardCardsAreTakenByWhatTheyGive()
+	{
+		// A prison, so that the heroes met can be offered as prisoners.
+		var page = Scenes.Defence(UIActionType.eActionCardTree);
+		GC.listDungeonSetData.Add(GC.GetNewPlayerRoom(RoomKey.ePrison));
+		page.SettingUI(UIActionType.eDungeonSet);
+		page.dictArea.Values.First(area => GC.GetPlayerAreaData(area.uAreaUID).eRoomID == RoomKey.eNone).OnClick();
+		page.OnDungeonRoomSet();
+		page = StartBattle();
+		RunUntil(() => GC.eDungeonUIType == UIActionType.eBattleResult);
+		page.listBattleRewardItem.First(item => item.gameObject.activeSelf && item.GetComponent<UnityEngine.UI.Text>().text == "eBattleReward").OnClick();
+		Engine.Step();
+		Assert.Equal(UIActionType.eCardSelector, GC.eDungeonUIType);
+
+		// A room is built where it can go, and a click where it can't changes nothing.
+		RewardCard(page, ItemType.eRoom);
+		var dataRoom = (PlayerAreaData)page.objSeleItem;
+		page.OnSelectCard();
+		Assert.Equal(UIActionType.eDungeonSet, GC.eDungeonUIType);
+		page.dictArea[GC.current.uDLRoom].OnClick();
+		Assert.False(page.btnDungeonChn.gameObject.activeSelf);
+		var empty = page.dictArea.Values.First(area => GC.GetPlayerAreaData(area.uAreaUID).eRoomID == RoomKey.eNone);
+		empty.OnClick();
+		page.OnDungeonRoomSet();
+		Assert.Equal(dataRoom.eRoomID, GC.GetPlayerAreaData(empty.uAreaUID).eRoomID);
+
+		// An egg opens the monster pick, and the new monster goes to the placing screen.
+		int nMonsters = GC.current.dictMonster.Count;
+		RewardCard(page, ItemType.eEgg);
+		page.OnSelectCard();
+		page.listCardSelectItem[0].GetComponent<ScrollItemCard>().OnClick();
+		page.OnSelectCard();
+		Assert.Equal(nMonsters + 1, GC.current.dictMonster.Count);
+		// After the battle, the placing screen fills the battle room again once its monsters are taken out.
+		Assert.Equal(UIActionType.eMonsterSet, GC.eDungeonUIType);
+		page.PlayerMonsterReBatch(true);
+		page.AutoMonsterBatch();
+		var battle = page.dictArea.Values.First(area => GC.GetPlayerAreaData(area.uAreaUID).eRoomID == RoomKey.eBattle);
+		Assert.Equal(battle.scRoom.nMaxBatchMonster, GC.GetBatchMonsterByArea(battle.uAreaUID).Count);
+
+		int nPrisoners = GC.GetPlayerPrisonerList(false).Count;
+		RewardCard(page, ItemType.eHero);
+		page.OnSelectCard();
+		Assert.Equal(nPrisoners + 1, GC.GetPlayerPrisonerList(false).Count);
+
+		RewardCard(page, ItemType.eBook);
+		var eBook = (BookKey)page.objSeleItem;
+		page.OnSelectCard();
+		Assert.True(GC.current.dictBook.ContainsKey(eBook));
+		Assert.Contains(GC.GetBookName(eBook, true), GetRelic.single.txtDesc.text);
+
+		page.InitSelector(CardCmd.eRareRelic, 3);
+		page.listCardSelectItem[0].GetComponent<ScrollItemCard>().OnClick();
+		var eRelic = (RelicKey)page.objSeleItem;
+		page.OnSelectCard();
+		Assert.True(GC.CheckRelic(eRelic));
+	}
+
 	[Fact]
 	public void ABattleLostEndsTheRunAndTheTitleStartsANewOne()
 	{

@@ -14,36 +14,6 @@ public class CardTests
 		page = Scenes.Defence(UIActionType.eActionCardTree);
 	}
 
-	ScrollItemCard FirstOffered()
-	{
-		return page.listCardSelectItem.Select(go => go.GetComponent<ScrollItemCard>()).First(card => card.gameObject.activeSelf);
-	}
-
-	[Fact]
-	public void TakingARelicARoomAndAnEggCard()
-	{
-		page.InitSelector(CardCmd.eRelic, 3);
-		FirstOffered().OnClick();
-		var eRelic = (RelicKey)page.objSeleItem;
-		page.OnSelectCard();
-		Assert.True(GC.CheckRelic(eRelic));
-
-		page.InitSelector(CardCmd.eRoom, 3);
-		FirstOffered().OnClick();
-		var dataRoom = (PlayerAreaData)page.objSeleItem;
-		page.OnSelectCard();
-		Assert.Contains(dataRoom, GC.listDungeonSetData);
-		Assert.Equal(UIActionType.eDungeonSet, GC.eDungeonUIType);
-
-		int nMonsters = GC.current.dictMonster.Count;
-		page.InitSelector(CardCmd.eEgg, 3);
-		FirstOffered().OnClick();
-		page.OnSelectCard();
-		FirstOffered().OnClick();
-		page.OnSelectCard();
-		Assert.Equal(nMonsters + 1, GC.current.dictMonster.Count);
-	}
-
 	/// <summary>A corridor card built on the first empty area, through the building screen.</summary>
 	Area BuildCorridor()
 	{
