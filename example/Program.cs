@@ -26,6 +26,11 @@ public static class Program
 		// The encyclopedia has seven tabs; the battle information a slot for each of the demon lord's four powers.
 		Engine.dictListSize["PopupDic.btList"] = Engine.dictListSize["PopupDic.goTabs"] = 7;
 		Engine.dictListSize["PopupBattleInfo.listMWPowerItem"] = Engine.dictListSize["PopupBattleInfo.listMWPowerDesc"] = 4;
+		// The special modification lists hold an entry for each room and each monster that a recipe makes, named in its main slot.
+		Engine.dictListValue["pageDefence.listSpecialModiList"] = ("itemMain.strRoomKey",
+			BData.dictRoomKind.Values.Where(room => room.listRecipe.Count > 0).Select(room => (object)room.eRoomKey.ToString()).ToArray());
+		Engine.dictListValue["pageDefence.listSpecialMonsterModiList"] = ("itemMain.sUnitID",
+			BData.dictUnit.Values.Where(unit => unit.listRecipe.Count > 0).Select(unit => (object)unit.sID).ToArray());
 	}
 
 	static void Main()

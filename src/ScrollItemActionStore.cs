@@ -52,12 +52,13 @@ public class ScrollItemActionStore : MonoBehaviour
 		gameObject.SetActive(true);
 	}
 
-	// The price now, and whether the gold pays it.
+	// The price now, and whether the gold pays what BuyStoreItem charges: modify, sale and equipment-remove are free.
 	public void Refresh()
 	{
 		uPrice = GC.GetStorePrice(data.eKey);
 		itemCard.btnCard.GetComponent<Text>().text = BData.GetStrings(data.strName) + "\n" + uPrice;
-		itemCard.btnCard.interactable = GC.nRefGold >= uPrice;
+		bool bFree = data.eKey == ActionStoreKey.eRoomModi || data.eKey == ActionStoreKey.eMonModi || data.eKey == ActionStoreKey.eMonSale || data.eKey == ActionStoreKey.eEquipRemove;
+		itemCard.btnCard.interactable = bFree || GC.nRefGold >= uPrice;
 	}
 
 	public void OnClick()
@@ -76,6 +77,8 @@ public class ScrollItemActionStore : MonoBehaviour
 				page.RemoveSaleMonster(dataSale.uID);
 			return;
 		}
+		// The gold held at the click decides.
+		Refresh();
 		if (!itemCard.btnCard.interactable)
 			return;
 		page.AllCardUnClick();

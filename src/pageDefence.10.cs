@@ -376,6 +376,8 @@ public partial class pageDefence : UIMgr
                 SetTopDesc(true, BData.GetStrings("UI0180"));
                 goUIDealerStore.SetActive(true);
                 btnActionStoreSelect.gameObject.SetActive(false);
+                // The items are drawn again with the gold held now, which a sale may have raised.
+                listStoreCard.FindAll(item => item.gameObject.activeSelf).ForEach(item => item.Refresh());
 
                 if (itemSpecialModiStore != null)
                 {

@@ -29,20 +29,32 @@ public class DealerTests
 		return uID;
 	}
 
+	ScrollItemActionStore StoreItem(ActionStoreKey eKey)
+	{
+		return page.listStoreCard.First(item => item.gameObject.activeSelf && item.data.eKey == eKey);
+	}
+
 	[Fact]
-	public void TheStoreSellsWhatTheGoldPaysAndNothingElse()
+	public void TheStoreSellsWhatTheGoldHeldAtTheClickPays()
 	{
 		page.LoadActionCard(TaskKey.eMonsterDealer);
 		Engine.Run(2f);
-		page.listStoreCard.First(item => item.gameObject.activeSelf && item.data.eKey == ActionStoreKey.eEgg).OnClick();
+		StoreItem(ActionStoreKey.eEgg).OnClick();
 		Assert.False(page.btnActionStoreSelect.gameObject.activeSelf);
 
+		// A sale through the store raises the gold, and back at the store the egg is bought.
+		StoreItem(ActionStoreKey.eMonSale).OnClick();
+		page.BuyStoreItem();
+		page.listMonsterSaleItem.First(item => item.gameObject.activeSelf).OnClick();
+		page.MonsterSale();
+		page.NextScene();
+		Assert.Equal(UIActionType.eActionDealer, GC.eDungeonUIType);
+		Assert.True(StoreItem(ActionStoreKey.eEgg).itemCard.btnCard.interactable);
 		long nGold = GC.nGold;
-		page.listStoreCard.First(item => item.gameObject.activeSelf && item.data.eKey == ActionStoreKey.eMonLvUp).OnClick();
+		StoreItem(ActionStoreKey.eEgg).OnClick();
 		Assert.True(page.btnActionStoreSelect.gameObject.activeSelf);
 		page.BuyStoreItem();
-		Assert.Equal(nGold - GC.GetStorePrice(ActionStoreKey.eMonLvUp), GC.nGold);
-		Assert.Equal(UIActionType.eViewCardList, GC.eDungeonUIType);
+		Assert.Equal(nGold - GC.GetStorePrice(ActionStoreKey.eEgg), GC.nGold);
 	}
 
 	[Fact]
@@ -107,13 +119,10 @@ public class DealerTests
 		BData.RefreshGameData();
 		GC.nGold = 500;
 		long uCorridor = BuildCorridor();
-		// The scene's list holds an entry for each special room and monster.
-		page.listSpecialModiList[0].itemMain.strRoomKey = RoomKey.eDarkVeil.ToString();
-		page.listSpecialMonsterModiList[0].itemMain.sUnitID = 121;
 
 		page.LoadActionCardStore(ActionStoreKey.eRoomModi);
 		Engine.Run(0.5f);
-		page.listSpecialModiList[0].OnClick();
+		page.listSpecialModiList.Single(item => item.gameObject.activeSelf).OnClick();
 		page.InitSpecialModiRoomMake();
 		RoomArea(RoomKey.eBattle).OnClick();
 		page.dictArea[uCorridor].OnClick();
@@ -122,7 +131,7 @@ public class DealerTests
 
 		page.LoadActionCardStore(ActionStoreKey.eMonModi);
 		Engine.Run(0.5f);
-		page.listSpecialMonsterModiList[0].OnClick();
+		page.listSpecialMonsterModiList.Single(item => item.gameObject.activeSelf).OnClick();
 		page.InitSpecialModiMonsterMake();
 		page.listSpecialMonsterModiMaterial.First(card => card.gameObject.activeSelf).OnClick();
 		page.listSpecialMonsterModiMaterial.First(card => card.gameObject.activeSelf).OnClick();

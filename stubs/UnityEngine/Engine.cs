@@ -16,6 +16,9 @@ namespace UnityEngine
 		/// <summary>How many items the scene gives a list field ("Type.field") that the code reads at fixed places or
 		/// initialises empty; the scene's items replace the empty list, as Unity's data does. Other null lists get one.</summary>
 		public static readonly Dictionary<string, int> dictListSize = new Dictionary<string, int>();
+		/// <summary>A value the scene sets in each item of a list field ("Type.field"): the field's path inside an item
+		/// ("slot.name") and one value an item; the list gets that many items.</summary>
+		public static readonly Dictionary<string, (string strPath, object[] arrValue)> dictListValue = new Dictionary<string, (string, object[])>();
 		public static float fStep = 1f / 60f;
 
 		internal static readonly List<GameObject> listRoot = new List<GameObject>();
@@ -67,6 +70,7 @@ namespace UnityEngine
 			listCoroutine.Clear();
 			dictScene.Clear();
 			dictListSize.Clear();
+			dictListValue.Clear();
 			strPendingScene = null;
 			Time.time = Time.unscaledTime = 0f;
 			Time.timeScale = 1f;

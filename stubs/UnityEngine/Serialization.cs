@@ -77,7 +77,10 @@ namespace UnityEngine
 				}
 				var typeElement = ElementType(f.FieldType);
 				// A list the code creates itself is the component's own, unless the scene table names it; else only null ones are filled.
-				bool bNamed = Engine.dictListSize.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int nSize);
+				string strList = f.DeclaringType.Name + "." + f.Name;
+				bool bValued = Engine.dictListValue.TryGetValue(strList, out var itemValue);
+				bool bNamed = Engine.dictListSize.TryGetValue(strList, out int nSize) || bValued;
+				if (bValued) nSize = itemValue.arrValue.Length;
 				if (typeElement == null || !typeof(Object).IsAssignableFrom(typeElement) || (value != null && !(bNamed && ((ICollection)value).Count == 0)))
 					continue;
 				if (!bNamed) nSize = 1;
@@ -88,11 +91,22 @@ namespace UnityEngine
 					var element = Make(mb.transform, f.Name, typeElement, setChain, list);
 					if (!bNamed)
 						(element as GameObject ?? (element as Component)?.gameObject)?.SetActive(false);
+					if (bValued)
+						SetPath(element, itemValue.strPath, itemValue.arrValue[i]);
 					if (collection is Array arr) arr.SetValue(element, i);
 					else ((IList)collection).Add(element);
 				}
 				f.SetValue(mb, collection);
 			}
+		}
+
+		/// <summary>Sets the field at a dotted path below an object, as the scene's data of a list item does.</summary>
+		static void SetPath(object obj, string strPath, object value)
+		{
+			string[] arrName = strPath.Split('.');
+			for (int i = 0; i < arrName.Length - 1; i++)
+				obj = obj.GetType().GetField(arrName[i]).GetValue(obj);
+			obj.GetType().GetField(arrName[arrName.Length - 1]).SetValue(obj, value);
 		}
 
 		static Object Make(Transform parent, string strName, Type type, HashSet<Type> setChain, List<MonoBehaviour> list)
