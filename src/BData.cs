@@ -28,6 +28,7 @@ public static partial class BData
 	public static Dictionary<short, EquipmentData> dictEquipment = Load<List<EquipmentData>>("Equipment").ToDictionary(data => data.sID);
 	// In level order from 0: the difficulty screen takes a row's place in the list as its level.
 	public static Dictionary<int, DifficultData> dictDifficult = Load<List<DifficultData>>("Difficult").ToDictionary(data => data.nLevel);
+	public static Dictionary<ChallengeBattleKey, ChallengeData> dictChallenge = Load<List<ChallengeData>>("Challenge").ToDictionary(data => data.eKey);
 	// Keyed by the prisoner's unit id.
 	public static Dictionary<short, TortureEffectData> dictTortureEffect = Load<Dictionary<short, TortureEffectData>>("TortureEffect");
 

@@ -37,7 +37,8 @@ public partial class GC
 		return current.dictChallenge.TryGetValue(eKey, out data) && data.bClear;
 	}
 
-	public static string GetChallengeReward(ChallengeBattleKey eKey) { throw new NotImplementedException("Popups, menus and the tutorial"); }
+	// What a clear of the challenge gives, as a number.
+	public static string GetChallengeReward(ChallengeBattleKey eKey) { return BData.dictChallenge[eKey].nReward.ToString(); }
 	#endregion
 
 	#region Rebirth store and shop

@@ -1,14 +1,21 @@
-using System;
 using CC;
-using UnityEngine;
 
 /// <summary>
-/// The challenge battle's details.
+/// The challenge battle's details: its name and its difficulty.
 /// </summary>
-public class PopupChallengeBattle : UIPage
+public class PopupChallengeBattle : PopupTextPage
 {
+	ChallengeBattleKey eKey;
+	int nDiff;
+
 	public void InitViewChallenge(ChallengeBattleKey eKey, int nDiff)
 	{
-		throw new NotImplementedException("Popups, menus and the tutorial");
+		this.eKey = eKey;
+		this.nDiff = nDiff;
+	}
+
+	protected override string strDesc
+	{
+		get { return BData.GetStrings(BData.dictChallenge[eKey].strName) + "\nLv " + nDiff; }
 	}
 }

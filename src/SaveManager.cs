@@ -155,6 +155,7 @@ public class SaveManager : MonoBehaviour
         SavePrefsDataAfterLoad();
 
         CheckVIP();
+        GC.RefreshMWRebirth();
     }
 
     public static void RefreshNullList()

@@ -13,7 +13,8 @@ public class pageTitle : UIMgr
 	{
 		base.Update();
 
-		if (Input.GetMouseButtonUp(0) && !bChange)
+		// A page open over the title takes the tap.
+		if (Input.GetMouseButtonUp(0) && !bChange && focused == this)
 		{
 			bChange = true;
 			if (!GC.current.bActive)
@@ -25,5 +26,16 @@ public class pageTitle : UIMgr
 			}
 			ChangeScene("2_Defence", 1f, 1f, Color.black);
 		}
+	}
+
+	// The lobby's buttons: the saved run's monsters with the demon lord, and its prisoners.
+	public void OnClickMonsterList()
+	{
+		((PopupCardList)AddPage("PopupCardList")).Init(GC.GetPlayerMonsterList(), true);
+	}
+
+	public void OnClickPrisonerList()
+	{
+		((PopupCardList)AddPage("PopupCardList")).Init(GC.GetPlayerPrisonerList());
 	}
 }

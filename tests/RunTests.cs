@@ -1,6 +1,7 @@
 using System.Linq;
 using CC;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RunTests
@@ -37,8 +38,12 @@ public class RunTests
 		GC.nGold = 250;
 		GC.nDay = 3;
 		SaveManager.PlayerDataSave();
+		var listTrait = GC.listMWRebirth.ToList();
+		Assert.NotEmpty(listTrait);
 
+		// A restart starts with the statics empty.
 		GC.current = new SaveData();
+		GC.listMWRebirth.Clear();
 		SaveManager.PlayerDataLoad();
 
 		Assert.True(GC.current.bActive);
@@ -48,6 +53,25 @@ public class RunTests
 		Assert.Equal(5, GC.current.dictMonster.Count);
 		Assert.Equal(uDarkRoad, GC.current.uDLRoom);
 		Assert.Equal(RoomKey.eDarkRoad, GC.GetPlayerAreaData(uDarkRoad).eRoomID);
+		Assert.Equal(listTrait, GC.listMWRebirth);
+	}
+
+	[Fact]
+	public void TheTitlesCardListShowsTheRunsMonstersAndTakesTheTap()
+	{
+		Scenes.NewRun();
+		Engine.Run(3f);
+		SceneManager.LoadScene("1_Title");
+		Engine.Step();
+		var title = Engine.Roots().SelectMany(go => go.GetComponentsInChildren<pageTitle>()).Single();
+
+		title.OnClickMonsterList();
+		var popup = (PopupCardList)UIMgr.focused;
+		// The demon lord first, then every monster of the run.
+		Assert.Equal(GC.current.dictMonster.Count + 1, popup.listCard.Count(card => card.gameObject.activeSelf));
+		Engine.Tap();
+		Engine.Run(3f);
+		Assert.Same(popup, UIMgr.focused);
 	}
 
 	[Fact]
