@@ -10,7 +10,6 @@ public class CloudTests
 	public CloudTests()
 	{
 		Scenes.Reset();
-		Engine.dictScene["1_Title"] = new[] { typeof(GPGSMgr), typeof(SaveManager), typeof(pageTitle) };
 		Scenes.NewRun();
 	}
 
