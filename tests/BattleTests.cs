@@ -49,7 +49,7 @@ public class BattleTests
 	/// <summary>The battle reward's cards, dealt again with another seed until one of them gives what is asked; that one is picked.</summary>
 	static ScrollItemCard RewardCard(pageDefence page, ItemType eType)
 	{
-		for (int nSeed = 0; ; nSeed++)
+		for (int nSeed = 0; nSeed < 50; nSeed++)
 		{
 			if (GC.eDungeonUIType != UIActionType.eCardSelector || nSeed > 0)
 			{
@@ -63,6 +63,7 @@ public class BattleTests
 					return card;
 			}
 		}
+		return null;
 	}
 
 	[Fact]
