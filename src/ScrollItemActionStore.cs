@@ -52,13 +52,18 @@ public class ScrollItemActionStore : MonoBehaviour
 		gameObject.SetActive(true);
 	}
 
-	// The price now, and whether the gold pays what BuyStoreItem charges: modify, sale and equipment-remove are free.
+	// Modify, sale and equipment-remove are free whatever price the item shows; BuyStoreItem charges them nothing.
+	public bool isFree
+	{
+		get { return data.eKey == ActionStoreKey.eRoomModi || data.eKey == ActionStoreKey.eMonModi || data.eKey == ActionStoreKey.eMonSale || data.eKey == ActionStoreKey.eEquipRemove; }
+	}
+
+	// The price now, and whether the gold pays what BuyStoreItem charges.
 	public void Refresh()
 	{
 		uPrice = GC.GetStorePrice(data.eKey);
 		itemCard.btnCard.GetComponent<Text>().text = BData.GetStrings(data.strName) + "\n" + uPrice;
-		bool bFree = data.eKey == ActionStoreKey.eRoomModi || data.eKey == ActionStoreKey.eMonModi || data.eKey == ActionStoreKey.eMonSale || data.eKey == ActionStoreKey.eEquipRemove;
-		itemCard.btnCard.interactable = bFree || GC.nRefGold >= uPrice;
+		itemCard.btnCard.interactable = isFree || GC.nRefGold >= uPrice;
 	}
 
 	public void OnClick()

@@ -501,7 +501,7 @@ public partial class pageDefence : UIMgr
         ScrollItemActionStore obj = (ScrollItemActionStore)objSeleItem;
         long uCost = obj.uPrice;
         // Modify, sale and equipment-remove actions are free whatever price the store item shows.
-        if (obj.data.eKey == ActionStoreKey.eRoomModi || obj.data.eKey == ActionStoreKey.eMonModi || obj.data.eKey == ActionStoreKey.eMonSale || obj.data.eKey == ActionStoreKey.eEquipRemove)
+        if (obj.isFree)
         {
             uCost = 0;
         }
