@@ -120,6 +120,9 @@ public static class Program
 			string strButton = button == null ? "" : button.enabled && button.interactable ? " [button]" : " [button, off]";
 			Console.WriteLine(strPath + ": \"" + text.text + "\"" + Alpha(text.color.a) + strButton);
 		}
+		// A page's own button without a text, such as a list's select button.
+		else if (text == null && go.transform.parent?.parent == null && go.GetComponents<Button>().FirstOrDefault() is Button btnBare)
+			Console.WriteLine(strPath + (btnBare.enabled && btnBare.interactable ? " [button]" : " [button, off]"));
 		foreach (var room in go.GetComponents<Room>())
 			Console.WriteLine(strPath + " [room " + room.eRoom + "]");
 		foreach (var unit in go.GetComponents<Unit>())

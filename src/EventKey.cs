@@ -12,5 +12,6 @@ namespace CC
 		eDarkSpring,
 		eMerchant,
 		eCollapse,
+		eOldRecipes,
 	}
 }

@@ -194,6 +194,7 @@ public partial class GC
 	{
 		if (!current.listUnlockUnitForEvent.Contains(sID))
 			current.listUnlockUnitForEvent.Add(sID);
+		BData.RefreshGameData();
 	}
 
 	/// <summary>

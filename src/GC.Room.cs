@@ -151,6 +151,7 @@ public partial class GC
 	{
 		if (!current.listUnlockRoomForEvent.Contains(eRoom))
 			current.listUnlockRoomForEvent.Add(eRoom);
+		BData.RefreshGameData();
 	}
 
 	public static List<PlayerAreaData> listSuccRoom

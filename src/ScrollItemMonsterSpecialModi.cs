@@ -34,5 +34,6 @@ public class ScrollItemMonsterSpecialModi : MonoBehaviour
 	public void OnClick()
 	{
 		pageDefence.obj.SetSelectItem(ItemType.eUnit, GC.GetNewPlayerMonsterData(itemMain.sUnitID));
+		pageDefence.obj.btnSpecialMonsterModiSelect.interactable = true;
 	}
 }

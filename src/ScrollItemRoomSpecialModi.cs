@@ -35,5 +35,6 @@ public class ScrollItemRoomSpecialModi : MonoBehaviour
 	public void OnClick()
 	{
 		pageDefence.obj.SetSelectItem(ItemType.eRoom, GC.GetNewPlayerRoom(itemMain.eRoomKey));
+		pageDefence.obj.btnSpecialModiSelect.interactable = true;
 	}
 }

@@ -114,15 +114,15 @@ public class DealerTests
 	[Fact]
 	public void SpecialModificationMakesARoomAndAMonsterFromTheirMaterials()
 	{
-		GC.current.listUnlockRoom.Add(RoomKey.eDarkVeil);
-		GC.current.listUnlockUnit.Add(121);
-		BData.RefreshGameData();
+		page.CalcActionEvent(BData.GetEvent(EventKey.eOldRecipes).arrCmd01);
+		page.CalcActionEvent(BData.GetEvent(EventKey.eOldRecipes).arrCmd02);
 		GC.nGold = 500;
 		long uCorridor = BuildCorridor();
 
 		page.LoadActionCardStore(ActionStoreKey.eRoomModi);
 		Engine.Run(0.5f);
 		page.listSpecialModiList.Single(item => item.gameObject.activeSelf).OnClick();
+		Assert.True(page.btnSpecialModiSelect.interactable);
 		page.InitSpecialModiRoomMake();
 		RoomArea(RoomKey.eBattle).OnClick();
 		page.dictArea[uCorridor].OnClick();
