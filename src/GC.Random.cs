@@ -8,12 +8,12 @@ public partial class GC
 	static Random rand = new Random();
 
 	/// <summary>
-	/// Seeds the generator from the save's own random key, the roll's key and a counter, so a reload
-	/// rolls the same.
+	/// Seeds the generator from the save's own random key, the roll's key, a counter and the run's day, so a
+	/// reload rolls the same and another day anew.
 	/// </summary>
 	public static void SetRandomSeed(RandomKey eKey, int nValue = 0)
 	{
-		rand = new Random(unchecked(((int)GetLong(ValueKey.eRandomRebirthStoreKey) * 31 + (int)eKey) * 31 + nValue));
+		rand = new Random(unchecked((((int)GetLong(ValueKey.eRandomRebirthStoreKey) * 31 + (int)eKey) * 31 + nValue) * 31 + nRefDay));
 	}
 
 	// The maximum is left out.

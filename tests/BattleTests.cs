@@ -126,6 +126,22 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void TheBattleRewardDealsAnewEachDayAndTheSameAgainOnTheSameDay()
+	{
+		var page = Scenes.Defence(UIActionType.eActionCardTree);
+		string Deal(int nDay)
+		{
+			GC.nDay = nDay;
+			page.SetNight();
+			page.InitSelector(CardCmd.eBattleReward, 3);
+			return string.Join(",", page.listCardSelectItem.Select(go => go.GetComponent<ScrollItemCard>().btnCard.GetComponent<UnityEngine.UI.Text>().text));
+		}
+		var listDeal = Enumerable.Range(1, 5).Select(Deal).ToList();
+		Assert.True(listDeal.Distinct().Count() > 1, string.Join(" | ", listDeal));
+		Assert.Equal(listDeal[2], Deal(3));
+	}
+
+	[Fact]
 	public void ABattleLostEndsTheRunAndTheTitleStartsANewOne()
 	{
 		// No monster in the way and the demon lord at 1 HP.
