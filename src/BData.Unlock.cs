@@ -30,12 +30,12 @@ public static partial class BData
 		nWorldTotalChance = listUnlockWorld.Sum(data => data.nChance);
 
 		listSpecialModiMonster = dictUnit.Values.Where(data => data.listRecipe.Count > 0).ToList();
-		listUnlockModiMonster = listSpecialModiMonster.Where(data => (current.listUnlockUnit.Contains(data.sID) || current.listUnlockUnitForEvent.Contains(data.sID))).ToList();
+		listUnlockModiMonster = listSpecialModiMonster.Where(data => current.listUnlockUnit.Contains(data.sID) || current.listUnlockUnitForEvent.Contains(data.sID)).ToList();
 		listUnlockMonster = dictUnit.Values.Where(data => data.isMonster && data.eUnitType != UnitType.eHeroFallen && !data.bEvent && data.listRecipe.Count == 0
 			&& !current.listBanUnlockMonster.Contains(data.sID)).Union(listUnlockModiMonster).ToList();
 
 		listSpeialModiRoom = dictRoomKind.Values.Where(data => data.listRecipe.Count > 0).ToList();
-		listUnlockModiRoom = listSpeialModiRoom.Where(data => (current.listUnlockRoom.Contains(data.eRoomKey) || current.listUnlockRoomForEvent.Contains(data.eRoomKey))).ToList();
+		listUnlockModiRoom = listSpeialModiRoom.Where(data => current.listUnlockRoom.Contains(data.eRoomKey) || current.listUnlockRoomForEvent.Contains(data.eRoomKey)).ToList();
 		listUnlockRoom = dictRoomKind.Values.Where(data => data.byGrade != 99 && data.eRoomType != RoomType.eShrine && !data.bEvent && data.listRecipe.Count == 0
 			&& !current.listBanUnlockRoom.Contains(data.eRoomKey)).Union(listUnlockModiRoom).ToList();
 
