@@ -25,7 +25,7 @@ public partial class GC : MonoBehaviour {
         int nLv = bRebirthLv ?
             (int)SaveManager.cloudData.dictIntValues[CC.ValueKey.eUserRebirthLv] : -1;
         long nExp = bRebirthExp ?
-            (int)SaveManager.cloudData.dictLongValues[CC.ValueKey.eUserRebirthExp] : -1;
+            SaveManager.cloudData.dictLongValues[CC.ValueKey.eUserRebirthExp] : -1;
 
 
         // The account check only applies when CheckUserID accepts the cloud save's account ID.

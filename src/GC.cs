@@ -155,8 +155,8 @@ public partial class GC : MonoBehaviour {
         }
         dataRebirth.dictBeyondStat = dictBeyond;
 
-        //해당 업적 처리는 미적/주사위 던지기를 위한 특수한 인덱스를 사용 중이다.
-        AddLong(ValueKey.eRebirth, (long)fLastNotoriety - 89L);
+        // One more rebirth.
+        AddLong(ValueKey.eRebirth, 1);
         nRebirthPt += (long)fLastNotoriety;
         fMana = 0;
 
@@ -378,7 +378,7 @@ public partial class GC : MonoBehaviour {
         AddBook(BookKey.eSurvivalTraining1);
 
         nGold = 100 + (long)(GetRebirthStoreFactor(ValueKey.eStartGold) + GetRebirthStoreFactor(ValueKey.eStartGold2));
-        nRebirthPt = 100;
+        nRebirthPt += 100;
         uSoul = 0;
 
         // 게임 시작시 보유 가능 유물 중 랜덤으로 지급.

@@ -97,7 +97,7 @@ public class GetRelic : MonoBehaviour {
             yield return null;
         }
 
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSecondsRealtime(2f);
 
         fTime = 0;
         while (true) {
@@ -114,7 +114,6 @@ public class GetRelic : MonoBehaviour {
         fMoveX = fStartX - fLastX;
         fMoveY = fStartY - fLastY;
         fTime = 0;
-        rtBg.gameObject.SetActive(false);
 
         while (true) {
             // At 1.5x speed the slide takes about two thirds of a second, eased so it slows toward
@@ -128,6 +127,7 @@ public class GetRelic : MonoBehaviour {
             if (fRate == 1f) break;
             yield return null;
         }
+        rtBg.gameObject.SetActive(false);
 
         // Deactivating the object also fires OnDisable, which clears any running coroutine.
         gameObject.SetActive(false);

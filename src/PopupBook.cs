@@ -67,7 +67,7 @@ public class PopupBook : UIPage {
 			goItem.transform.SetParent(listBook[0].transform.parent, false);
 			// The clone is placed with the template's scale and position, and the layout is left
 			// to arrange it.
-			goItem.transform.localScale				= new Vector2(1, 1);
+			goItem.transform.localScale				= listBook[0].transform.localScale;
 			goItem.transform.localPosition 			= listBook[0].transform.localPosition;
 
 			ScrollItemBook itemNext = goItem.GetComponent<ScrollItemBook>();
@@ -223,7 +223,7 @@ public class PopupBook : UIPage {
 		}
 
 		UIMgr.PlaySoundOneShot("se_110_lvup");
-		yield return new WaitForSeconds(.7f);
+		yield return new WaitForSecondsRealtime(.7f);
 
 		// When the completed-read count rose, the completion message is shown and the pop-up stays
 		// open; otherwise it closes and advances the scene.

@@ -64,13 +64,17 @@ public class PopupCardAnimation : UIPage
     }
 
     /// <summary>
-    /// Hides every pooled card so nextCard hands them out again from the start of the list.
+    /// Hides every pooled card so nextCard hands them out again from the start of the list, with the
+    /// scale, rotation and centre anchors that the remove animation changes put back.
     /// </summary>
     void Reset()
     {
         for (int a = 0; a < listCard.Count; a++)
         {
             listCard[a].gameObject.SetActive(false);
+            listCard[a].rtTransform.localScale = Vector3.one;
+            listCard[a].rtTransform.localRotation = Quaternion.identity;
+            listCard[a].rtTransform.anchorMin = listCard[a].rtTransform.anchorMax = new Vector2(0.5f, 0.5f);
         }
 
         imgGoods.gameObject.SetActive(false);
@@ -277,8 +281,8 @@ public class PopupCardAnimation : UIPage
 
             fRate = Easing.Exponential.In(fTime);
 
-            rt1.anchoredPosition = new Vector2(fSizeHalf * fRate, 0f);
-            rt3.anchoredPosition = new Vector2(-fSizeHalf * fRate, 0f);
+            rt1.anchoredPosition = new Vector2(fSizeHalf * (2f * fRate - 1f), 0f);
+            rt3.anchoredPosition = new Vector2(-fSizeHalf * (2f * fRate - 1f), 0f);
 
             if (fTime == 1f)
             {
@@ -432,6 +436,7 @@ public class PopupCardAnimation : UIPage
         rt.anchoredPosition = new Vector2(0f, 700f);
 
         textGoodsCnt.color = new Color(1f, 1f, 1f, 0f);
+        imgGoods.color = Color.white;
 
         imgGoods.gameObject.SetActive(true);
         textGoodsCnt.gameObject.SetActive(true);
@@ -479,8 +484,7 @@ public class PopupCardAnimation : UIPage
             fTime = Mathf.Min(fTime + Time.unscaledDeltaTime, 1f);
 
             textGoodsCnt.color = new Color(1f, 1f, 1f, 1f - fTime);
-            // The icon alpha is set to 0 here and never restored in this class, so a second call
-            // shows an invisible icon unless it is restored elsewhere.
+            // The icon fades out with the count; the next run shows it again.
             imgGoods.color = new Color(1f, 1f, 1f, 1f - fTime);
 
             if (fTime == 1f)

@@ -204,7 +204,7 @@ public class PopupDic : UIPage
 		// 등급순으로 소팅
 		listFallenHero.Sort((UnitData x, UnitData y) =>
 		{
-			return (x.byGrade + string.Empty + x.sID).CompareTo(y.byGrade + string.Empty + y.sID);
+			return x.byGrade != y.byGrade ? x.byGrade.CompareTo(y.byGrade) : x.sID.CompareTo(y.sID);
 		});
 		listFallenHero.Reverse();
 
@@ -229,7 +229,7 @@ public class PopupDic : UIPage
 		// 유닛 리스트를 등급순으로 소팅
 		lisHero.Sort((UnitData x, UnitData y) =>
 		{
-			return (x.byGrade + string.Empty + x.sID).CompareTo(y.byGrade + string.Empty + y.sID);
+			return x.byGrade != y.byGrade ? x.byGrade.CompareTo(y.byGrade) : x.sID.CompareTo(y.sID);
 		});
 		lisHero.Reverse();
 
@@ -250,7 +250,7 @@ public class PopupDic : UIPage
 		// 장비 리스트를 등급순으로 소팅
 		listUnit.Sort((EquipmentData x, EquipmentData y) =>
 		{
-			return (x.byGrade + string.Empty + x.sID).CompareTo(y.byGrade + string.Empty + y.sID);
+			return x.byGrade != y.byGrade ? x.byGrade.CompareTo(y.byGrade) : x.sID.CompareTo(y.sID);
 		});
 		listUnit.Reverse();
 
@@ -281,7 +281,7 @@ public class PopupDic : UIPage
 		// 몬스터 리스트를 등급순으로 소팅
 		listMonster.Sort((UnitData x, UnitData y) =>
 		{
-			return (x.byGrade + string.Empty + x.sID).CompareTo(y.byGrade + string.Empty + y.sID);
+			return x.byGrade != y.byGrade ? x.byGrade.CompareTo(y.byGrade) : x.sID.CompareTo(y.sID);
 		});
 		listMonster.Reverse();
 

@@ -43,13 +43,14 @@ public class ScrollPickMgr : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
-		bVertical 	= sr.vertical;
-		bHorizontal = sr.horizontal;
-
 		if( sr == null ) 
 		{
 			Debug.Log( "[Error]참조할 ScrollRect를 지정해주세요.");
+			return;
 		}
+
+		bVertical 	= sr.vertical;
+		bHorizontal = sr.horizontal;
 
 		// A zero scale means unset in the inspector, so the arrows fall back to 25 by 25.
 		if( vPickScale == Vector2.zero )

@@ -121,6 +121,8 @@ public class StateManager : MonoBehaviour
 			return;
 
 		listStates.Remove( obj );
+		// The setter clamps the cursor back onto the shorter list.
+		nPoint	= nIdx;
 	}
 
 	public void AddState( object obj )

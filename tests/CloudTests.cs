@@ -41,6 +41,19 @@ public class CloudTests
 	}
 
 	[Fact]
+	public void ACopyWithRebirthExpPastTheIntRangeIsTaken()
+	{
+		GC.nUserRebirthExp = 5000000000L;
+		GC.nGold = 321;
+		GPGSMgr.single.SaveToCloud();
+		GC.nGold = 5;
+
+		GPGSMgr.single.LoadFromCloud();
+
+		Assert.Equal(321, GC.nGold);
+	}
+
+	[Fact]
 	public void AnOlderCopyIsRefused()
 	{
 		GC.nDay = 3;

@@ -79,6 +79,21 @@ public class PopupTests
 	}
 
 	[Fact]
+	public void APausedBattleSpeedStillEndsTheReadingAndTheAcquirePopup()
+	{
+		while (Time.timeScale != 0f) page.ChageAttach();
+		var popup = (PopupBook)UIMgr.AddPage("PopupBook");
+		popup.Init(true);
+		Engine.Step();
+		popup.OpenDetail(GC.current.dictBook.Keys.First());
+		popup.OnRead();
+		GetRelic.single.ShowRelicAcquired(RelicKey.eSnakeBracelet);
+		Engine.Run(4f);
+		Assert.Same(page, UIMgr.focused);
+		Assert.False(GetRelic.single.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void AnOptionChangedIsThereAfterARestart()
 	{
 		page.OnClickOptionMenu();

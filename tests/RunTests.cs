@@ -28,6 +28,7 @@ public class RunTests
 		Assert.Equal(5, GC.nNowTaskTreeX);
 		Assert.Equal(TaskKey.eGeneralBattle, GC.GetTaskCard(5, 0));
 		Assert.Equal(TaskKey.eBossBattle, GC.GetTaskCard(5, 19));
+		Assert.Equal(1, GC.GetLong(ValueKey.eRebirth));
 	}
 
 	[Fact]

@@ -31,6 +31,15 @@ public class StateManagerTests
 	}
 
 	[Fact]
+	public void RemovingTheLastStateUnderTheCursorStepsItBack()
+	{
+		var mgr = Make("a", "b");
+		Assert.Equal("b", mgr.nextState);
+		mgr.RemoveState("b");
+		Assert.Equal("a", mgr.nowState);
+	}
+
+	[Fact]
 	public void SetStateOfAMissingObjectGoesToTheFirstAndRemembersThePoint()
 	{
 		var mgr = Make("a", "b", "c");
