@@ -250,8 +250,10 @@ public partial class pageDefence : UIMgr {
                         // first one that is not the dark road, not a shrine and not already
                         // chosen. That makes the overwritten slots follow blueprint order rather
                         // than chance. For example, 3 requested with 1 empty slot gives the empty
-                        // slot plus the first 2 eligible occupied ones.
+                        // slot plus the first 2 eligible occupied ones. A pass that finds no slot
+                        // left ends it with fewer traps than requested.
                         while (listGainTrapUID.Count < nGainNum) {
+                            int nFound = listGainTrapUID.Count;
                             for (int j = 0; j < listAllArea.Count; ++j) {
                                 if (listAllArea[j].eRoomID.Equals(RoomKey.eDarkRoad) == true) {
                                     continue;
@@ -264,6 +266,9 @@ public partial class pageDefence : UIMgr {
                                 }
 
                                 listGainTrapUID.Add(listAllArea[j].uID);
+                                break;
+                            }
+                            if (listGainTrapUID.Count == nFound) {
                                 break;
                             }
                         }

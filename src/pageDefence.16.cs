@@ -39,9 +39,9 @@ public partial class pageDefence : UIMgr
 		List<Unit> listRange = new List<Unit>(); // 選定範圍敵人
 		// The cost is checked before any effect runs. With too little mana, the description may
 		// still be shown and the method returns with nothing applied or spent.
-		if (GC.GetPowerCost(powerData.eID) > GC.fMana && AlertBox != null)
+		if (GC.GetPowerCost(powerData.eID) > GC.fMana)
 		{
-			if (GC.option.bShowPowerDesc)
+			if (GC.option.bShowPowerDesc && AlertBox != null)
 			{
 				AlertBox.InitAlert("<color='orange'>" + BData.GetStrings("UI0124") + " : " + powerData.strName + "</color>", GetPowerDesc(powerData.eID));
 			}

@@ -189,7 +189,7 @@ public partial class pageDefence : UIMgr
                     unit.AddBuff(BuffKey.eFrostbite, GC.GetRelicValue01ToInt(RelicKey.eFrostboltAddFrostbite));
                 break;
             case PowerKey.eIgnite:      //점화          화상+공격력 20%
-                nDmg = (int)(powerdata.fValueAtk + MWUnit.fFixAtk);
+                nDmg = (int)(powerdata.fValueAtk * MWUnit.fFixAtk);
                 // With this rebirth and MWUnit hasted, the burn doubles and one Haste stack is
                 // taken from MWUnit, not from the target.
                 if (GC.CheckMWRebirth(MWRebirthKey.eTaniaHasteDmg2) && MWUnit.CheckBuff(BuffKey.eHaste))
@@ -254,6 +254,7 @@ public partial class pageDefence : UIMgr
                     unit.AddBuff(BuffKey.eStun, 1);
                 break;
             case PowerKey.eBlindingFlash:   //번쩍          실명+감전
+                nDmg = (int)(powerdata.fValueAtk * MWUnit.fFixAtk);
                 if (nDmg > 0)
                     unit.AddBuff(BuffKey.eShock, nDmg);
                 break;

@@ -172,7 +172,7 @@ public partial class pageDefence : UIMgr
         if (GC.CheckRelic(RelicKey.eAsceticMark) && !GC.CheckRelic(RelicKey.eAsceticToken3) && GC.GetLong(ValueKey.eKillHeroByMW) >= 500L)
         {
             GC.AddRelic(RelicKey.eAsceticToken3);
-            GC.SetLong(ValueKey.eKillHeroByMW, GC.GetLong(ValueKey.eKillHeroByMW) - 300L);
+            GC.SetLong(ValueKey.eKillHeroByMW, GC.GetLong(ValueKey.eKillHeroByMW) - 500L);
         }
         // The fourth token removes the mark and zeroes the counter, so none of the token checks
         // can fire again.
@@ -511,16 +511,16 @@ public partial class pageDefence : UIMgr
                         listAdjacentUnit.AddRange(this.GetAdjacentUnit(unit.nowArea.uAreaUID, unit.isHero));
                         for (int i = 0; i < listAdjacentUnit.Count; i++)
                         {
-                            listAdjacentUnit[i].SetDamage(listAdjacentUnit[i].CalcTakeDamage(BuffStack, SkillKey.eNone, true), false, false);
+                            listAdjacentUnit[i].SetDamage(listAdjacentUnit[i].CalcTakeDamage(fCorpsebomb, SkillKey.eNone, true), false, false);
                         }
                     }
                     else if (GC.CheckMWRebirth(MWRebirthKey.eRebeccaCorpsebombExpand))
                     {
-                        this.DealDamageToArea(unit.isHero, unit.nowArea.uAreaUID, BuffStack, GC.isBookRead(BookKey.eDeadManCity));
+                        this.DealDamageToArea(unit.isHero, unit.nowArea.uAreaUID, fCorpsebomb, GC.isBookRead(BookKey.eDeadManCity));
                     }
                     else if (unit.nowArea.scRoom != null)
                     {
-                        unit.nowArea.scRoom.GiveDamageToSide(unit.isHero, BuffStack, GC.isBookRead(BookKey.eDeadManCity));
+                        unit.nowArea.scRoom.GiveDamageToSide(unit.isHero, fCorpsebomb, GC.isBookRead(BookKey.eDeadManCity));
                     }
                     break;
                 }

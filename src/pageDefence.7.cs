@@ -148,7 +148,7 @@ public partial class pageDefence:UIMgr
 		{
 			nSwift += killer.GetSkillValue01ToInt(SkillKey.eFallenDragonSlayer);	// 연속 
 		}
-		if (listToAllies.Count > 0 || nSwift > 0 || nUndead > 0)
+		if (listToAllies.Count > 0 || nSwift > 0 || nUndead > 0 || nHate > 0)
 		{
 			List<Unit> listAllies;
 			if (killer.isHero)
@@ -601,7 +601,7 @@ public partial class pageDefence:UIMgr
         Vector2 vDeflutPos = _unit.transform.position;
         // Moves 10 units left while the alpha fades from 1 to 0.
         Vector2 vTargetPos = vDeflutPos + new Vector2(-10, 0);
-        Color c = new Color();
+        Color c = _unit.srChildSprite.color;
         while(true)
         {
             // Speed 7 means the slide lasts about 1/7 s. fTime reaches 1 after roughly 0.14 s, and

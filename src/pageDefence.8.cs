@@ -473,7 +473,7 @@ public partial class pageDefence : UIMgr
 			// neither matches, the first listed monster is selected.
 			if(nSelectBatchMonsterUID == data[i].uID)
 				itmSelect = itm;
-			else if(nSelectBatchMonsterPos == nBatchCnt)
+			else if(nSelectBatchMonsterPos == nBatchCnt && (itmSelect == null || itmSelect.data.uID != nSelectBatchMonsterUID))
 				itmSelect = itm;
 
 			if(itmSelect == null)
@@ -681,11 +681,10 @@ public partial class pageDefence : UIMgr
 			int nRoomUpgradeLevel = (int)dataDungeonUpg.nLevel - (int)data.nLevel;
 			int nRoomChangeLevel = (int)dataDungeonChn.nLevel - (int)chdata.nLevel;
 
-			// The guard checks the level gain, but the ratio divides by the exp needed at the new
-			// level.
-			float fUpgExp = (dataDungeonUpg.nNewExp > 0 && GC.CalcNeedExpRoom(dataDungeonUpg.eRoomID, nRoomUpgradeLevel) > 0)
+			// The ratio divides by the exp needed at the new level, which the guard checks first.
+			float fUpgExp = (dataDungeonUpg.nNewExp > 0 && GC.CalcNeedExpRoom(dataDungeonUpg.eRoomID, (int)dataDungeonUpg.nLevel) > 0)
 				? (float)dataDungeonUpg.nNewExp / (float)GC.CalcNeedExpRoom(dataDungeonUpg.eRoomID, (int)dataDungeonUpg.nLevel) : 0f;
-			float fChnExp = (dataDungeonChn.nNewExp > 0 && GC.CalcNeedExpRoom(dataDungeonChn.eRoomID, nRoomChangeLevel) > 0)
+			float fChnExp = (dataDungeonChn.nNewExp > 0 && GC.CalcNeedExpRoom(dataDungeonChn.eRoomID, (int)dataDungeonChn.nLevel) > 0)
 				? (float)dataDungeonChn.nNewExp / (float)GC.CalcNeedExpRoom(dataDungeonChn.eRoomID, (int)dataDungeonChn.nLevel) : 0f;
 
 			itemDungeonUpg.InitRoomCard(CC.CardCmd.eRoomDetail, data.copy, true, nRoomUpgradeLevel, fUpgExp);

@@ -122,8 +122,8 @@ public partial class pageDefence : UIMgr
         // 매혹의 장신구 : 마왕에게 입장 시 용사에게 매혹 걸기
         if (GC.CheckRelic(RelicKey.eCharmMawangRoom))
         {
-            // This casts the float to int, while the other relic buffs use GetRelicValue01ToInt.
-            unit.AddBuff(BuffKey.eCharm, (int)GC.GetRelicValue01(RelicKey.eCharmMawangRoom));
+            // Charm takes the relic's value as it is, as the whip's charm takes its power's.
+            unit.AddBuff(BuffKey.eCharm, GC.GetRelicValue01(RelicKey.eCharmMawangRoom));
         }
 
         // 방어의 장신구 : 마왕에게 입장 시 마왕에게 방어 걸기

@@ -717,8 +717,8 @@ public partial class pageDefence : UIMgr
         {
             if (dataEquipChangeMonster.Contains(playerDataList[i])) continue;
 
-            // Every remaining unit is initialised into the same single card, so only the last unit
-            // in the loop stays on it.
+            // itemEquipChange hands out the next hidden card, and a card shows itself when set, so
+            // each remaining unit gets a card of its own.
             ScrollItemCard itemEquipment = itemEquipChange;
             itemEquipment.InitUnitCard(CardCmd.eEquipChangeItem, playerDataList[i]);
             itemEquipment.isClick = false;
