@@ -4,19 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public partial class pageDefence : UIMgr {
-// Refreshes the goddess buff display with current goddess bonuses
-// Refreshes the visual display of buildable area tiles arrangement
-// Refreshes room availability and updates UI state
-// Refreshes the entire dungeon layout and rooms state
-// Gets adjacent rooms for a specific area UID
-// Gets adjacent room keys for a specific area UID
-// Adds an area to the center dictionary if not exists
-// Adds area to inout dictionary and updates start positions
-// Adds gold converted from input value with relic bonus
-// Adds soul value and updates soul display UI
-// Saves player data
-// Sets day transition and resets battle state
-// Recharges mana over time while the main page is focused
 
 public void RefreshGoddess() {
 		CC.BossBattleData oBossData=null;
