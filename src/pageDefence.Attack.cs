@@ -516,21 +516,21 @@ public partial class pageDefence : UIMgr
         }
         if (fDmg>0 && hit.nowArea != null)
         {
-            // The variable is reused for the poison rate at 470, so the Living Bomb +1 bonus
+            // The variable is reused for the poison rate below, so the Living Bomb +1 bonus
             // applies only to the burn part. For example, 10 burn at rate 0.5 with Living Bomb
             // gives 15, and 8 poison at 0.25 adds 2, so 17 is spread over the area.
-            float fBurnDealRateArea = atk.fBurnToDmgArea;       // 화상공격으로 타격, 딜량의 x%만큼 주변 전부에게 추가 데미지
+            float fDealRateArea = atk.fBurnToDmgArea;       // 화상공격으로 타격, 딜량의 x%만큼 주변 전부에게 추가 데미지
             if (hit.CheckBuff(BuffKey.eLivingBomb))
             {
-                fBurnDealRateArea += 1;
+                fDealRateArea += 1;
                 hit.ReduceBuff(BuffKey.eLivingBomb, 1);
             }
             float fTotalDmgArea = 0f;
             if (hit.CheckBuff(BuffKey.eBurn))
-                fTotalDmgArea += hit.GetBuffStack(BuffKey.eBurn) * fBurnDealRateArea;
-            fBurnDealRateArea = atk.fPoisonToDmgArea;
+                fTotalDmgArea += hit.GetBuffStack(BuffKey.eBurn) * fDealRateArea;
+            fDealRateArea = atk.fPoisonToDmgArea;
             if (hit.CheckBuff(BuffKey.ePoison))
-                fTotalDmgArea += hit.GetBuffStack(BuffKey.ePoison) * fBurnDealRateArea;
+                fTotalDmgArea += hit.GetBuffStack(BuffKey.ePoison) * fDealRateArea;
             if (fTotalDmgArea > 0)
                 DealDamageToArea(hit.isHero, hit.nowArea.uAreaUID, fTotalDmgArea);
         }

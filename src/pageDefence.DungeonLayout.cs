@@ -43,11 +43,11 @@ public void RefreshGoddess() {
 			if(rand < 10) { cnt = 3; }
 			else if(rand < 50) { cnt = 2; }
 			for(int k = 0; k < cnt; k++) {
-				CC.GoddessData ei = repeatGoddesses[GC.GetRandom(0, repeatGoddesses.Count)];
-				dictGoddess.Add(ei.eType, ei.fBaseValue + (ei.fGrowValue * fMulti));
+				CC.GoddessData pickGoddess = repeatGoddesses[GC.GetRandom(0, repeatGoddesses.Count)];
+				dictGoddess.Add(pickGoddess.eType, pickGoddess.fBaseValue + (pickGoddess.fGrowValue * fMulti));
 				// Removing the pick stops a second draw of the same entry, which would make
 				// dictGoddess.Add throw on a duplicate key.
-				repeatGoddesses.Remove(ei);
+				repeatGoddesses.Remove(pickGoddess);
 			}
 		}
 
@@ -57,9 +57,9 @@ public void RefreshGoddess() {
 			GC.SetRandomSeed(CC.RandomKey.eGeneralBattleGoddess, GC.nGeneralBattle);
 			int rand = GC.GetRandom(0,100);
 			if(rand < 5) {
-				CC.GoddessData ei = repeatGoddesses[GC.GetRandom(0, repeatGoddesses.Count)];
-				dictGoddess.Add(ei.eType, ei.fBaseValue + (ei.fGrowValue * fMulti));
-				repeatGoddesses.Remove(ei);
+				CC.GoddessData pickGoddess = repeatGoddesses[GC.GetRandom(0, repeatGoddesses.Count)];
+				dictGoddess.Add(pickGoddess.eType, pickGoddess.fBaseValue + (pickGoddess.fGrowValue * fMulti));
+				repeatGoddesses.Remove(pickGoddess);
 			}
 		}
 
@@ -284,10 +284,10 @@ public void RefreshArea() {
                 strPrefab = "C02";
             }
 
-			GameObject goPrefab = Instantiate(ResourceMgr.GetMapPrefab(strPrefab));
-			goPrefab.transform.SetParent(trAreaGrp);
-			goPrefab.transform.localPosition = GC.GetPlayerAreaPosition(blueList[i].uID);
-			area = goPrefab.GetComponent<Area>();
+			GameObject goArea = Instantiate(ResourceMgr.GetMapPrefab(strPrefab));
+			goArea.transform.SetParent(trAreaGrp);
+			goArea.transform.localPosition = GC.GetPlayerAreaPosition(blueList[i].uID);
+			area = goArea.GetComponent<Area>();
 			area.InitArea(blueList[i].uID);
 
 			dictArea.Add(blueList[i].uID, area);
@@ -492,21 +492,21 @@ public void AddAreaInout(long AreaUID, Vector2 vInout) {
         dictAreaByInout.Add(vInout, listUID);
     }
 
-    CC.PlayerAreaData sp = GC.GetPlayerAreaData(AreaUID);
+    CC.PlayerAreaData dataArea = GC.GetPlayerAreaData(AreaUID);
     // Only column 0 sets start positions. Vector2.zero means unset, and the inout with the largest
     // x wins.
-    if(sp.nGridX == 0) {
-        if(sp.nGridY == 0) {
+    if(dataArea.nGridX == 0) {
+        if(dataArea.nGridY == 0) {
             if(dictStartPos[trYM] == Vector2.zero || dictStartPos[trYM].x < vInout.x){
                 dictStartPos[trYM] = vInout;
             }
         }
-        else if(dictStartPos.ContainsKey(trYT) && sp.nGridY == GC.nNowMaxDungeonY){
+        else if(dictStartPos.ContainsKey(trYT) && dataArea.nGridY == GC.nNowMaxDungeonY){
             if(dictStartPos[trYT] == Vector2.zero || dictStartPos[trYT].x < vInout.x){
                 dictStartPos[trYT] = vInout;
             }
         }
-        else if(dictStartPos.ContainsKey(trYB) && sp.nGridY == GC.nNowMinDungeonY){
+        else if(dictStartPos.ContainsKey(trYB) && dataArea.nGridY == GC.nNowMinDungeonY){
             if(dictStartPos[trYB] == Vector2.zero || dictStartPos[trYB].x < vInout.x){
                 dictStartPos[trYB] = vInout;
             }
@@ -593,10 +593,10 @@ textDay.text = "D+" + GC.nDay.ToString("N0");
 //Wave progress Setting
 nTempNotoriety = GC.nNotoriety;
 nMaxHeroCreate = 100;
-nTempNotoriety = Mathf.CeilToInt(nTempNotoriety * (float)GC.fBonusNotoriety);
+nTempNotoriety = Mathf.CeilToInt(nTempNotoriety * GC.fBonusNotoriety);
 // Example: bonus 1.2, many-hero world 0.5 and little-hero world 0.1 give ceil(100 x 1.2 x 1.5 x
 // 0.9) = 162.
-nMaxHeroCreate = Mathf.CeilToInt(100 * (float)GC.fBonusNotoriety * (1+GC.GetWorldValue(CC.WorldKey.eManyBattleHero))*(1-GC.GetWorldValue(CC.WorldKey.eLittleBattleHero)));
+nMaxHeroCreate = Mathf.CeilToInt(100 * GC.fBonusNotoriety * (1+GC.GetWorldValue(CC.WorldKey.eManyBattleHero))*(1-GC.GetWorldValue(CC.WorldKey.eLittleBattleHero)));
 nCreateHeroListIdx = 0;
 nBattleGold = 0;
 uBattleSoul = 0;
@@ -662,18 +662,18 @@ if(bBattle) {
 	//여신 몬스터 처리
 	List<Unit> listMonster = listAllMonster;
 	int confuse = GC.GetGoddessValue01ToInt(CC.GoddessType.eGoddessConfuse);
-	int mine = GC.GetGoddessValue01ToInt(CC.GoddessType.eGoddessMonOverweight);
+	int overweight = GC.GetGoddessValue01ToInt(CC.GoddessType.eGoddessMonOverweight);
 	int betray = GC.GetGoddessValue01ToInt(CC.GoddessType.eGoddessMonBetray);
 	int curse = GC.GetGoddessValue01ToInt(CC.GoddessType.eGoddessMonCurse);
 
-	if(confuse+mine+betray+curse > 0) {
+	if(confuse+overweight+betray+curse > 0) {
 		for(int i =0; i < listMonster.Count;i++) {
 
 			if(confuse > 0) {
 				listMonster[i].AddBuff(CC.BuffKey.eConfuse,confuse);
 			}
-			if(mine > 0) {
-				listMonster[i].AddBuff(CC.BuffKey.eOverweight,mine);
+			if(overweight > 0) {
+				listMonster[i].AddBuff(CC.BuffKey.eOverweight,overweight);
 			}
 			if(betray > 0) {
 				listMonster[i].AddBuff(CC.BuffKey.eBetray,betray);

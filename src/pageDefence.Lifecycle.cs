@@ -275,14 +275,9 @@ public partial class pageDefence : UIMgr
                 for (int i = 0; i < list.Count; ++i)
                 {
                     MessageContent message = list[i];
-
-                    ItemType type = message.eType;
-                    string name = message.strName;
-                    string content = message.strMessageType;
-
                     GC.listWaitMessage.Remove(message);
 
-                    SetMessageBox(type, name, content);
+                    SetMessageBox(message.eType, message.strName, message.strMessageType);
                 }
             }
         }
@@ -786,12 +781,12 @@ public partial class pageDefence : UIMgr
 
         // nDifficult / 2 is integer division, so 5 becomes 2. With difficulty 0, day 10 and no
         // boss battles: 30 + 26 × (1 + 0.08 + 0.35) = 67.18, times fHeroBonus.
-        GC.fHeroHealth = (float)(30 + (GC.nDifficult / 2) + (26 + (GC.nDifficult / 2)) * ((GC.nRefDay * 0.1f) + (GC.nRefDay * GC.nRefDay * 0.0008f) + ((GC.nBossBattle + 1) * (GC.nBossBattle + 1) * 0.35f))) * fHeroBonus;
+        GC.fHeroHealth = (30 + (GC.nDifficult / 2) + (26 + (GC.nDifficult / 2)) * ((GC.nRefDay * 0.1f) + (GC.nRefDay * GC.nRefDay * 0.0008f) + ((GC.nBossBattle + 1) * (GC.nBossBattle + 1) * 0.35f))) * fHeroBonus;
         // With the same inputs: 6 + 0 + 1 + 0.7 = 7.7, times fHeroBonus.
         GC.fHeroAttack = (6 + GC.nBossBattle * 2 + (GC.nRefDay * 0.1f) + ((GC.nBossBattle + 1) * (GC.nBossBattle + 2) * 0.35f)) * fHeroBonus;
         // Log base 20000 of (100 + day)²: about 0.93 on day 0, reaching 1 near day 41, then rising
         // slowly.
-        GC.fHeroSpeed = Mathf.Log((float)(((100 + GC.nRefDay) * (100 + GC.nRefDay))), (float)20000);
+        GC.fHeroSpeed = Mathf.Log((float)(((100 + GC.nRefDay) * (100 + GC.nRefDay))), 20000f);
 
         // In a boss battle the boss index is 0, the boss's slot. Otherwise the index is random,
         // starting from 2.

@@ -15,7 +15,7 @@ public partial class pageDefence : UIMgr {
 	public Dictionary<GoddessType, float> dictGoddess = new Dictionary<GoddessType, float>();
 	public Dictionary<BuffKey, BuffKey> dictReplaceHeroBuff = new Dictionary<BuffKey, BuffKey>();
 	public Dictionary<BuffKey, BuffKey> dictReplaceMonsterBuff = new Dictionary<BuffKey, BuffKey>();
-	private List<PlayerMonsterData> listSaleEquipmentUID = new List<PlayerMonsterData>();
+	private List<PlayerMonsterData> listSaleEquipmentMon = new List<PlayerMonsterData>();
 	[HideInInspector]
 	public List<PlayerMonsterData> dataEquipChangeMonster = new List<PlayerMonsterData>();
 
@@ -154,7 +154,6 @@ public partial class pageDefence : UIMgr {
 			// Item [0] is active at this point, so the clone comes out active and counts as in use
 			// until a caller deactivates it.
 			GameObject obj = Instantiate(listSkillCngItem[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			// Passing false keeps local layout values rather than world position under the new
 			// parent. The position is then copied from item [0], so the new item starts on top of
 			// it.
@@ -162,9 +161,9 @@ public partial class pageDefence : UIMgr {
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listSkillCngItem[0].transform.localPosition;						
 			
-			ScrollItemSkill rt = obj.GetComponent<ScrollItemSkill>();			
-			listSkillCngItem.Add(rt);
-			return rt;
+			ScrollItemSkill item = obj.GetComponent<ScrollItemSkill>();			
+			listSkillCngItem.Add(item);
+			return item;
 		}
 	}
 	private List<Unit> listUnitThorns = new List<Unit>();
@@ -232,14 +231,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listEquipmentSaleItem[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listEquipmentSaleItem[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listEquipmentSaleItem[0].transform.localPosition;						
 			
-			ScrollItemActionStore rt = obj.GetComponent<ScrollItemActionStore>();			
-			listEquipmentSaleItem.Add(rt);
-			return rt;
+			ScrollItemActionStore item = obj.GetComponent<ScrollItemActionStore>();			
+			listEquipmentSaleItem.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -258,14 +256,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listEquipChangeList[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listEquipChangeList[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listEquipChangeList[0].transform.localPosition;
 			
-			ScrollItemCard rt = obj.GetComponent<ScrollItemCard>();
-			listEquipChangeList.Add(rt);
-			return rt;
+			ScrollItemCard item = obj.GetComponent<ScrollItemCard>();
+			listEquipChangeList.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -284,14 +281,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listDarkDealerActionCard[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listDarkDealerActionCard[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listDarkDealerActionCard[0].transform.localPosition;						
 			
-			ActionCard rt = obj.GetComponent<ActionCard>();			
-			listDarkDealerActionCard.Add(rt);
-			return rt;
+			ActionCard item = obj.GetComponent<ActionCard>();			
+			listDarkDealerActionCard.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -310,14 +306,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listDarkStoreCard[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listDarkStoreCard[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listDarkStoreCard[0].transform.localPosition;						
 			
-			ScrollItemDarkStore rt = obj.GetComponent<ScrollItemDarkStore>();			
-			listDarkStoreCard.Add(rt);
-			return rt;
+			ScrollItemDarkStore item = obj.GetComponent<ScrollItemDarkStore>();			
+			listDarkStoreCard.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -336,14 +331,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listTortureMaterialCard[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listTortureMaterialCard[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listTortureMaterialCard[0].transform.localPosition;						
 			
-			ScrollItemCard rt = obj.GetComponent<ScrollItemCard>();
-			listTortureMaterialCard.Add(rt);
-			return rt;
+			ScrollItemCard item = obj.GetComponent<ScrollItemCard>();
+			listTortureMaterialCard.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -361,14 +355,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listMiniMapImg[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listMiniMapImg[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listMiniMapImg[0].transform.localPosition;						
 			
-			ScrollItemMiniMap rt = obj.GetComponent<ScrollItemMiniMap>();			
-			listMiniMapImg.Add(rt);
-			return rt;
+			ScrollItemMiniMap item = obj.GetComponent<ScrollItemMiniMap>();			
+			listMiniMapImg.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -387,14 +380,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listFreeSelectItem[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listFreeSelectItem[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listFreeSelectItem[0].transform.localPosition;
 			
-			DicItem rt = obj.GetComponent<DicItem>();
-			listFreeSelectItem.Add(rt);
-			return rt;
+			DicItem item = obj.GetComponent<DicItem>();
+			listFreeSelectItem.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -412,14 +404,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listMonsterSaleItem[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listMonsterSaleItem[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listMonsterSaleItem[0].transform.localPosition;						
 			
-			ScrollItemActionStore rt = obj.GetComponent<ScrollItemActionStore>();			
-			listMonsterSaleItem.Add(rt);
-			return rt;
+			ScrollItemActionStore item = obj.GetComponent<ScrollItemActionStore>();			
+			listMonsterSaleItem.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -438,14 +429,13 @@ public partial class pageDefence : UIMgr {
 	  			}
 			}
 			GameObject obj = Instantiate(listHeroUpgradeItem[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listHeroUpgradeItem[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listHeroUpgradeItem[0].transform.localPosition;						
 			
-			ScrollItemHeroUpgrade rt = obj.GetComponent<ScrollItemHeroUpgrade>();			
-			listHeroUpgradeItem.Add(rt);
-			return rt;
+			ScrollItemHeroUpgrade item = obj.GetComponent<ScrollItemHeroUpgrade>();			
+			listHeroUpgradeItem.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -464,14 +454,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listSelectedRoomExchangeItem[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listSelectedRoomExchangeItem[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listSelectedRoomExchangeItem[0].transform.localPosition;
 			
-			ScrollItemPlayerRoom rt = obj.GetComponent<ScrollItemPlayerRoom>();			
-			listSelectedRoomExchangeItem.Add(rt);
-			return rt;
+			ScrollItemPlayerRoom item = obj.GetComponent<ScrollItemPlayerRoom>();			
+			listSelectedRoomExchangeItem.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -489,14 +478,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listChoiceMonCom[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listChoiceMonCom[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listChoiceMonCom[0].transform.localPosition;
 			
-			ScrollItemCard rt = obj.GetComponent<ScrollItemCard>();
-			listChoiceMonCom.Add(rt);
-			return rt;
+			ScrollItemCard item = obj.GetComponent<ScrollItemCard>();
+			listChoiceMonCom.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -515,14 +503,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listSpecialMonsterModiMaterial[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listSpecialMonsterModiMaterial[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listSpecialMonsterModiMaterial[0].transform.localPosition;
 			
-			ScrollItemCard rt = obj.GetComponent<ScrollItemCard>();
-			listSpecialMonsterModiMaterial.Add(rt);
-			return rt;
+			ScrollItemCard item = obj.GetComponent<ScrollItemCard>();
+			listSpecialMonsterModiMaterial.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -544,9 +531,9 @@ public partial class pageDefence : UIMgr {
 			rect.SetParent(listBattleRewardItem[0].transform.parent, false);
 			rect.localScale = Vector2.one;
 			rect.localPosition = Vector2.zero;
-			ScrollItemBattleReward rt = obj.GetComponent<ScrollItemBattleReward>();
-			listBattleRewardItem.Add(rt);
-			return rt;
+			ScrollItemBattleReward item = obj.GetComponent<ScrollItemBattleReward>();
+			listBattleRewardItem.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -583,14 +570,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listEventReward[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listEventReward[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listEventReward[0].transform.localPosition;						
 			
-			ScrollItemCard rt = obj.GetComponent<ScrollItemCard>();			
-			listEventReward.Add(rt);
-			return rt;
+			ScrollItemCard item = obj.GetComponent<ScrollItemCard>();			
+			listEventReward.Add(item);
+			return item;
 		}
 	}
 	/// <summary>
@@ -607,14 +593,13 @@ public partial class pageDefence : UIMgr {
 				}
 			}
 			GameObject obj = Instantiate(listMWBuff[0].gameObject);
-			RectTransform rect = obj.transform as RectTransform;
 			obj.transform.SetParent(listMWBuff[0].transform.parent, false);
 			obj.transform.localScale = Vector2.one;
 			obj.transform.localPosition = listMWBuff[0].transform.localPosition;
 			
-			ScrollItemPlayerBuff rt = obj.GetComponent<ScrollItemPlayerBuff>();
-			listMWBuff.Add(rt);
-			return rt;
+			ScrollItemPlayerBuff item = obj.GetComponent<ScrollItemPlayerBuff>();
+			listMWBuff.Add(item);
+			return item;
 		}
 	}
 	/// <summary>

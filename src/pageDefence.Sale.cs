@@ -100,8 +100,7 @@ public partial class pageDefence : UIMgr
         txtSpecialMonsterModiStart.text = BData.GetStrings("UI0223");
         textSpecialMonsterModiBack.text = BData.GetStrings("UI0203");
 
-        PlayerMonsterData temp = (PlayerMonsterData)objSeleItem;
-        sSpecialMonsterModiMain = temp.sID;
+        sSpecialMonsterModiMain = ((PlayerMonsterData)objSeleItem).sID;
         // A special monster that is already made is refused here.
         if (GC.CheckSpecialModiMonster(sSpecialMonsterModiMain))
         {
@@ -136,26 +135,26 @@ public partial class pageDefence : UIMgr
         {
             listSpecialMonsterModiMaterial[i].gameObject.SetActive(false);
         }
-        UnitData temp = BData.GetUnit(sSpecialMonsterModiMain);
+        UnitData data = BData.GetUnit(sSpecialMonsterModiMain);
         List<PlayerMonsterData> listAll = GC.GetPlayerMonsterList(true);
         // Placed materials are tracked by unit ID, not by owned-monster UID. Once one copy of a
         // unit type is in a slot, every other owned copy of that type drops out of the list.
-        List<short> listUseMain = new List<short>();
+        List<short> listUsedMaterial = new List<short>();
         for (int i = 0; i < itemSpecialMonsterModi.listMaterialItem.Count; i++)
         {
             itemSpecialMonsterModi.listMaterialItem[i].uSelectID = itemSpecialMonsterModi.listMaterialItem[i].uSelectID;
             if (itemSpecialMonsterModi.listMaterialItem[i].uSelectID > 0)
             {
-                listUseMain.Add(itemSpecialMonsterModi.listMaterialItem[i].sUnitID);
+                listUsedMaterial.Add(itemSpecialMonsterModi.listMaterialItem[i].sUnitID);
             }
         }
         for (int i = 0; i < listAll.Count; i++)
         {
-            if (!temp.listRecipe.Contains(listAll[i].sID))
+            if (!data.listRecipe.Contains(listAll[i].sID))
             {
                 continue;
             }
-            if (listUseMain.Contains(listAll[i].sID))
+            if (listUsedMaterial.Contains(listAll[i].sID))
             {
                 continue;
             }
@@ -394,11 +393,11 @@ public partial class pageDefence : UIMgr
         // activated but left without data.
         for (int i = 0; i < 2; i++)
         {
-            ScrollItemPlayerRoom temp = nextSelectRoomExchange;
-            temp.ItemActive();
+            ScrollItemPlayerRoom item = nextSelectRoomExchange;
+            item.ItemActive();
             if (i < listRoomSet.Count)
             {
-                temp.InitItem(listRoomSet[i]);
+                item.InitItem(listRoomSet[i]);
             }
 
 
@@ -759,7 +758,7 @@ public partial class pageDefence : UIMgr
     #region Equipment Sale
     public void InitEquipmentSale()
     {
-        listSaleEquipmentUID.Clear();
+        listSaleEquipmentMon.Clear();
         RefreshSaleEquipmentPrice();
 
         for (int i = 0; i < listEquipmentSaleItem.Count; i++)
@@ -805,27 +804,27 @@ public partial class pageDefence : UIMgr
 
     public void OnEquipmentSale()
     {
-        if (listSaleEquipmentUID.Count == 0)
+        if (listSaleEquipmentMon.Count == 0)
         {
             return;
         }
 
         bool bRefreshMW = false;
         List<PlayerEquipmentData> list = new List<PlayerEquipmentData>();
-        for (int i = 0; i < listSaleEquipmentUID.Count; i++)
+        for (int i = 0; i < listSaleEquipmentMon.Count; i++)
         {
             // Only the first equipment of each owner is sold and shown, which matches how its
             // price is summed.
-            list.Add(listSaleEquipmentUID[i].listNewEquipment[0]);
+            list.Add(listSaleEquipmentMon[i].listNewEquipment[0]);
             if (!bRefreshMW)
             {
                 // This is a reference comparison that detects whether the main unit's own
                 // equipment was sold, so its stats can be recomputed.
-                bRefreshMW = (object)listSaleEquipmentUID[i] == (object)GC.current.dataMW;
+                bRefreshMW = (object)listSaleEquipmentMon[i] == (object)GC.current.dataMW;
             }
         }
 
-        int nPrice = GC.EquipmentSale(listSaleEquipmentUID);
+        int nPrice = GC.EquipmentSale(listSaleEquipmentMon);
         if (nPrice > 0)
         {
             PopupCardAnimation p = (PopupCardAnimation)AddPage("PopupCardAnimation");
@@ -870,9 +869,9 @@ public partial class pageDefence : UIMgr
     public void RefreshSaleEquipmentPrice()
     {
         int nPrice = 0;
-        for (int i = 0; i < listSaleEquipmentUID.Count; i++)
+        for (int i = 0; i < listSaleEquipmentMon.Count; i++)
         {
-            List<PlayerEquipmentData> list = listSaleEquipmentUID[i].listNewEquipment;
+            List<PlayerEquipmentData> list = listSaleEquipmentMon[i].listNewEquipment;
             if (list.Count == 0)
             {
                 continue;
@@ -889,22 +888,22 @@ public partial class pageDefence : UIMgr
         }
     }
 
-    public void AddSaleEquipment(PlayerMonsterData UID)
+    public void AddSaleEquipment(PlayerMonsterData data)
     {
         // Owners are never added twice, so an item is never counted twice in the price.
-        if (!listSaleEquipmentUID.Contains(UID))
+        if (!listSaleEquipmentMon.Contains(data))
         {
-            listSaleEquipmentUID.Add(UID);
+            listSaleEquipmentMon.Add(data);
         }
 
         RefreshSaleEquipmentPrice();
     }
 
-    public void RemoveSaleEquipment(PlayerMonsterData UID)
+    public void RemoveSaleEquipment(PlayerMonsterData data)
     {
-        if (listSaleEquipmentUID.Contains(UID))
+        if (listSaleEquipmentMon.Contains(data))
         {
-            listSaleEquipmentUID.Remove(UID);
+            listSaleEquipmentMon.Remove(data);
         }
 
         RefreshSaleEquipmentPrice();

@@ -287,9 +287,8 @@ public partial class pageDefence : UIMgr
         }
         return null;
     }
-    private void CreateHero(short _sHeroID)
+    private void CreateHero(short sHeroID)
     {
-        short sHeroID = _sHeroID;
         GC.AddItemLog(ItemType.eHero, sHeroID);
         // The hero at the boss index is a boss. Difficulty 15 also makes the hero at index 1 a
         // boss.
@@ -298,16 +297,16 @@ public partial class pageDefence : UIMgr
         {
             bBoss = true;
         }
-        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(ResourceMgr.GetEtcPrefab(pageDefence.HeroPrefabName));
-        gameObject.transform.SetParent(this.HeroGrp);
-        gameObject.transform.localPosition = Vector2.zero;
-        gameObject.transform.localScale = Vector2.one;
-        gameObject.transform.GetComponent<Hero>().name = pageDefence.HeroTag;
+        GameObject goHero = UnityEngine.Object.Instantiate<GameObject>(ResourceMgr.GetEtcPrefab(pageDefence.HeroPrefabName));
+        goHero.transform.SetParent(this.HeroGrp);
+        goHero.transform.localPosition = Vector2.zero;
+        goHero.transform.localScale = Vector2.one;
+        goHero.transform.GetComponent<Hero>().name = pageDefence.HeroTag;
         if (bBoss)
         {
             this.BossAlertBox.InitAlert(BData.GetStrings("UI0062"), string.Empty, false);
         }
-        Unit scUnit = gameObject.transform.GetComponent<Hero>();
+        Unit scUnit = goHero.transform.GetComponent<Hero>();
         scUnit.SetUnit(sHeroID, 0, BData.GetUnit(sHeroID).byGrade, null, -1L, false, bBoss, UnitSkinKey.eNone);
         this.AddGoddessToHero(scUnit);
         this.SetHeroUpgradeCard(scUnit);
@@ -345,8 +344,7 @@ public partial class pageDefence : UIMgr
     {
         // The attacker's outgoing damage is computed against this target first, then the target's
         // own reduction is applied.
-        float dmg = pHit.CalcTakeDamage(pAtk.CalcGiveDamage(eSkill, pHit), eSkill, bArea);
-        return dmg;
+        return pHit.CalcTakeDamage(pAtk.CalcGiveDamage(eSkill, pHit), eSkill, bArea);
     }
     public void OnActiveSkill(Unit unit, SkillKey eSkill)
     {
@@ -368,11 +366,11 @@ public partial class pageDefence : UIMgr
             {
                 if (skillData.fDamage > 0f)
                 {
-                    targetList[i].SetDamage(skillData.fDamage + skillData.fAtkFac * (float)unit.fFixAtk, false, false);
+                    targetList[i].SetDamage(skillData.fDamage + skillData.fAtkFac * unit.fFixAtk, false, false);
                 }
                 if (skillData.fHeal > 0f)
                 {
-                    this.OnUnitHeal(targetList[i], skillData.fHeal + skillData.fAtkFac * (float)unit.fFixAtk, null, SkillKey.eNone);
+                    this.OnUnitHeal(targetList[i], skillData.fHeal + skillData.fAtkFac * unit.fFixAtk, null, SkillKey.eNone);
                 }
                 targetList[i].AddBuff(skillData.eID, unit);
             }
@@ -407,17 +405,17 @@ public partial class pageDefence : UIMgr
         {
             BuffStack *= 2L;
         }
-        float HealOne = 0f;
+        float fHPBeforeHeal = 0f;
         float HealDone = 0f;
         bool Reduce = true;
         switch (eBuff)
         {
             case BuffKey.eRegen:
-                HealOne = unit.fCurrentHP;
+                fHPBeforeHeal = unit.fCurrentHP;
                 this.OnUnitHeal(unit, (float)BuffStack, unit, SkillKey.eNone);
                 // HealDone is the HP actually gained, read back from fCurrentHP, not the amount
                 // requested.
-                HealDone = unit.fCurrentHP - HealOne;
+                HealDone = unit.fCurrentHP - fHPBeforeHeal;
                 if (!unit.isHero)
                 {
                     if (GC.CheckRelic(RelicKey.eRegenToArmor))
@@ -436,8 +434,8 @@ public partial class pageDefence : UIMgr
                 break;
             case BuffKey.eVamp:
                 {
-                    HealOne = unit.fCurrentHP;
-                    if (unit.isMW && GC.bMWPreventReduceVampOnFullHP && HealOne >= unit.fFixMaxHP)
+                    fHPBeforeHeal = unit.fCurrentHP;
+                    if (unit.isMW && GC.bMWPreventReduceVampOnFullHP && fHPBeforeHeal >= unit.fFixMaxHP)
                     {
                         Reduce = false;
                     }
@@ -451,7 +449,7 @@ public partial class pageDefence : UIMgr
                         unit.AddBuff(BuffKey.eArmor, nVampArmor, false);
                     }
                     this.OnUnitHeal(unit, fVampHeal, unit, SkillKey.eNone);
-                    HealDone = unit.fCurrentHP - HealOne;
+                    HealDone = unit.fCurrentHP - fHPBeforeHeal;
                     if (HealDone > 0f)
                     {
                         if (unit.isMW && GC.nMWVampAddHate > 0)
@@ -652,7 +650,7 @@ public partial class pageDefence : UIMgr
         for (int i = 0; i < targetList.Count; i++)
         {
             // Trap strength is the acting unit's fixed attack.
-            targetList[i].AddBuff(eSkill, (float)unit.fFixAtk);
+            targetList[i].AddBuff(eSkill, unit.fFixAtk);
         }
     }
 }
