@@ -16,16 +16,16 @@ public partial class pageDefence : UIMgr
         TargetFindType eTargetFind = skillData.eTarget;
         bool bEvade = false;
         bool bIsDead;
-        int nListIndex = 1;
+        int nTarget = 1;
         int nRepeat = 1;
         int nHitRepeat = 1;
         // An nRepeat of 0 in the skill data means a single swing before bonuses.
         if (skillData.nRepeat != 0)
             nRepeat = skillData.nRepeat;
         nRepeat += unit.nAttackRepeatBonus;
-        nListIndex += unit.nAttackTargetBonus;
+        nTarget += unit.nAttackTargetBonus;
         if (unit.isMW)
-            nListIndex += GC.nMWAttackTargetPlus;
+            nTarget += GC.nMWAttackTargetPlus;
         float fExtraDmg = skillData.fAtkFac;  // 추가 데미지
         // A charge of 7 or more is needed, and using the skill spends it. Both bonuses can stack
         // multiplicatively. For example, fAtkFac 1, gunner 2 and fallen 1.5 give 3 for every
@@ -43,7 +43,7 @@ public partial class pageDefence : UIMgr
         if (eSkill.Equals(SkillKey.eAttack))
         {
             if (unit.nTargetPlusOnAttack > 0)
-                nListIndex += unit.nTargetPlusOnAttack;
+                nTarget += unit.nTargetPlusOnAttack;
             if (unit.bEliteHeavyGunner)
                 eTargetFind = TargetFindType.eNearEnemies;
             if (unit.bBlaster || unit.bFallenBlaster)
@@ -90,7 +90,7 @@ public partial class pageDefence : UIMgr
         {
             // Targets are looked up again on every repeat, so units killed earlier in this call
             // can be replaced.
-            listTarget = GetTarget(unit.nowArea.uAreaUID, unit.isHero, eTargetFind, nListIndex, unit, true);
+            listTarget = GetTarget(unit.nowArea.uAreaUID, unit.isHero, eTargetFind, nTarget, unit, true);
             if (unit.bBlaster)
                 listTarget.AddRange(MWRoom.listMonster);
             bIsAreaTarget = IsAreaTarget(eTargetFind);
@@ -316,7 +316,7 @@ public partial class pageDefence : UIMgr
             hit.AddBuff(BuffKey.ePoison, Mathf.CeilToInt(hit.fCurrentHP * atk.fCurrentLifeToPoison));
         }
         if (atk.nTargetCurseOnDeal > 0)
-            hit.AddBuff(BuffKey.eCurse, Mathf.CeilToInt(atk.nTargetCurseOnDeal));
+            hit.AddBuff(BuffKey.eCurse, atk.nTargetCurseOnDeal);
         if (atk.fTargetConfuseChanceOnDeal > 0 && Random.Range(0f, 1f) < atk.fTargetConfuseChanceOnDeal)
             hit.AddBuff(SkillKey.eEqConfuseStaff, atk);
         if (hit.fBurnVatkToAttacker > 0)

@@ -19,9 +19,9 @@ public partial class pageDefence : UIMgr
 		bTopRelicInvenMenu = false;
 		bTopPlayerPrisonerMenu = false;
 
-		foreach (var dict in dictUIActive)
+		foreach (var pair in dictUIActive)
 		{
-			dict.Key.SetActive(dict.Value);
+			pair.Key.SetActive(pair.Value);
 		}
 
 		foreach (var aCursor in dictAreaCursor)
@@ -36,7 +36,7 @@ public partial class pageDefence : UIMgr
 
 		// The UI type must be restored before the switch below, because the switch picks the list
 		// refresh from the restored type.
-		GC.eDungeonUIType = eTempUIAction;
+		GC.eDungeonUIType = eUIActionBak;
 		eCardSelectCmd = eCardSelectCmdBak;
 
 		topMenuRollbackButton.SetActive(false);
@@ -59,9 +59,9 @@ public partial class pageDefence : UIMgr
 		RollbackUI();
 	}
 
-	private void BackupUI(bool bFlag = true)
+	private void BackupUI(bool bShowRollback = true)
 	{
-		topMenuRollbackButton.SetActive(bFlag);
+		topMenuRollbackButton.SetActive(bShowRollback);
 
 		// The keys are copied first, because writing to dictUIActive while iterating over it would
 		// throw.
@@ -85,7 +85,7 @@ public partial class pageDefence : UIMgr
 		dictTopButton.Add(btnTopBarDungeon, btnTopBarDungeon.interactable);
 
 		bUIActiveSave = true;
-		eTempUIAction = GC.eDungeonUIType;
+		eUIActionBak = GC.eDungeonUIType;
 		eCardSelectCmdBak = eCardSelectCmd;
 	}
 	#endregion
@@ -394,8 +394,7 @@ public partial class pageDefence : UIMgr
 		if (!GC.eDungeonUIType.Equals(CC.UIActionType.eBattle))
 			return;
 
-		GameMsgBox gmb = GetGameMsgBox();
-		gmb.InitMsg(strMsg);
+		GetGameMsgBox().InitMsg(strMsg);
 	}
 
 	GameMsgBox GetGameMsgBox()
@@ -544,7 +543,7 @@ public partial class pageDefence : UIMgr
 	public void AutoMonsterBatch()
 	{
 		List<Area> lstArea = new List<Area>(dictArea.Values);
-		Dictionary<Area, int> nonBatchArea = new Dictionary<Area, int>();
+		Dictionary<Area, int> dictBatchArea = new Dictionary<Area, int>();
 		for(int i = 0; i < lstArea.Count; i++)
 		{
 			if (lstArea[i].scRoom == null)
@@ -556,14 +555,14 @@ public partial class pageDefence : UIMgr
 			if (room.eRoomType != CC.RoomType.eFight)
 				continue;
 			if(lstArea[i].scRoom.isPossibleBatch)
-				nonBatchArea.Add(lstArea[i], lstArea[i].scRoom.nMonsterCntInRoom);
+				dictBatchArea.Add(lstArea[i], lstArea[i].scRoom.nMonsterCntInRoom);
 		}
 
 		int nBatchMonCnt = listNonLocPlayerMon.Count;
-		if (nonBatchArea.Count == 0 || nBatchMonCnt == 0)
+		if (dictBatchArea.Count == 0 || nBatchMonCnt == 0)
 			return;
 
-		List<Area> lstBatchArea = new List<Area>(nonBatchArea.Keys);
+		List<Area> lstBatchArea = new List<Area>(dictBatchArea.Keys);
 		// Each pass places at most one monster per open room, which spreads monsters across rooms
 		// in turns instead of filling one room first. Example: 3 monsters and 2 rooms with 2 free
 		// slots each give 2 in the first room and 1 in the second.
@@ -574,7 +573,7 @@ public partial class pageDefence : UIMgr
 			{
 				// A room that is full for this pass is removed after the loop, not during it, so
 				// the index over lstBatchArea stays valid.
-				if (lstBatchArea[i].scRoom.nMaxBatchMonster <= nonBatchArea[lstBatchArea[i]])
+				if (lstBatchArea[i].scRoom.nMaxBatchMonster <= dictBatchArea[lstBatchArea[i]])
 				{
 					overArea.Add(lstBatchArea[i]);
 					continue;
@@ -585,13 +584,13 @@ public partial class pageDefence : UIMgr
 				nSelectBatchMonsterPos = 0;
 				lstBatchArea[i].OnAutoMonsterBatch();
 
-				nonBatchArea[lstBatchArea[i]] += 1;
+				dictBatchArea[lstBatchArea[i]] += 1;
 			}
 
 			for(int i = 0; i < overArea.Count; i++)
 			{
 				lstBatchArea.Remove(overArea[i]);
-				nonBatchArea.Remove(overArea[i]);
+				dictBatchArea.Remove(overArea[i]);
 			}
 
 			if (lstBatchArea.Count == 0)
@@ -635,12 +634,12 @@ public partial class pageDefence : UIMgr
 		CC.PlayerAreaData chdata = GC.listDungeonSetData[0];
 
 		#region 룸 강화 유물 적용
-		bool bIgnoreSaveAreaData = false;
+		bool bRoomUpgradeRelic = false;
 		// The relic is used up here. Every card built below gets its bRoomUpgrade flag set, and a
 		// flag that is already set stays set.
 		if(GC.CheckRelic(CC.RelicKey.eUnknowRelic3))
 		{
-			bIgnoreSaveAreaData = true;
+			bRoomUpgradeRelic = true;
 			GC.InActiveRelic(CC.RelicKey.eUnknowRelic3);
 		}
 		#endregion
@@ -653,7 +652,7 @@ public partial class pageDefence : UIMgr
 			dataDungeonSet = chdata.copy;
 			dataDungeonSet.uID = data.uID;
 			// The flag is true if the card already had it or if the relic was used now.
-			dataDungeonSet.bRoomUpgrade = dataDungeonSet.bRoomUpgrade ? dataDungeonSet.bRoomUpgrade : bIgnoreSaveAreaData;	// 이번, 이전 적용
+			dataDungeonSet.bRoomUpgrade = dataDungeonSet.bRoomUpgrade ? dataDungeonSet.bRoomUpgrade : bRoomUpgradeRelic;	// 이번, 이전 적용
 			itemDungeonSet.InitRoomCard(CC.CardCmd.eRoomDetail, dataDungeonSet);
 		}
 		else
@@ -666,26 +665,24 @@ public partial class pageDefence : UIMgr
 
 			dataDungeonUpg = data.copy;
 			dataDungeonUpg.nNewExp += GC.GetAccuRoomExp(chdata);
-			dataDungeonUpg.bRoomUpgrade = dataDungeonUpg.bRoomUpgrade ? dataDungeonUpg.bRoomUpgrade : bIgnoreSaveAreaData;	// 이번, 이전 적용
+			dataDungeonUpg.bRoomUpgrade = dataDungeonUpg.bRoomUpgrade ? dataDungeonUpg.bRoomUpgrade : bRoomUpgradeRelic;	// 이번, 이전 적용
 
 			dataDungeonChn = chdata.copy;
 			dataDungeonChn.uID = data.uID;
 			dataDungeonChn.nNewExp += GC.GetAccuRoomExp(data);
-			dataDungeonChn.bRoomUpgrade = dataDungeonChn.bRoomUpgrade ? dataDungeonChn.bRoomUpgrade : bIgnoreSaveAreaData;	// 이번, 이전 적용
+			dataDungeonChn.bRoomUpgrade = dataDungeonChn.bRoomUpgrade ? dataDungeonChn.bRoomUpgrade : bRoomUpgradeRelic;	// 이번, 이전 적용
 
 			GC.AutoLevelUpRoom(dataDungeonChn);
 			GC.AutoLevelUpRoom(dataDungeonUpg);
 
-			// Levels are cast to int before subtracting, so the level gain comes out as a plain
-			// signed int.
-			int nRoomUpgradeLevel = (int)dataDungeonUpg.nLevel - (int)data.nLevel;
-			int nRoomChangeLevel = (int)dataDungeonChn.nLevel - (int)chdata.nLevel;
+			int nRoomUpgradeLevel = dataDungeonUpg.nLevel - data.nLevel;
+			int nRoomChangeLevel = dataDungeonChn.nLevel - chdata.nLevel;
 
 			// The ratio divides by the exp needed at the new level, which the guard checks first.
-			float fUpgExp = (dataDungeonUpg.nNewExp > 0 && GC.CalcNeedExpRoom(dataDungeonUpg.eRoomID, (int)dataDungeonUpg.nLevel) > 0)
-				? (float)dataDungeonUpg.nNewExp / (float)GC.CalcNeedExpRoom(dataDungeonUpg.eRoomID, (int)dataDungeonUpg.nLevel) : 0f;
-			float fChnExp = (dataDungeonChn.nNewExp > 0 && GC.CalcNeedExpRoom(dataDungeonChn.eRoomID, (int)dataDungeonChn.nLevel) > 0)
-				? (float)dataDungeonChn.nNewExp / (float)GC.CalcNeedExpRoom(dataDungeonChn.eRoomID, (int)dataDungeonChn.nLevel) : 0f;
+			float fUpgExp = (dataDungeonUpg.nNewExp > 0 && GC.CalcNeedExpRoom(dataDungeonUpg.eRoomID, dataDungeonUpg.nLevel) > 0)
+				? (float)dataDungeonUpg.nNewExp / (float)GC.CalcNeedExpRoom(dataDungeonUpg.eRoomID, dataDungeonUpg.nLevel) : 0f;
+			float fChnExp = (dataDungeonChn.nNewExp > 0 && GC.CalcNeedExpRoom(dataDungeonChn.eRoomID, dataDungeonChn.nLevel) > 0)
+				? (float)dataDungeonChn.nNewExp / (float)GC.CalcNeedExpRoom(dataDungeonChn.eRoomID, dataDungeonChn.nLevel) : 0f;
 
 			itemDungeonUpg.InitRoomCard(CC.CardCmd.eRoomDetail, data.copy, true, nRoomUpgradeLevel, fUpgExp);
 			itemDungeonChn.InitRoomCard(CC.CardCmd.eRoomDetail, chdata.copy, true, nRoomChangeLevel, fChnExp);
@@ -795,8 +792,8 @@ public partial class pageDefence : UIMgr
 
 		if(!bSave)
 		{
-			// bEmptyLine stays true only when every built room already holds its full batch count.
-			bool bEmptyLine = true;
+			// bAllRoomFull stays true only when every built room already holds its full batch count.
+			bool bAllRoomFull = true;
 			for (int i = 0; i < area.Count; i++)
 			{
 				if (area[i].scRoom == null)
@@ -804,14 +801,14 @@ public partial class pageDefence : UIMgr
 
 				if(BData.GetRoom(area[i].scRoom.eRoom).nBatchMonster > area[i].scRoom.listMonster.Count)
 				{
-					bEmptyLine = false;
+					bAllRoomFull = false;
 					break;
 				}
 			}
 
 			// Confirmation is asked only when a room still has free slots and unplaced monsters
 			// remain. Calling again with bSave true skips this check.
-			if (!bEmptyLine && listNonLocPlayerMon.Count > 0)
+			if (!bAllRoomFull && listNonLocPlayerMon.Count > 0)
 			{
 				UIMgr.SetYesOrNo("MonsterBatch", BData.GetStrings("UI0169"));
 				return;

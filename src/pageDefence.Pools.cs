@@ -177,7 +177,7 @@ public partial class pageDefence : UIMgr {
 	private StringBuilder sb = new StringBuilder();
 	private List<Unit> listGetTarget = new List<Unit>();
 	private List<Unit> listGetTargetMulti = new List<Unit>();
-	private UIActionType eTempUIAction = UIActionType.eNone;
+	private UIActionType eUIActionBak = UIActionType.eNone;
 
 	public List<PlayerMonsterData> listNonLocPlayerMon = new List<PlayerMonsterData>();
 	[HideInInspector]

@@ -320,7 +320,6 @@ public partial class pageDefence : UIMgr
         goRoomSpecialLoading.SetActive(true);
         List<RoomData> listRoom = BData.listSpeialModiRoom;
         List<string> listRoomPoss = new List<string>();
-        List<RoomData> listRoomUnPoss = new List<RoomData>();
 
         for (int i = 0; i < listRoom.Count; ++i)
         {
@@ -405,7 +404,6 @@ public partial class pageDefence : UIMgr
         goMonsterSpecialLoading.SetActive(true);
         List<UnitData> listUnit = BData.listSpecialModiMonster;
         List<short> listUnitPoss = new List<short>();
-        List<UnitData> listUnitUnPoss = new List<UnitData>();
         for (int i = 0; i < listUnit.Count; ++i)
         {
             UnitData dataUnit = listUnit[i];

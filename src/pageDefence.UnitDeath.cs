@@ -24,15 +24,15 @@ public partial class pageDefence:UIMgr
 		// fAtkFac 0.5 gives 20 + 25 = 45.
 		fValue += unit.fFixAtk * skillD.fAtkFac;
 
-		Unit hitUnit;
+		Unit targetUnit;
 		for (int i=0; i<listUnitSkillTarget.Count; i++)
 		{
-			hitUnit = listUnitSkillTarget[i];
-			OnUnitHeal(hitUnit, fValue, unit, eSkill);
-			hitUnit.AddBuff(eSkill, unit);
+			targetUnit = listUnitSkillTarget[i];
+			OnUnitHeal(targetUnit, fValue, unit, eSkill);
+			targetUnit.AddBuff(eSkill, unit);
 
 			if (string.IsNullOrEmpty(skillD.strEffect) == false && GC.option.bShowEffect)
-				ParticleMgr.Play(skillD.strEffect, hitUnit.transform.position);
+				ParticleMgr.Play(skillD.strEffect, targetUnit.transform.position);
 		}
 	}
 	// 덫에 의한 유닛 처치
@@ -379,7 +379,7 @@ public partial class pageDefence:UIMgr
 
         bool bAuraHeal = unit.CheckSkill(SkillKey.eSeraphim);
         int nFallenEliteAngelCorrupt = unit.GetSkillValue02ToInt(SkillKey.eFallenEliteAngel);
-        bool bAuraFallenEliteAngel = unit.CheckSkill(SkillKey.eFallenSeraphim);
+        bool bAuraFallenSeraphim = unit.CheckSkill(SkillKey.eFallenSeraphim);
         int nValkyrie = unit.GetSkillValue01ToInt(SkillKey.eValkyrie);
         int nFallenEliteValkyrieCorrupt = unit.GetSkillValue01ToInt(SkillKey.eFallenEliteValkyrie);
         int nAthenaMirror = unit.GetSkillValue01ToInt(SkillKey.eAthena);
@@ -396,7 +396,7 @@ public partial class pageDefence:UIMgr
         }
         for (int i = 0; i < listAllMonster.Count; i++)
         {
-            if (bAuraFallenEliteAngel)
+            if (bAuraFallenSeraphim)
                 listAllMonster[i].AddBuff(SkillKey.eFallenSeraphim, unit);
             if (nFallenEliteValkyrieCorrupt > 0)
                 listAllMonster[i].AddBuff(BuffKey.eCorrupt, nFallenEliteValkyrieCorrupt, false);
@@ -454,15 +454,15 @@ public partial class pageDefence:UIMgr
 			// 영웅 죽음
 			if (GC.bHaveAlter && unit.nowArea != null)
 			{
-				bool isIn = false;
+				bool isSoulCollect = false;
 				// Next to the altar, fSoulCollectChance is used. Elsewhere the collect chance is
 				// only rolled when the outside chance is positive.
 				if (unit.nowArea.isAdjacentAlter)
-					isIn = UnityEngine.Random.Range(0f, 1f) < GC.fSoulCollectChance;
+					isSoulCollect = UnityEngine.Random.Range(0f, 1f) < GC.fSoulCollectChance;
 				else if (GC.fSoulCollectChanceOutAlter > 0.0f)
-					isIn = UnityEngine.Random.Range(0f, 1f) < GC.fSoulCollectChanceOutAlter;
+					isSoulCollect = UnityEngine.Random.Range(0f, 1f) < GC.fSoulCollectChanceOutAlter;
 
-				if (isIn)
+				if (isSoulCollect)
 				{
 					uBattleSoul++;
 					if (GC.nHateOnSoulCollect > 0)
@@ -595,19 +595,19 @@ public partial class pageDefence:UIMgr
     }
     
 
-    IEnumerator UnitRereatMotion(Unit _unit)
+    IEnumerator UnitRetreatMotion(Unit _unit)
     {
         float fTime = 0;
-        Vector2 vDeflutPos = _unit.transform.position;
+        Vector2 vStartPos = _unit.transform.position;
         // Moves 10 units left while the alpha fades from 1 to 0.
-        Vector2 vTargetPos = vDeflutPos + new Vector2(-10, 0);
+        Vector2 vTargetPos = vStartPos + new Vector2(-10, 0);
         Color c = _unit.srChildSprite.color;
         while(true)
         {
             // Speed 7 means the slide lasts about 1/7 s. fTime reaches 1 after roughly 0.14 s, and
             // Lerp clamps at 1.
             fTime += Time.deltaTime * 7;
-            _unit.transform.position = Vector2.Lerp(vDeflutPos, vTargetPos, fTime);
+            _unit.transform.position = Vector2.Lerp(vStartPos, vTargetPos, fTime);
             c.a = 1.0f - fTime;
             _unit.srChildSprite.color = c;
             if (fTime >= 1.0f)
@@ -690,25 +690,25 @@ public partial class pageDefence:UIMgr
     {
 		get
 		{
-            BattleText obj = null;
+            BattleText battleText = null;
             for(int i=0; i< listBattleText.Count; i++)
 			{
                 if (!listBattleText[i].gameObject.activeInHierarchy)
 				{
-                    obj = listBattleText[i];
+                    battleText = listBattleText[i];
                     break;
 				}
 			}
-            if (obj == null)
+            if (battleText == null)
 			{
                 GameObject newTxt = Instantiate(listBattleText[0].gameObject);
                 newTxt.transform.SetParent(listBattleText[0].transform.parent, false);
                 newTxt.transform.localPosition = Vector3.zero;
                 newTxt.transform.localScale = Vector3.one;
-                obj = newTxt.GetComponent<BattleText>();
-                listBattleText.Add(obj);
+                battleText = newTxt.GetComponent<BattleText>();
+                listBattleText.Add(battleText);
             }
-            return obj;
+            return battleText;
 
         }
 	}
