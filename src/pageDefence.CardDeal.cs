@@ -614,9 +614,9 @@ public partial class pageDefence : UIMgr
         // Fraction of the next level's exp bar. It is 0 when there is no new exp or the need is 0,
         // which also avoids dividing by zero. Example: 30 new exp against a need of 120 gives
         // 0.25.
-        float               flipExp1                = dataNewMon1.nNewExp > 0 
-            && GC.CalcNeedExpMonster((int)dataNewMon1.nLevel, dataNewMon1.byGrade) > 0 ?
-            (float)dataNewMon1.nNewExp / (float)GC.CalcNeedExpMonster((int)dataNewMon1.nLevel, dataNewMon1.byGrade)
+        float               fExp1                   = dataNewMon1.nNewExp > 0 
+            && GC.CalcNeedExpMonster(dataNewMon1.nLevel, dataNewMon1.byGrade) > 0 ?
+            (float)dataNewMon1.nNewExp / (float)GC.CalcNeedExpMonster(dataNewMon1.nLevel, dataNewMon1.byGrade)
             : 0.0f;
 
         BattleStat          basStatBefore1          = GC.CalcBaseStat(
@@ -625,20 +625,20 @@ public partial class pageDefence : UIMgr
             dataTempMon1.nUpgrade,
             false,
             false,
-            (int)dataTempMon1.nLevel,
+            dataTempMon1.nLevel,
             dataTempMon1.byGrade,
             dataTempMon1.listSkill,
             dataTempMon1.dictLevelUp,
             dataTempMon1.listNewEquipment,
             0);
 
-        BattleStat          basStateAfter1          = GC.CalcBaseStat(
+        BattleStat          basStatAfter1           = GC.CalcBaseStat(
             dataNewMon1.sID,
             dataNewMon1.bUpgrade,
             dataNewMon1.nUpgrade,
             false,
             false,
-            (int)dataNewMon1.nLevel,
+            dataNewMon1.nLevel,
             dataNewMon1.byGrade,
             dataNewMon1.listSkill,
             dataNewMon1.dictLevelUp,
@@ -648,9 +648,9 @@ public partial class pageDefence : UIMgr
         PlayerMonsterData   dataTempMon2            = listTempData[1].copy;
         PlayerMonsterData   dataNewMon2             = GC.UnitNewCompose(listTempData[1], listTempData);
 
-        float               flipExp2                = dataNewMon2.nNewExp > 0
-            && GC.CalcNeedExpMonster((int)dataNewMon2.nLevel, dataNewMon2.byGrade) > 0 ?
-            (float)dataNewMon2.nNewExp / (float)GC.CalcNeedExpMonster((int)dataNewMon2.nLevel, dataNewMon2.byGrade)
+        float               fExp2                   = dataNewMon2.nNewExp > 0
+            && GC.CalcNeedExpMonster(dataNewMon2.nLevel, dataNewMon2.byGrade) > 0 ?
+            (float)dataNewMon2.nNewExp / (float)GC.CalcNeedExpMonster(dataNewMon2.nLevel, dataNewMon2.byGrade)
             : 0.0f;
 
         BattleStat          basStatBefore2          = GC.CalcBaseStat(
@@ -659,20 +659,20 @@ public partial class pageDefence : UIMgr
             dataTempMon2.nUpgrade,
             false,
             false,
-            (int)dataTempMon2.nLevel,
+            dataTempMon2.nLevel,
             dataTempMon2.byGrade,
             dataTempMon2.listSkill,
             dataTempMon2.dictLevelUp,
             dataTempMon2.listNewEquipment,
             0);
 
-        BattleStat          basStateAfter2          = GC.CalcBaseStat(
+        BattleStat          basStatAfter2           = GC.CalcBaseStat(
             dataNewMon2.sID,
             dataNewMon2.bUpgrade,
             dataNewMon2.nUpgrade,
             false,
             false,
-            (int)dataNewMon2.nLevel,
+            dataNewMon2.nLevel,
             dataNewMon2.byGrade,
             dataNewMon2.listSkill,
             dataNewMon2.dictLevelUp,
@@ -683,19 +683,19 @@ public partial class pageDefence : UIMgr
         // as 27.
         itemChoiceMonCom.InitUnitCard(CardCmd.eMonComposeChoice,
                             dataTempMon1, null, true, 
-                            (int)dataNewMon1.nLevel - (int)dataTempMon1.nLevel,
-                            (int)(basStateAfter1.fCalcHP - basStatBefore1.fCalcHP),
-                            (int)(basStateAfter1.fCalcAtk - basStatBefore1.fCalcAtk),
-                            (int)(basStateAfter1.fCalcDef - basStatBefore1.fCalcDef),
-                            flipExp1, 1f, null,
+                            dataNewMon1.nLevel - dataTempMon1.nLevel,
+                            (int)(basStatAfter1.fCalcHP - basStatBefore1.fCalcHP),
+                            (int)(basStatAfter1.fCalcAtk - basStatBefore1.fCalcAtk),
+                            (int)(basStatAfter1.fCalcDef - basStatBefore1.fCalcDef),
+                            fExp1, 1f, null,
                             dataNewMon1.listSkill);
         itemChoiceMonCom.InitUnitCard(CardCmd.eMonComposeChoice,
                             dataTempMon2, null, true,
-                            (int)dataNewMon2.nLevel - (int)dataTempMon2.nLevel,
-                            (int)(basStateAfter2.fCalcHP - basStatBefore2.fCalcHP),
-                            (int)(basStateAfter2.fCalcAtk - basStatBefore2.fCalcAtk),
-                            (int)(basStateAfter2.fCalcDef - basStatBefore2.fCalcDef),
-                            flipExp2, 1f, null,
+                            dataNewMon2.nLevel - dataTempMon2.nLevel,
+                            (int)(basStatAfter2.fCalcHP - basStatBefore2.fCalcHP),
+                            (int)(basStatAfter2.fCalcAtk - basStatBefore2.fCalcAtk),
+                            (int)(basStatAfter2.fCalcDef - basStatBefore2.fCalcDef),
+                            fExp2, 1f, null,
                             dataNewMon2.listSkill);
         itemChoiceMonCom.InitMonComposeCard(CardCmd.eMonComposeChoice);
     }

@@ -49,7 +49,7 @@ public partial class pageDefence : UIMgr {
                         // For example, at level 3 with argument 2 it adds the cost of level 3 plus
                         // level 4. AutoLevelUpMonster then applies the level-ups.
                         for (int j = 0, nNum = int.Parse(subStrings[1]); j < nNum; ++j) {
-                            GC.AddExpPlayerMonster(GC.current.dataMW, GC.CalcNeedExpMonster((int)GC.current.dataMW.nLevel + j, GC.current.dataMW.byGrade));
+                            GC.AddExpPlayerMonster(GC.current.dataMW, GC.CalcNeedExpMonster(GC.current.dataMW.nLevel + j, GC.current.dataMW.byGrade));
                         }
 
                         GC.AutoLevelUpMonster(GC.current.dataMW, false);
@@ -278,8 +278,7 @@ public partial class pageDefence : UIMgr {
                         for (int j = 0; j < listGainTrapUID.Count; ++j) {
                             List<RoomData> trapList = BData.GetUnlockRoomByType(CC.RoomType.eTrap);
 
-                            long nUID = listGainTrapUID[j];
-                            GC.CreateNewPlayerRoom(nUID, GC.GetNewPlayerRoom(trapList[GC.GetRandom(0, trapList.Count)].eRoomKey));
+                            GC.CreateNewPlayerRoom(listGainTrapUID[j], GC.GetNewPlayerRoom(trapList[GC.GetRandom(0, trapList.Count)].eRoomKey));
                         }
 
                         RefreshDungeon();
@@ -440,10 +439,7 @@ public partial class pageDefence : UIMgr {
                     }
                     break;
                 case CC.EventCmd.eUpgradeRoom: {
-                        UIActionType eActionType = UIActionType.eRoomUpgrade;
-                        string textTopDesc = BData.GetStrings("UI0100");
-
-                        SettingUI(eActionType, true, textTopDesc);
+                        SettingUI(UIActionType.eRoomUpgrade, true, BData.GetStrings("UI0100"));
                         goRoomUpgradeBack.SetActive(false);
 
                         bAfterCmdIsNotAction = true;
@@ -604,7 +600,7 @@ public partial class pageDefence : UIMgr {
                         // afterwards, so current HP scales with the new maximum. For example, 50
                         // of 100 HP with +20 becomes 60 of 120. If either value is 0 the ratio is
                         // 0, so HP ends at 0 rather than dividing by zero.
-                        float nHpRate = ((float)GC.current.fMWHP > 0.0f && GC.statMW.fCalcHP > 0.0f) ? (float)GC.current.fMWHP / GC.statMW.fCalcHP : 0.0f;
+                        float nHpRate = (GC.current.fMWHP > 0.0f && GC.statMW.fCalcHP > 0.0f) ? GC.current.fMWHP / GC.statMW.fCalcHP : 0.0f;
 
                         GC.AddMWStat(CC.BuffKey.eHP, int.Parse(subStrings[1]));
                         GC.RefreshGlobalBonus();
@@ -780,7 +776,7 @@ public partial class pageDefence : UIMgr {
                         for (int k = 0; k < monsterList.Count; ++k) {
                             nExp = 0;
                             for (int j = 0; j < nLevel; ++j) {
-                                nExp += GC.CalcNeedExpMonster((int)monsterList[k].nLevel + j, monsterList[k].byGrade);
+                                nExp += GC.CalcNeedExpMonster(monsterList[k].nLevel + j, monsterList[k].byGrade);
                             }
                             monsterList[k].nNewExp += nExp;
 
@@ -790,7 +786,7 @@ public partial class pageDefence : UIMgr {
                     break;
                 case CC.EventCmd.eMonsterHP: {
                         // Keeps the player's HP ratio across the refresh, as in eGainMaxHP.
-                        float nHpRate = ((float)GC.current.fMWHP > 0.0f && GC.statMW.fCalcHP > 0.0f) ? (float)GC.current.fMWHP / GC.statMW.fCalcHP : 0.0f;
+                        float nHpRate = (GC.current.fMWHP > 0.0f && GC.statMW.fCalcHP > 0.0f) ? GC.current.fMWHP / GC.statMW.fCalcHP : 0.0f;
 
                         GC.AddFloat(CC.ValueKey.eMonsterHP, float.Parse(subStrings[1]));
                         GC.RefreshGlobalBonus();
@@ -807,7 +803,7 @@ public partial class pageDefence : UIMgr {
                     break;
                 case CC.EventCmd.eMonsterHPRate: {
                         // Keeps the player's HP ratio across the refresh, as in eGainMaxHP.
-                        float nHpRate = ((float)GC.current.fMWHP > 0.0f && GC.statMW.fCalcHP > 0.0f) ? (float)GC.current.fMWHP / GC.statMW.fCalcHP : 0.0f;
+                        float nHpRate = (GC.current.fMWHP > 0.0f && GC.statMW.fCalcHP > 0.0f) ? GC.current.fMWHP / GC.statMW.fCalcHP : 0.0f;
 
                         GC.AddFloat(CC.ValueKey.eMonsterHPRate, float.Parse(subStrings[1]));
                         GC.RefreshGlobalBonus();
@@ -1075,8 +1071,8 @@ public partial class pageDefence : UIMgr {
                             // level changes and then applied to the new level's requirement. For
                             // example, a room 40% of the way to its next level stays 40% of the
                             // way after dropping.
-                            data.nLevel = Mathf.Max((int)data.nLevel - int.Parse(subStrings[1]), 0);
-                            data.nNewExp = (long)((float)GC.CalcNeedExpRoom(data.eRoomID, (int)data.nLevel) * fBeforeRate);
+                            data.nLevel = Mathf.Max(data.nLevel - int.Parse(subStrings[1]), 0);
+                            data.nNewExp = (long)((float)GC.CalcNeedExpRoom(data.eRoomID, data.nLevel) * fBeforeRate);
                         }
                     }
                     break;

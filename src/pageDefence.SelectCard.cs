@@ -27,8 +27,8 @@ public partial class pageDefence : UIMgr
         switch (eCardSelectCmd)
         {
             case CardCmd.ePrisonerNowFallen:
-                PlayerPrisonerData itempl = GC.GetPlayerPrisoner((long)objSeleItem);
-                OnDecadence(itempl, true, true);
+                PlayerPrisonerData dataPrisoner = GC.GetPlayerPrisoner((long)objSeleItem);
+                OnDecadence(dataPrisoner, true, true);
                 NextScene(true);
                 break;
 
@@ -36,14 +36,14 @@ public partial class pageDefence : UIMgr
                 if (objSeleItem == null) return;
                 // The copy keeps the pre-level-up state for the "before" card, since
                 // AddRoomExpFromStore works on the stored area data looked up by uID.
-                PlayerAreaData cardLvUpItemBefor = (PlayerAreaData)objSeleItem;
-                PlayerAreaData cardLvUpItem = cardLvUpItemBefor.copy;
-                PlayerAreaData resultRoomLvUpItem = GC.AddRoomExpFromStore(GC.GetPlayerAreaData(cardLvUpItemBefor.uID));
+                PlayerAreaData cardLvUpItemRoom = (PlayerAreaData)objSeleItem;
+                PlayerAreaData cardLvUpItemRoomBefore = cardLvUpItemRoom.copy;
+                PlayerAreaData resultRoomLvUpItem = GC.AddRoomExpFromStore(GC.GetPlayerAreaData(cardLvUpItemRoom.uID));
                 eNowSceneTypeSub = SceneType.eNone;
                 List<RectTransform> listRoomLvUpItem = new List<RectTransform>();
 
                 ScrollItemCard itemRoomLvUpItemBefor = NextShowCard;
-                itemRoomLvUpItemBefor.InitRoomCard(CardCmd.eRoomDetail, cardLvUpItem, false, 0, 0, 1.0f);
+                itemRoomLvUpItemBefor.InitRoomCard(CardCmd.eRoomDetail, cardLvUpItemRoomBefore, false, 0, 0, 1.0f);
                 listRoomLvUpItem.Add(itemRoomLvUpItemBefor.rtTransform);
 
                 ScrollItemCard itemLvUpItemRoomMid = NextShowCard;
@@ -260,17 +260,17 @@ public partial class pageDefence : UIMgr
 
             case CardCmd.eMonPromoteItem:
                 if (objSeleItem == null) return;
-                PlayerMonsterData monPromoteItemBefore = GC.GetPlayerMonster((long)objSeleItem);
+                PlayerMonsterData monPromoteItem = GC.GetPlayerMonster((long)objSeleItem);
                 // The copy is taken before the grade and experience change, so ShowChangeMonster
                 // can show the before and after states side by side.
-                PlayerMonsterData monPromoteItemCopy = monPromoteItemBefore.copy;
+                PlayerMonsterData monPromoteItemBefore = monPromoteItem.copy;
                 int nUpLevel = 0;
                 // Promotion below grade 5 lifts the monster straight to grade 5 and grants ten
                 // levels' worth of experience; at grade 5 or above the grade is kept and fifty
                 // levels' worth is granted instead.
-                if (monPromoteItemBefore.nGrade < 5)
+                if (monPromoteItem.nGrade < 5)
                 {
-                    monPromoteItemBefore.nGrade = 5;
+                    monPromoteItem.nGrade = 5;
                     nUpLevel = 10;
                 }
                 else
@@ -283,11 +283,11 @@ public partial class pageDefence : UIMgr
                 // 3 through 12, and AutoLevelUpMonster then spends it.
                 for (int n = 0; n < nUpLevel; n++)
                 {
-                    nBonusExpPromoteItem += GC.CalcNeedExpMonster(monPromoteItemBefore.nLevel + n, monPromoteItemBefore.byGrade);
+                    nBonusExpPromoteItem += GC.CalcNeedExpMonster(monPromoteItem.nLevel + n, monPromoteItem.byGrade);
                 }
-                monPromoteItemBefore.nNewExp += nBonusExpPromoteItem;
-                GC.AutoLevelUpMonster(monPromoteItemBefore, true);
-                ShowChangeMonster(monPromoteItemCopy, monPromoteItemBefore);
+                monPromoteItem.nNewExp += nBonusExpPromoteItem;
+                GC.AutoLevelUpMonster(monPromoteItem, true);
+                ShowChangeMonster(monPromoteItemBefore, monPromoteItem);
                 WaitAndSettingUIUnder(0, 0.25f, 2.0f, 1.0f, true, UIActionType.eNone);
                 break;
 
@@ -635,7 +635,6 @@ public partial class pageDefence : UIMgr
 
         ScrollItemCard cardNew = null;
         GameObject goItem = Instantiate(listMonsterComposeTargetLists[0].gameObject);
-        RectTransform rt = goItem.transform as RectTransform;
         goItem.transform.SetParent(listMonsterComposeTargetLists[0].transform.parent, false);
         goItem.transform.localScale = Vector2.one;
         goItem.transform.localPosition = listMonsterComposeTargetLists[0].transform.localPosition;
