@@ -18,14 +18,14 @@ public partial class pageDefence : UIMgr
 
 		// These are read before GC.ChangeEquipmentUnit and fill the before cards. The list
 		// entries, read after it, fill the after cards.
-		PlayerMonsterData todo0 = dataEquipChangeMonster[0].copy;
-		PlayerMonsterData todo1 = dataEquipChangeMonster[1].copy;
+		PlayerMonsterData dataBefore0 = dataEquipChangeMonster[0].copy;
+		PlayerMonsterData dataBefore1 = dataEquipChangeMonster[1].copy;
 		GC.ChangeEquipmentUnit(dataEquipChangeMonster[0], dataEquipChangeMonster[1]);
 
 		ScrollItemCard before0 = NextShowCard;
-		before0.InitUnitCard(CardCmd.eUnitDetail, todo0);
+		before0.InitUnitCard(CardCmd.eUnitDetail, dataBefore0);
 		ScrollItemCard before1 = NextShowCard;
-		before1.InitUnitCard(CardCmd.eUnitDetail, todo1);
+		before1.InitUnitCard(CardCmd.eUnitDetail, dataBefore1);
 
 		ScrollItemCard after0 = NextShowCard;
 		after0.InitUnitCard(CardCmd.eUnitDetail, dataEquipChangeMonster[0]);
@@ -36,19 +36,19 @@ public partial class pageDefence : UIMgr
 		ScrollItemCard eq1 = null;
 		// An equipment card exists only for a side that had new equipment. The coroutine receives
 		// null for the other side.
-		if (todo0.listNewEquipment.Count > 0)
+		if (dataBefore0.listNewEquipment.Count > 0)
 		{
 			eq0 = NextShowCard;
-			eq0.InitEquipmentCard(CardCmd.eEquipmentDetail, todo0.listNewEquipment[0]);
+			eq0.InitEquipmentCard(CardCmd.eEquipmentDetail, dataBefore0.listNewEquipment[0]);
 		}
 
-		if (todo1.listNewEquipment.Count > 0)
+		if (dataBefore1.listNewEquipment.Count > 0)
 		{
 			eq1 = NextShowCard;
-			eq1.InitEquipmentCard(CardCmd.eEquipmentDetail, todo1.listNewEquipment[0]);
+			eq1.InitEquipmentCard(CardCmd.eEquipmentDetail, dataBefore1.listNewEquipment[0]);
 		}
 
-		if (todo0.uID == 0 || todo1.uID == 0)
+		if (dataBefore0.uID == 0 || dataBefore1.uID == 0)
 		{
 			if (MWUnit != null)
 			{
@@ -317,8 +317,7 @@ public partial class pageDefence : UIMgr
 				SetDarkDealerAction();
                 break;
             case TaskKey.eDungeon:
-                int nRange = 3;
-                GC.listCardSelector.Add("eDungeon," + nRange);
+                GC.listCardSelector.Add("eDungeon,3");
 				SettingUI(UIActionType.eCardSelector, true);
                 break;
 			case TaskKey.eEvent:
@@ -378,8 +377,7 @@ public partial class pageDefence : UIMgr
 
 	public UnityEngine.Coroutine WaitAndSettingUIUnder(float fDelay, float fFadeOut, float fWait, float fFadeIn, bool bNextScene, UIActionType eType = UIActionType.eNone)
 	{
-		Coroutine _co = StartCoroutine(SettingUIUnder(fDelay, fFadeOut, fWait, fFadeIn, bNextScene, eType));
-		return _co;
+		return StartCoroutine(SettingUIUnder(fDelay, fFadeOut, fWait, fFadeIn, bNextScene, eType));
 	}
 
 	public IEnumerator SettingUIUnder(float fDelay, float fFadeOut, float fWait, float fFadeIn, bool bNextScene, UIActionType eType)
@@ -580,11 +578,11 @@ public partial class pageDefence : UIMgr
 		int nIdx = 0;
 		while (nIdx < GC.listBattleReward.Count)
 		{
-			object todo = null;
+			object objValue = null;
 			if (GC.listBattleReward[nIdx].Equals(ItemType.eGold))
-			{ todo = (int)(long)nBattleGold; }
+			{ objValue = (int)(long)nBattleGold; }
 			else if (GC.listBattleReward[nIdx].Equals(ItemType.eSoul))
-			{ todo = (int)(long)uBattleSoul; }
+			{ objValue = (int)(long)uBattleSoul; }
             else if (GC.listBattleReward[nIdx].Equals(ItemType.eRelicOne))
 			{
 				if(listTargetReward.Count == 0)
@@ -596,7 +594,7 @@ public partial class pageDefence : UIMgr
 				RelicKey eRelic = listTargetReward[0];
 				if (listTargetReward.Contains(eRelic))
 				{ listTargetReward.Remove(eRelic); }
-				todo = eRelic;
+				objValue = eRelic;
 
 				if (eRelic == RelicKey.eNone)
 				{
@@ -611,7 +609,7 @@ public partial class pageDefence : UIMgr
 				continue;
 			}
 
-			nextBattleReward.InitItem(GC.listBattleReward[nIdx], todo);
+			nextBattleReward.InitItem(GC.listBattleReward[nIdx], objValue);
 			nIdx++;
 		}
 	}

@@ -232,9 +232,6 @@ public partial class pageDefence : UIMgr
 	{
 		float fTime = 0;
 
-		long uDefUnitExp = uUnitExp - 10;
-		long uDefRoomExp = uRoomExp - 10;
-
 		// This reads the fill that InitBattleResult set just before starting this coroutine, so
 		// the order of those two steps matters.
 		float fDefMWExpPer = imgBattleResultMWExpFillInc.fillAmount;
@@ -577,14 +574,14 @@ public partial class pageDefence : UIMgr
 		StartCoroutine(UpgradeAnimation(listPrefab));
 	}
 
-	public void ShowCombineRooms(PlayerAreaData[] arrData, PlayerAreaData pBeforeData)
+	public void ShowCombineRooms(PlayerAreaData[] arrData, PlayerAreaData pData)
 	{
 		List<PlayerAreaData> list = new List<PlayerAreaData>();
 		for(int i = 0; i < arrData.Length; i++)
 		{
 			list.Add(arrData[i]);
 		}
-		ShowCombineRooms(list, pBeforeData);
+		ShowCombineRooms(list, pData);
 	}
 
 	public void ShowCombineRooms(List<PlayerAreaData> list, PlayerAreaData pData)
@@ -608,14 +605,14 @@ public partial class pageDefence : UIMgr
 		StartCoroutine(CombineAnimation(listPrefab, scrollItemFin.rtTransform));
 	}
 
-	public void ShowCombineMonsters(PlayerMonsterData[] arrData, PlayerMonsterData pBeforeData)
+	public void ShowCombineMonsters(PlayerMonsterData[] arrData, PlayerMonsterData pData)
 	{
 		List<PlayerMonsterData> list = new List<PlayerMonsterData>();
 		for (int i = 0; i < arrData.Length; i++)
 		{
 			list.Add(arrData[i]);
 		}
-		ShowCombineMonsters(list, pBeforeData);
+		ShowCombineMonsters(list, pData);
 	}
 
 	public void ShowCombineMonsters(List<PlayerMonsterData> list, PlayerMonsterData pData)
@@ -691,9 +688,6 @@ public partial class pageDefence : UIMgr
 	public void RefreshMana()
 	{
 		// For example, fMana 7.6 with max 10 shows "7", "/10" and a fill of 0.76.
-		int manaFullCount = Mathf.FloorToInt(GC.fMana);
-		float manaFracPart = GC.fMana - manaFullCount;
-
 		textManaTotalCnt.text = "/" + GC.nMaxMana.ToString("N0");
 		textManaCnt.text = Mathf.FloorToInt(GC.fMana).ToString("N0");
 		imgMana.fillAmount = GC.fMana / GC.nMaxMana;
@@ -753,8 +747,7 @@ public partial class pageDefence : UIMgr
 
 		// A background tap fires the readied power at unitCloseMW, then closes any open buff
 		// description.
-		Unit tr = unitCloseMW;
-		OnActivePower(eSelectedPower, tr);
+		OnActivePower(eSelectedPower, unitCloseMW);
 
 		if (itemBuffDesc.gameObject.activeSelf)
 		{

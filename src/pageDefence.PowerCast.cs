@@ -74,7 +74,7 @@ public partial class pageDefence : UIMgr
 				break;
 
 			case PowerKey.eHarvest:
-				int heroHarvest = 0;
+				int nLiveUnit = 0;
 
 				int seedOnKill = 0;
 
@@ -97,7 +97,7 @@ public partial class pageDefence : UIMgr
 						continue;
 					}
 
-					heroHarvest++;
+					nLiveUnit++;
 
 					if (seedOnKill > 0)
 					{
@@ -106,7 +106,7 @@ public partial class pageDefence : UIMgr
 					}
 				}
 
-				MWUnit.AddBuff(BuffKey.eSeed, powerData.fValue01 * heroHarvest);
+				MWUnit.AddBuff(BuffKey.eSeed, powerData.fValue01 * nLiveUnit);
 
 				{
 					int nElastic = 0;
@@ -344,7 +344,7 @@ public partial class pageDefence : UIMgr
 
 				// The heal over time is truncated to int before it is used for regen and for the
 				// rebirth rage.
-				int nHot = (int)((float)powerData.fValueAtk * MWUnit.fFixAtk);
+				int nHot = (int)(powerData.fValueAtk * MWUnit.fFixAtk);
 
 				int nDmg = 0;
 
@@ -356,7 +356,7 @@ public partial class pageDefence : UIMgr
 				// Only min(seed stack, truncated fValue01) seeds are spent, e.g. 7 seeds with
 				// fValue01 5 spends 5 and leaves 2. With no seeds, only regen and the optional
 				// rage are given.
-				long n9 = (MWUnit.GetBuffStack(BuffKey.eSeed) > powerData.fValue01 ? (long)powerData.fValue01 : MWUnit.GetBuffStack(BuffKey.eSeed));
+				long nUseSeed = (MWUnit.GetBuffStack(BuffKey.eSeed) > powerData.fValue01 ? (long)powerData.fValue01 : MWUnit.GetBuffStack(BuffKey.eSeed));
 
 				for (int i = 0; i < listAllMonster.Count; i++)
 				{
@@ -369,18 +369,18 @@ public partial class pageDefence : UIMgr
 							listAllMonster[i].AddBuff(BuffKey.eRage, nDmg);
 						}
 
-						if (n9 > 0)
+						if (nUseSeed > 0)
 						{
-							listAllMonster[i].AddBuff(BuffKey.eAbsorb, n9);
+							listAllMonster[i].AddBuff(BuffKey.eAbsorb, nUseSeed);
 
-							listAllMonster[i].AddBuff(BuffKey.eRebound, n9);
+							listAllMonster[i].AddBuff(BuffKey.eRebound, nUseSeed);
 						}
 					}
 				}
 
-				if (n9 > 0)
+				if (nUseSeed > 0)
 				{
-					MWUnit.ReduceBuff(BuffKey.eSeed, n9);
+					MWUnit.ReduceBuff(BuffKey.eSeed, nUseSeed);
 				}
 
 				break;
@@ -1063,16 +1063,16 @@ public partial class pageDefence : UIMgr
 					return;
 				}
 
-				List<Unit> temps = new List<Unit>();
+				List<Unit> listFangHero = new List<Unit>();
 
 				OnActivePowerToUnit(unit, powerData.eID);
-				temps.Add(unit);
+				listFangHero.Add(unit);
 
 				if (GC.CheckMWRebirth(MWRebirthKey.eViperVenomFangAddTarget))
 				{
 					listRange.AddRange(listAllHero);
 
-					// The second fang excludes the first target. Only the units in temps are
+					// The second fang excludes the first target. Only the units in listFangHero are
 					// checked for kills.
 					listRange.Remove(unit);
 
@@ -1086,7 +1086,7 @@ public partial class pageDefence : UIMgr
 
 							listRange.Remove(unit);
 
-							temps.Add(unit);
+							listFangHero.Add(unit);
 						}
 					}
 				}
@@ -1096,9 +1096,9 @@ public partial class pageDefence : UIMgr
 					float nFeather = GC.GetRelicValue01(RelicKey.ePoisonSting);
 					float nHate = GC.GetMWRebirthValueToInt(MWRebirthKey.eViperGainHateOnVenomKill);
 
-					for (int i = 0; i < temps.Count; i++)
+					for (int i = 0; i < listFangHero.Count; i++)
 					{
-						if (temps[i].isDead)
+						if (listFangHero[i].isDead)
 						{
 							// 洛奇 Hate
 							if (GC.CheckMWRebirth(MWRebirthKey.eViperGainHateOnVenomKill))

@@ -630,16 +630,16 @@ public partial class pageDefence : UIMgr
         List<PlayerAreaData> listPAData = new List<PlayerAreaData>();
         for(int i = 0; i < itemSpecialModi.listMaterialItem.Count; i++)
         {
-            long longData = itemSpecialModi.listMaterialItem[i].uSelectID;
+            long uAreaUID = itemSpecialModi.listMaterialItem[i].uSelectID;
             // Collecting stops at the first empty or unknown slot, so filled slots after a gap are
             // never counted.
-            if (longData == 0 || GC.GetPlayerAreaData(longData) == null)
+            if (uAreaUID == 0 || GC.GetPlayerAreaData(uAreaUID) == null)
                 break;
 
             if (!listRecipe.Contains(itemSpecialModi.listMaterialItem[i].eRoomKey))
                 continue;
 
-            listPAData.Add(GC.GetPlayerAreaData(longData));
+            listPAData.Add(GC.GetPlayerAreaData(uAreaUID));
         }
 
         // With a three-room recipe and slot 2 empty, only one area is collected. The check fails
