@@ -78,9 +78,9 @@ public partial class pageDefence : UIMgr {
 		// shows 100 usable and 200 over the cap.
 		if(!bSkip && total + GC.uRefSoul > GC.nDungeonMaxSoul) {
 			// Clamped at zero so an already overfull dungeon shows 0 usable soul.
-			var soul1 = GC.nDungeonMaxSoul - GC.uRefSoul < 0 ? 0 : GC.nDungeonMaxSoul - GC.uRefSoul;
+			var uUsableSoul = GC.nDungeonMaxSoul - GC.uRefSoul < 0 ? 0 : GC.nDungeonMaxSoul - GC.uRefSoul;
 			SetYesOrNo("EnoughSoul",
-				BData.GetStrings("ui_enough_soul_msg").Replace("[V1]", $"<color=yellow>{soul1:N0}</color>").Replace("[V2]", $"<color=red>{(total - soul1)}</color>"));
+				BData.GetStrings("ui_enough_soul_msg").Replace("[V1]", $"<color=yellow>{uUsableSoul:N0}</color>").Replace("[V2]", $"<color=red>{(total - uUsableSoul)}</color>"));
 			return;
 		}
 
@@ -291,7 +291,7 @@ public partial class pageDefence : UIMgr {
 			listRectTransform[i].gameObject.SetActive(true);
 		}
 
-		float fA = 1f, fTime = 0f, fRate = 0f;
+		float fTime = 0f, fRate = 0f;
 
 		while(true) {
 			fTime += Time.unscaledDeltaTime * 1f;
@@ -402,7 +402,7 @@ public partial class pageDefence : UIMgr {
 		while(true) {
 			fTime = Mathf.Min(fTime + Time.unscaledDeltaTime * 2f, 1f);
 			// A half-sine pulse that peaks at 1.2 scale halfway through the 0.5 s.
-			rtEquipment.localScale = Vector2.one + vSize * Mathf.Sin(fTime * 3.1415927f);
+			rtEquipment.localScale = Vector2.one + vSize * Mathf.Sin(fTime * Mathf.PI);
 			if(fTime >= 1f) { break; }
 			yield return null;
 		}
@@ -495,7 +495,7 @@ public partial class pageDefence : UIMgr {
 		fTime = 0f;
 		while(true) {
 			fTime = Mathf.Min(fTime + Time.unscaledDeltaTime * 2.5f, 1f);
-			fRate = Mathf.Sin(fTime * 3.1415927f);
+			fRate = Mathf.Sin(fTime * Mathf.PI);
 			rtBefore.localScale = Vector2.one + new Vector2(0.1f, 0.1f) * fRate;
 			if(fTime <= 0.5f) {
 				if(listGoods[listGoods.Count - 1].localScale.x > 0f) {
@@ -613,10 +613,10 @@ public partial class pageDefence : UIMgr {
 		while(fTime < 1f) {
 			fTime = Mathf.Min(fTime + Time.unscaledDeltaTime * 2f, 1f);
 			if(rtEquip1 != null) {
-				rtEquip1.localScale = Vector2.one + vSize * Mathf.Sin(fTime * 3.1415927f);
+				rtEquip1.localScale = Vector2.one + vSize * Mathf.Sin(fTime * Mathf.PI);
 			}
 			if(rtEquip2 != null) {
-				rtEquip2.localScale = Vector2.one + vSize * Mathf.Sin(fTime * 3.1415927f);
+				rtEquip2.localScale = Vector2.one + vSize * Mathf.Sin(fTime * Mathf.PI);
 			}
 			yield return null;
 		}
@@ -725,9 +725,9 @@ public partial class pageDefence : UIMgr {
 
 		public override bool Equals(object obj) {
 			if(obj == null) { return false; }
-			MonsterDataAddBattleStat objAsPart = obj as MonsterDataAddBattleStat;
-			if(objAsPart == null) { return false; }
-			else { return Equals(objAsPart); }
+			MonsterDataAddBattleStat objStat = obj as MonsterDataAddBattleStat;
+			if(objStat == null) { return false; }
+			else { return Equals(objStat); }
 		}
 
 		public bool Equals(MonsterDataAddBattleStat other) {

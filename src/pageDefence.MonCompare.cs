@@ -42,15 +42,15 @@ public partial class pageDefence : UIMgr
                     for (int i = 0; i < areaCnt; i++)
                     {
                         // Empty areas are skipped here, as are shrine rooms. The RoomID is checked
-                        // against both 0 and eNone.
-                        if (listArea[i].eRoomID == 0 || listArea[i].eRoomID == RoomKey.eNone) continue;
+                        // against both None and eNone.
+                        if (listArea[i].eRoomID == RoomKey.None || listArea[i].eRoomID == RoomKey.eNone) continue;
                         RoomData rd = BData.GetRoom(listArea[i].eRoomID);
                         if (rd.eRoomType == RoomType.eShrine) { continue; }
-                        ScrollItemCard scrollItemCardType = GetListItem();
-                        scrollItemCardType.InitRoomCard(CardCmd.eRoomLvUpItem, listArea[i]);
+                        ScrollItemCard item = GetListItem();
+                        item.InitRoomCard(CardCmd.eRoomLvUpItem, listArea[i]);
                         // The compare text receives a copy of the area with store experience
                         // added, so the preview leaves the real area data unchanged.
-                        scrollItemCardType.SetRoomCompareDesc(listArea[i], GC.AddRoomExpFromStore(listArea[i].copy));
+                        item.SetRoomCompareDesc(listArea[i], GC.AddRoomExpFromStore(listArea[i].copy));
                     }
                     goPlayerCardListNext.SetActive(true);
                     eNowSceneTypeSub = SceneType.eRoomLevelUp;
@@ -98,8 +98,8 @@ public partial class pageDefence : UIMgr
                         {
                             continue;
                         }
-                        ScrollItemCard scrollItemCardType = GetListItem();
-                        scrollItemCardType.InitRoomCard(CardCmd.eRoomUpgradeItem, listArea[i]);
+                        ScrollItemCard item = GetListItem();
+                        item.InitRoomCard(CardCmd.eRoomUpgradeItem, listArea[i]);
                         upgradeCnt++;
                     }
                     goPlayerCardListSkip.SetActive(true);
@@ -132,8 +132,8 @@ public partial class pageDefence : UIMgr
                         {
                             continue;
                         }
-                        ScrollItemCard scrollItemCardType = GetListItem();
-                        scrollItemCardType.InitRoomCard(CardCmd.eRoomChangeItem, listArea[i]);
+                        ScrollItemCard item = GetListItem();
+                        item.InitRoomCard(CardCmd.eRoomChangeItem, listArea[i]);
                     }
                 }
                 break;
@@ -147,8 +147,8 @@ public partial class pageDefence : UIMgr
                         {
                             continue;
                         }
-                        ScrollItemCard scrollItemCardType = GetListItem();
-                        scrollItemCardType.InitRoomCard(CardCmd.eRoomDestroyItem, listArea[i]);
+                        ScrollItemCard item = GetListItem();
+                        item.InitRoomCard(CardCmd.eRoomDestroyItem, listArea[i]);
                     }
                 }
                 break;
@@ -165,8 +165,8 @@ public partial class pageDefence : UIMgr
                             {
                                 continue;
                             }
-                            ScrollItemCard scrollItemCardType = GetListItem();
-                            scrollItemCardType.InitRelicCard(CardCmd.eRelicDestroyItem, listRelic[i], true);
+                            ScrollItemCard item = GetListItem();
+                            item.InitRelicCard(CardCmd.eRelicDestroyItem, listRelic[i], true);
                         }
                     }
                 }
@@ -177,8 +177,8 @@ public partial class pageDefence : UIMgr
                     int monsterCnt = listMonster.Count;
                     for (int i = 0; i < monsterCnt; i++)
                     {
-                        ScrollItemCard scrollItemCardType = GetListItem();
-                        scrollItemCardType.InitUnitCard(CardCmd.eMonComposeItem, listMonster[i]);
+                        ScrollItemCard item = GetListItem();
+                        item.InitUnitCard(CardCmd.eMonComposeItem, listMonster[i]);
                     }
                     goPlayerCardListNext.SetActive(true);
                     goPlayerCardListSelect.SetActive(false);
@@ -203,8 +203,8 @@ public partial class pageDefence : UIMgr
                     int monsterCnt = listMonster.Count;
                     for (int i = 0; i < monsterCnt; i++)
                     {
-                        ScrollItemCard scrollItemCardType = GetListItem();
-                        scrollItemCardType.InitUnitCard(eItemCardCmd, listMonster[i]);
+                        ScrollItemCard item = GetListItem();
+                        item.InitUnitCard(eItemCardCmd, listMonster[i]);
                     }
                 }
                 break;
@@ -218,8 +218,8 @@ public partial class pageDefence : UIMgr
                         {
                             continue;
                         }
-                        ScrollItemCard scrollItemCardType = GetListItem();
-                        scrollItemCardType.InitRoomCard(CardCmd.eRoomPromoteItem, listArea[i]);
+                        ScrollItemCard item = GetListItem();
+                        item.InitRoomCard(CardCmd.eRoomPromoteItem, listArea[i]);
                     }
                 }
                 break;
@@ -233,8 +233,8 @@ public partial class pageDefence : UIMgr
                         {
                             continue;
                         }
-                        ScrollItemCard scrollItemCardType = GetListItem();
-                        scrollItemCardType.InitRoomCard(CardCmd.eRoomDestroyPromoteFailItem, listArea[i]);
+                        ScrollItemCard item = GetListItem();
+                        item.InitRoomCard(CardCmd.eRoomDestroyPromoteFailItem, listArea[i]);
                     }
                 }
                 break;
@@ -310,8 +310,8 @@ public partial class pageDefence : UIMgr
         {
             if (listMonster[i].isUpgradable)
             {
-                ScrollItemCard scrollItemCardType = GetListItem();
-                scrollItemCardType.InitUnitCard(CardCmd.eMonUpgradeItem, listMonster[i]);
+                ScrollItemCard item = GetListItem();
+                item.InitUnitCard(CardCmd.eMonUpgradeItem, listMonster[i]);
                 upgradeMonsterCnt++;
             }
         }
@@ -330,7 +330,7 @@ public partial class pageDefence : UIMgr
     /// </summary>
     ScrollItemCard GetMonsterListItem()
     {
-        ScrollItemCard itemType = null;
+        ScrollItemCard item = null;
         for (int i = 0; i < listMonsterLists.Count; i++)
         {
             if (!listMonsterLists[i].gameObject.activeSelf)
@@ -339,19 +339,18 @@ public partial class pageDefence : UIMgr
             }
         }
         GameObject go = Instantiate(listMonsterLists[0].gameObject);
-        RectTransform rect = go.transform as RectTransform;
         go.transform.SetParent(listMonsterLists[0].transform.parent, false);
         go.transform.localScale = Vector2.one;
         go.transform.localPosition = listMonsterLists[0].transform.localPosition;
-        itemType = go.GetComponent<ScrollItemCard>();
+        item = go.GetComponent<ScrollItemCard>();
 
-        listMonsterLists.Add(itemType);
-        return itemType;
+        listMonsterLists.Add(item);
+        return item;
     }
 
     ScrollItemCard GetMWComposeItem()
     {
-        ScrollItemCard itemType = null;
+        ScrollItemCard item = null;
         for (int i = 0; i < listMWComposeMon.Count; i++)
         {
             if (!listMWComposeMon[i].gameObject.activeSelf)
@@ -360,19 +359,18 @@ public partial class pageDefence : UIMgr
             }
         }
         GameObject go = Instantiate(listMWComposeMon[0].gameObject);
-        RectTransform rect = go.transform as RectTransform;
         go.transform.SetParent(listMWComposeMon[0].transform.parent, false);
         go.transform.localScale = Vector2.one;
         go.transform.localPosition = listMWComposeMon[0].transform.localPosition;
-        itemType = go.GetComponent<ScrollItemCard>();
+        item = go.GetComponent<ScrollItemCard>();
 
-        listMWComposeMon.Add(itemType);
-        return itemType;
+        listMWComposeMon.Add(item);
+        return item;
     }
 
     ScrollItemCard GetListItem()
     {
-        ScrollItemCard itemType = null;
+        ScrollItemCard item = null;
         for (int i = 0; i < listPlayerCardItem.Count; i++)
         {
             if (!listPlayerCardItem[i].gameObject.activeSelf)
@@ -381,19 +379,18 @@ public partial class pageDefence : UIMgr
             }
         }
         GameObject go = Instantiate(listPlayerCardItem[0].gameObject);
-        RectTransform rect = go.transform as RectTransform;
         go.transform.SetParent(listPlayerCardItem[0].transform.parent, false);
         go.transform.localScale = Vector2.one;
         go.transform.localPosition = listPlayerCardItem[0].transform.localPosition;
-        itemType = go.GetComponent<ScrollItemCard>();
+        item = go.GetComponent<ScrollItemCard>();
 
-        listPlayerCardItem.Add(itemType);
-        return itemType;
+        listPlayerCardItem.Add(item);
+        return item;
     }
 
     ScrollItemActionStore GetStoreItem()
     {
-        ScrollItemActionStore itemType = null;
+        ScrollItemActionStore item = null;
         for (int i = 0; i < listStoreCard.Count; i++)
         {
             if (!listStoreCard[i].gameObject.activeSelf)
@@ -406,10 +403,10 @@ public partial class pageDefence : UIMgr
         rect.SetParent(listStoreCard[0].transform.parent, false);
         rect.localScale = new Vector2(1f, 1f);
         rect.localPosition = listStoreCard[0].transform.localPosition;
-        itemType = go.GetComponent<ScrollItemActionStore>();
+        item = go.GetComponent<ScrollItemActionStore>();
 
-        listStoreCard.Add(itemType);
-        return itemType;
+        listStoreCard.Add(item);
+        return item;
     }
 
 
@@ -498,10 +495,10 @@ public partial class pageDefence : UIMgr
 
     public void BuyStoreItem()
     {
-        ScrollItemActionStore obj = (ScrollItemActionStore)objSeleItem;
-        long uCost = obj.uPrice;
+        ScrollItemActionStore item = (ScrollItemActionStore)objSeleItem;
+        long uCost = item.uPrice;
         // Modify, sale and equipment-remove actions are free whatever price the store item shows.
-        if (obj.isFree)
+        if (item.isFree)
         {
             uCost = 0;
         }
@@ -511,7 +508,7 @@ public partial class pageDefence : UIMgr
 
         // An equipment swap needs at least one unit, either the dataMW unit or a player monster,
         // that holds new equipment; otherwise nothing is charged and a message is shown.
-        if (obj.data.eKey == ActionStoreKey.eEquipChange)
+        if (item.data.eKey == ActionStoreKey.eEquipChange)
         {
             List<PlayerMonsterData> playerDataList = new List<PlayerMonsterData>();
             playerDataList.Add(GC.current.dataMW);
@@ -535,7 +532,7 @@ public partial class pageDefence : UIMgr
         // Each purchase raises its own buy counter, and LoadActionCardStore later uses that
         // counter as the random seed for the pack it opens. The counter must therefore be raised
         // before the pack loads.
-        switch (obj.data.eKey)
+        switch (item.data.eKey)
         {
             case ActionStoreKey.eEquipChange:
                 GC.AddInt(ValueKey.eStoreBuyEquipChange, 1);
@@ -575,9 +572,9 @@ public partial class pageDefence : UIMgr
 
         // The last store action is recorded before its UI opens and before gold is charged; the
         // store list is then rebuilt and the game saved.
-        GC.current.eLastActionStoreItem = obj.data.eKey;
+        GC.current.eLastActionStoreItem = item.data.eKey;
 
-        LoadActionCardStore(obj.data.eKey);
+        LoadActionCardStore(item.data.eKey);
 
         GC.nGold -= uCost;
 

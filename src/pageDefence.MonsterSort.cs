@@ -40,7 +40,7 @@ public partial class pageDefence : UIMgr
                 case SortType.eDef:
                     return battleStat.fCalcDef.CompareTo(other.battleStat.fCalcDef);
                 case SortType.eLv:
-                    return ((int)data.nLevel).CompareTo((int)other.data.nLevel);
+                    return data.nLevel.CompareTo(other.data.nLevel);
                 case SortType.eGet:
                     return data.uID.CompareTo(other.data.uID);
                 case SortType.eGrade:

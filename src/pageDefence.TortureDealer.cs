@@ -129,13 +129,13 @@ public partial class pageDefence : UIMgr
                 // first.
                 listEquip.Sort((x, y) =>
                 {
-                    EquipmentData rX = BData.GetEquipment(x);
-                    EquipmentData rY = BData.GetEquipment(y);
+                    EquipmentData dataX = BData.GetEquipment(x);
+                    EquipmentData dataY = BData.GetEquipment(y);
                     int nX = 0, nY = 0;
-                    if (eFreeSelectSortType == SortType.eAtk) { nX = rX.nAttack; nY = rY.nAttack; }
-                    else if (eFreeSelectSortType == SortType.eHP) { nX = rX.nHP; nY = rY.nHP; }
-                    else if (eFreeSelectSortType == SortType.eDef) { nX = rX.nDefence; nY = rY.nDefence; }
-                    else if (eFreeSelectSortType == SortType.eGrade) { nX = rX.byGrade; nY = rY.byGrade; }
+                    if (eFreeSelectSortType == SortType.eAtk) { nX = dataX.nAttack; nY = dataY.nAttack; }
+                    else if (eFreeSelectSortType == SortType.eHP) { nX = dataX.nHP; nY = dataY.nHP; }
+                    else if (eFreeSelectSortType == SortType.eDef) { nX = dataX.nDefence; nY = dataY.nDefence; }
+                    else if (eFreeSelectSortType == SortType.eGrade) { nX = dataX.byGrade; nY = dataY.byGrade; }
 
                     if (nX < nY) { return 1; }
                     else if (nY < nX) { return -1; }
@@ -277,7 +277,6 @@ public partial class pageDefence : UIMgr
         }
 
         int nX = GC.current.eTaskTree.GetLength(0);
-        int nHX = Mathf.FloorToInt(nX * 0.5f); //X축 중앙 인덱스
         int nY = GC.current.eTaskTree.GetLength(1);
         // Content height spans nY-1 rows plus nY-1 gaps; a single-row tree gives 0 here, and the
         // scroll content is then sized at the fixed 200 padding alone.
@@ -374,11 +373,7 @@ public partial class pageDefence : UIMgr
         for (int i = 0; i < listData.Count; i++)
         {
             ScrollItemCard item = GetMonsterListItem();
-            CardCmd cmd = CardCmd.ePlayerPrisonerView;
-            short sID = listData[i].sID;
-            long uID = listData[i].uID;
-            bool bCost = listData[i].isTorture;
-            item.InitPrisonerCard(cmd, sID, uID, 1.0f, bCost);
+            item.InitPrisonerCard(CardCmd.ePlayerPrisonerView, listData[i].sID, listData[i].uID, 1.0f, listData[i].isTorture);
         }
 
         PlaySoundOneShot("DropScroll02");
