@@ -504,9 +504,7 @@ public class SaveManager : MonoBehaviour
         MemoryStream stream = new MemoryStream();
 
         CallPrefsDataBeforeSave();
-        SaveData data = GC.current;
-
-        formatter.Serialize(stream, data);
+        formatter.Serialize(stream, GC.current);
 
         return stream.ToArray();
     }

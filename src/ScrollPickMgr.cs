@@ -211,10 +211,10 @@ public class ScrollPickMgr : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Moves from fDef by fDiff over about 0.2 s of unscaled time (speed 5), so it still runs while
+	/// Moves from fStart by fDiff over about 0.2 s of unscaled time (speed 5), so it still runs while
 	/// the game is paused.
 	/// </summary>
-	IEnumerator MoveScroll( float fDiff, float fDef, float fFinish )
+	IEnumerator MoveScroll( float fDiff, float fStart, float fFinish )
 	{
 		float fTime = 0f;
 
@@ -227,11 +227,11 @@ public class ScrollPickMgr : MonoBehaviour
 
 			if( bVertical ) 
 			{
-				sr.verticalNormalizedPosition = fDef + ( fDiff * fTime );
+				sr.verticalNormalizedPosition = fStart + ( fDiff * fTime );
 			}
 			else if( bHorizontal )
 			{
-				sr.horizontalNormalizedPosition = fDef + ( fDiff * fTime );
+				sr.horizontalNormalizedPosition = fStart + ( fDiff * fTime );
 			}
 
 			if( fTime == 1f ) break;

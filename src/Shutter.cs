@@ -38,7 +38,7 @@ public class Shutter : MonoBehaviour {
 			}
 			
 			
-			var obj		= Instantiate( ResourceMgr.GetEtcPrefab("CardItem") ) as GameObject;
+			var obj		= Instantiate( ResourceMgr.GetEtcPrefab("CardItem") );
 			var rt 		= obj.transform as RectTransform;
 			rt.SetParent( listCard[0].rtTransform.parent, false );
 			rt.anchorMax 	= Vector2.one * 0.5f;

@@ -149,7 +149,7 @@ public class SortMgr : MonoBehaviour
 						return xStat.fCalcDef.CompareTo( yStat.fCalcDef );
 
 					case SortType.eLv :
-						return ((int)x.nLevel).CompareTo( (int)y.nLevel );
+						return x.nLevel.CompareTo( y.nLevel );
 
 					case SortType.eGet :
 						return x.uID.CompareTo( y.uID );

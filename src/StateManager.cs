@@ -81,7 +81,7 @@ public class StateManager : MonoBehaviour
 		listStates = new List<object>();
 		for( int n =0; n < list.Count; n ++)
 		{
-			listStates.Add( (object)list[n] );
+			listStates.Add( list[n] );
 		}
 
 		nPoint = 0;
@@ -135,9 +135,9 @@ public class StateManager : MonoBehaviour
 
 	public void AddState( object obj, object objStan )
 	{
-		int _n = listStates.IndexOf( objStan );
+		int nStanIdx = listStates.IndexOf( objStan );
 		// If objStan is missing, IndexOf gives -1 and obj is inserted at the front.
-		listStates.Insert( _n + 1, obj );
+		listStates.Insert( nStanIdx + 1, obj );
 	}
 
 	public bool isContains( object obj )
