@@ -58,7 +58,7 @@ public class GetRelic : MonoBehaviour {
         // The background grows to fit the wrapped description, plus 20 units of padding.
         rtBg.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, txtDesc.preferredHeight + 20);
         imgIcon.rectTransform.anchoredPosition = vDefIconPos;
-        imgIcon.rectTransform.localScale = new Vector2(1f, 1f);
+        imgIcon.rectTransform.localScale = Vector2.one;
         // The icon starts fully transparent and appears during the fade-in.
         imgIcon.color = new Color(0f, 0f, 0f, 0f);
         cr = StartCoroutine(YieldShowAcquireAnimation());

@@ -393,7 +393,7 @@ public class PopupBattleInfo : UIPage {
 
 	public void OnScrollRebirth() {
 		imgTapRebirth.color			= Color.white;
-		imgTapBook.color			= imgTapBan.color = imgTapBeyond.color = new Color(.5f, .5f, .5f);
+		imgTapBook.color			= imgTapBan.color = imgTapBeyond.color = Color.gray;
 
 		// Scrolls so the section title sits near the top, with a 35-unit margin. The highlighted
 		// tab turns white and the others are dimmed to half grey.
@@ -402,21 +402,21 @@ public class PopupBattleInfo : UIPage {
 
 	public void OnScrollBook() {
 		imgTapBook.color			= Color.white;
-		imgTapBan.color				= imgTapRebirth.color = imgTapBeyond.color = new Color(.5f, .5f, .5f);
+		imgTapBan.color				= imgTapRebirth.color = imgTapBeyond.color = Color.gray;
 
 		rtContent.anchoredPosition	= new Vector2(rtContent.anchoredPosition.x, Mathf.Abs(rtBookTitle.anchoredPosition.y) - 35);
 	}
 
 	public void OnScrollBan() {
 		imgTapBan.color				= Color.white;
-		imgTapRebirth.color			= imgTapBook.color = imgTapBeyond.color = new Color(.5f, .5f, .5f);
+		imgTapRebirth.color			= imgTapBook.color = imgTapBeyond.color = Color.gray;
 
 		rtContent.anchoredPosition	= new Vector2(rtContent.anchoredPosition.x, Mathf.Abs(rtUnitBanTitle.anchoredPosition.y) - 35);
 	}
 
 	public void OnScrollBeyond() {
 		imgTapBeyond.color			= Color.white;
-		imgTapBan.color				= imgTapRebirth.color = imgTapBook.color = new Color(.5f, .5f, .5f);
+		imgTapBan.color				= imgTapRebirth.color = imgTapBook.color = Color.gray;
 
 		rtContent.anchoredPosition	= new Vector2(rtContent.anchoredPosition.x, Mathf.Abs(rtBeyondTitle.anchoredPosition.y) - 35);
 	}

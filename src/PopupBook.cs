@@ -63,7 +63,7 @@ public class PopupBook : UIPage {
 					return listBook[i];
 				}
 			}
-			GameObject goItem						= Instantiate(listBook[0].gameObject) as GameObject;
+			GameObject goItem						= Instantiate(listBook[0].gameObject);
 			goItem.transform.SetParent(listBook[0].transform.parent, false);
 			// The clone is placed with the template's scale and position, and the layout is left
 			// to arrange it.

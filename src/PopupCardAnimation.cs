@@ -40,12 +40,10 @@ public class PopupCardAnimation : UIPage
 
             GameObject newObject = Instantiate(listCard[0].gameObject);
 
-            RectTransform rt = newObject.transform as RectTransform;
-
             // worldPositionStays is false so the clone keeps its local layout under the parent
             // instead of being rescaled to its world size.
             newObject.transform.SetParent(listCard[0].transform.parent, false);
-            newObject.transform.localScale = new Vector2(1f, 1f);
+            newObject.transform.localScale = Vector2.one;
             newObject.transform.localPosition = listCard[0].transform.localPosition;
 
             ScrollItemCard scrollItemCard = newObject.GetComponent<ScrollItemCard>();
@@ -211,9 +209,6 @@ public class PopupCardAnimation : UIPage
         float fTime = 0f;
         float fRate = 0f;
 
-        float fRt1X = rt1.anchoredPosition.x;
-        float fRt2X = rt2.anchoredPosition.x;
-
         float fSizeHalf = rt1.sizeDelta.x * 0.5f;
 
         while (true)
@@ -271,9 +266,6 @@ public class PopupCardAnimation : UIPage
 
         float fTime = 0f;
         float fRate = 0f;
-
-        float fRt1X = rt1.anchoredPosition.x;
-        float fRt2X = rt2.anchoredPosition.x;
 
         while (true)
         {

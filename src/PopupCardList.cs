@@ -44,10 +44,8 @@ public class PopupCardList : UIPage
 
             GameObject newObject = Instantiate(listCard[0].gameObject);
 
-            RectTransform rt = newObject.transform as RectTransform;
-
             newObject.transform.SetParent(listCard[0].transform.parent, false);
-            newObject.transform.localScale = new Vector2(1f, 1f);
+            newObject.transform.localScale = Vector2.one;
             newObject.transform.localPosition = listCard[0].transform.localPosition;
 
             ScrollItemCard scrollItemCard = newObject.GetComponent<ScrollItemCard>();

@@ -62,15 +62,14 @@ public class PopupDic : UIPage
 
 			// 없을경우
 			GameObject instant = Instantiate(listWorld[0].gameObject);
-			RectTransform rtTrans = instant.transform as RectTransform;
 			instant.transform.SetParent(listWorld[0].transform.parent, false);
 			instant.transform.localScale = Vector2.one;
 			instant.transform.localPosition = listWorld[0].transform.localPosition;
 
-			ScrollItemWorld sWorld = instant.GetComponent<ScrollItemWorld>();
-			listWorld.Add(sWorld);
+			ScrollItemWorld itemWorld = instant.GetComponent<ScrollItemWorld>();
+			listWorld.Add(itemWorld);
 			
-			return sWorld;
+			return itemWorld;
 		}
 	}
 
@@ -193,12 +192,12 @@ public class PopupDic : UIPage
 	{
 		ResetList();
 
-		List<UnitData> listFallen = new List<UnitData>(BData.dictUnit.Values);
+		List<UnitData> listUnit = new List<UnitData>(BData.dictUnit.Values);
 		List<UnitData> listFallenHero = new List<UnitData>();
-		for (int i=0;i<listFallen.Count;i++)
+		for (int i=0;i<listUnit.Count;i++)
 		{
-			if(listFallen[i].eUnitType == UnitType.eHeroFallen)
-				listFallenHero.Add(listFallen[i]);
+			if(listUnit[i].eUnitType == UnitType.eHeroFallen)
+				listFallenHero.Add(listUnit[i]);
 		}
 
 		// 등급순으로 소팅
@@ -224,20 +223,20 @@ public class PopupDic : UIPage
 		ResetList();
 
 		// 모든 캐릭터 불러온다
-		List<UnitData> lisHero = BData.listHero;
+		List<UnitData> listHero = BData.listHero;
 
 		// 유닛 리스트를 등급순으로 소팅
-		lisHero.Sort((UnitData x, UnitData y) =>
+		listHero.Sort((UnitData x, UnitData y) =>
 		{
 			return x.byGrade != y.byGrade ? x.byGrade.CompareTo(y.byGrade) : x.sID.CompareTo(y.sID);
 		});
-		lisHero.Reverse();
+		listHero.Reverse();
 
 		// Heroes skip the bShowDic check, so every hero is listed.
-		for (int i=0;i<lisHero.Count;i++)
+		for (int i=0;i<listHero.Count;i++)
 		{
 			DicItem item = GetDicItem();
-			item.InitHero(CC.DicKinds.eHero, lisHero[i], true);
+			item.InitHero(CC.DicKinds.eHero, listHero[i], true);
 		}
 	}
 	public void SetEquipment()
@@ -245,21 +244,21 @@ public class PopupDic : UIPage
 		ResetList();
 
 		// 모든 장비 불러온다
-		List<EquipmentData> listUnit = new List<EquipmentData>(BData.dictEquipment.Values);
+		List<EquipmentData> listEquipment = new List<EquipmentData>(BData.dictEquipment.Values);
 
 		// 장비 리스트를 등급순으로 소팅
-		listUnit.Sort((EquipmentData x, EquipmentData y) =>
+		listEquipment.Sort((EquipmentData x, EquipmentData y) =>
 		{
 			return x.byGrade != y.byGrade ? x.byGrade.CompareTo(y.byGrade) : x.sID.CompareTo(y.sID);
 		});
-		listUnit.Reverse();
+		listEquipment.Reverse();
 
-		for (int i=0;i<listUnit.Count;i++)
+		for (int i=0;i<listEquipment.Count;i++)
 		{
-			if(listUnit[i].bShowDic)
+			if(listEquipment[i].bShowDic)
 			{
 				DicItem item = GetDicItem();
-				item.InitEquipment(CC.DicKinds.eEquipment, listUnit[i], true);
+				item.InitEquipment(CC.DicKinds.eEquipment, listEquipment[i], true);
 			}
 		}
 	}

@@ -1,7 +1,7 @@
 using UnityEngine.UI;
 
 /// <summary>
-/// A page that src opens by name to show the run's data as text, closed by its OnClose.
+/// A page opened by name (UIMgr.AddPage) to show the run's data as text, closed by its OnClose.
 /// </summary>
 public abstract class PopupTextPage : UIPage
 {
