@@ -368,7 +368,7 @@ public partial class GC : MonoBehaviour
 
     public static int nMaxMana
     {
-        get { return Mathf.RoundToInt((float)current.fMaxMana); }
+        get { return Mathf.RoundToInt(current.fMaxMana); }
         set
         {
             current.fMaxMana = value;
@@ -381,7 +381,7 @@ public partial class GC : MonoBehaviour
 
     public static float fMana
     {
-        get{ return (float)current.fMana ; }
+        get{ return current.fMana ; }
         set
         {
             // Mana stays within 0 to nMaxMana. nMaxMana rounds the stored float, so a fMaxMana of
@@ -395,9 +395,7 @@ public partial class GC : MonoBehaviour
 
     public static string GetBuffDesc(CC.BuffKey eID)
     {
-        string strDesc;
-        CC.BuffData dataBuff = BData.GetBuff(eID);
-        strDesc = dataBuff.strDesc;
+        string strDesc = BData.GetBuff(eID).strDesc;
         // Every buff's placeholder token is swapped for its localized name in orange. Tokens are
         // replaced in dictionary order, so a token contained in another token would break the
         // longer one.
@@ -444,8 +442,7 @@ public partial class GC : MonoBehaviour
     }
     public static int GetPowerCost(CC.PowerKey eID)
     {
-        CC.PowerData dataPower = BData.GetPower(eID);
-        int nCost = dataPower.nCost;
+        int nCost = BData.GetPower(eID).nCost;
         switch (eID)
         {
             case CC.PowerKey.eCharm:
@@ -686,7 +683,7 @@ public partial class GC : MonoBehaviour
     {
         float fPrevMaxHP = 0;
         float fPrevHP = 0;
-        float fStart = 0;
+        float fHPRate = 0;
         bool bMW = data == current.dataMW || BData.GetUnit(data.sID).eUnitType == CC.UnitType.eMawang;
         if (bMW)
         {
@@ -694,7 +691,7 @@ public partial class GC : MonoBehaviour
             fPrevMaxHP = statMW.fCalcHP;
             // HP is kept as a fraction of the maximum. 50/100 is 0.5, so a new maximum of 120
             // gives 60. If the previous HP or maximum was 0, the fraction is 0.
-            fStart = fPrevHP > 0 && fPrevMaxHP > 0 ? fPrevHP / fPrevMaxHP : 0;
+            fHPRate = fPrevHP > 0 && fPrevMaxHP > 0 ? fPrevHP / fPrevMaxHP : 0;
         }
         // Only one equipment slot exists, so new equipment replaces any current item.
         data.listNewEquipment.Clear();
@@ -704,7 +701,7 @@ public partial class GC : MonoBehaviour
             float fNewMaxHP = statMW.fCalcHP;
             // HP is rescaled only when the maximum actually changed.
             if (fNewMaxHP != fPrevMaxHP)
-                current.fMWHP = fNewMaxHP * fStart;
+                current.fMWHP = fNewMaxHP * fHPRate;
             if (pageDefence.obj != null)
             {
                 if (pageDefence.obj.MWUnit != null)

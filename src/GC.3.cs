@@ -23,7 +23,7 @@ public partial class GC : MonoBehaviour {
         // A missing key gives -1, so a cloud save without rebirth data loses to any device level
         // of 0 or more.
         int nLv = bRebirthLv ?
-            (int)SaveManager.cloudData.dictIntValues[CC.ValueKey.eUserRebirthLv] : -1;
+            SaveManager.cloudData.dictIntValues[CC.ValueKey.eUserRebirthLv] : -1;
         long nExp = bRebirthExp ?
             SaveManager.cloudData.dictLongValues[CC.ValueKey.eUserRebirthExp] : -1;
 

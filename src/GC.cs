@@ -211,25 +211,25 @@ public partial class GC : MonoBehaviour {
         }
 
         List<PlayerAreaData> listAreas = new List<PlayerAreaData>(current.dictAreaBlueprint.Values);
-        long uStairsNxtIdx = 0;
-        long uStairsUp = 0;
+        long uPrisonArea = 0;
+        long uAltarArea = 0;
 
-        int nStairsUpIdx = nNowMaxDungeonX;
-        int nStairsNxtIdx = nNowMinDungeonY;
-        int nStairsDown = nNowMaxDungeonY;
+        int nLastX = nNowMaxDungeonX;
+        int nMinY = nNowMinDungeonY;
+        int nMaxY = nNowMaxDungeonY;
 
         for (int nTemp = 0; nTemp < listAreas.Count; nTemp++)
         {
-            if (listAreas[nTemp].nGridX == nStairsUpIdx && listAreas[nTemp].nGridY == nStairsNxtIdx)
+            if (listAreas[nTemp].nGridX == nLastX && listAreas[nTemp].nGridY == nMinY)
             {
-                uStairsUp = listAreas[nTemp].uID;
+                uAltarArea = listAreas[nTemp].uID;
             }
-            else if (listAreas[nTemp].nGridX == nStairsUpIdx && listAreas[nTemp].nGridY == nStairsDown)
+            else if (listAreas[nTemp].nGridX == nLastX && listAreas[nTemp].nGridY == nMaxY)
             {
-                uStairsNxtIdx = listAreas[nTemp].uID;
+                uPrisonArea = listAreas[nTemp].uID;
             }
 
-            if (uStairsNxtIdx > 0 && uStairsUp > 0)
+            if (uPrisonArea > 0 && uAltarArea > 0)
             {
                 break;
             }
@@ -238,10 +238,10 @@ public partial class GC : MonoBehaviour {
         if (nDifficult >= 11)
         {
             // 투옥의 방 고정.
-            GC.CreateNewPlayerRoom(uStairsNxtIdx, GC.GetNewPlayerRoom(RoomKey.ePrison));
+            GC.CreateNewPlayerRoom(uPrisonArea, GC.GetNewPlayerRoom(RoomKey.ePrison));
 
             // 암울한 제단 고정.
-            GC.CreateNewPlayerRoom(uStairsUp, GC.GetNewPlayerRoom(RoomKey.eAltar));
+            GC.CreateNewPlayerRoom(uAltarArea, GC.GetNewPlayerRoom(RoomKey.eAltar));
         }
 
         listAreas = new List<PlayerAreaData>(current.dictAreaBlueprint.Values);
@@ -258,9 +258,9 @@ public partial class GC : MonoBehaviour {
             }
             listAreas.Remove(data);
 
-            RoomData dData = listShrine[GC.GetRandom(0, listShrine.Count)];
-            GC.CreateNewPlayerRoom(data.uID, GC.GetNewPlayerRoom(dData.eRoomKey));
-            listShrine.Remove(dData);
+            RoomData dataShrine = listShrine[GC.GetRandom(0, listShrine.Count)];
+            GC.CreateNewPlayerRoom(data.uID, GC.GetNewPlayerRoom(dataShrine.eRoomKey));
+            listShrine.Remove(dataShrine);
         }
 
         if (CheckDifficult(16))
@@ -532,7 +532,7 @@ public partial class GC : MonoBehaviour {
     public static float GetRoomUpgradePower(int nUpgrade)
     {
         int nEffectiveUpgrade = (nUpgrade > 10 ? 10 : nUpgrade);
-        return (float)(nEffectiveUpgrade * fRoomPowerUpPerUpgrade);
+        return nEffectiveUpgrade * fRoomPowerUpPerUpgrade;
     }
 
     /// <summary>
@@ -540,7 +540,7 @@ public partial class GC : MonoBehaviour {
     /// </summary>
     public static int nRebirthLv
     {
-        get { return (int)GetMWRebirthData(current.eMawang).nRebirthLv; }
+        get { return GetMWRebirthData(current.eMawang).nRebirthLv; }
     }
 
     /// <summary>
@@ -827,9 +827,9 @@ public partial class GC : MonoBehaviour {
         }
 
         // 첫 보장형 기본 카드
-        bool bMonBattle = false;
-        bool bEquipBattle = false;
-        bool bRoomBattle = false;
+        bool bMonDealer = false;
+        bool bEquipDealer = false;
+        bool bRoomDealer = false;
 
         List<TaskKey> listTaskKey = new List<TaskKey>();
         for (int nTemp = 0; nTemp < nRatioLock; nTemp++)
@@ -850,15 +850,15 @@ public partial class GC : MonoBehaviour {
                     listTaskKey.Add(listRatio[nTemp2].eKey);
                     if (listRatio[nTemp2].eKey == TaskKey.eMonsterDealer)
                     {
-                        bMonBattle = true;
+                        bMonDealer = true;
                     }
                     else if (listRatio[nTemp2].eKey == TaskKey.eRoomDealer)
                     {
-                        bRoomBattle = true;
+                        bRoomDealer = true;
                     }
                     else if (listRatio[nTemp2].eKey == TaskKey.eEquipmentDealer)
                     {
-                        bEquipBattle = true;
+                        bEquipDealer = true;
                     }
                     break;
                 }
@@ -870,7 +870,7 @@ public partial class GC : MonoBehaviour {
         }
 
         //최대 보장 수급
-        while (bMonBattle == false)
+        while (bMonDealer == false)
         {
             if (bLimitTeam)
             {
@@ -881,11 +881,11 @@ public partial class GC : MonoBehaviour {
             if (listTaskKey[nRandomValue] == TaskKey.eGeneralBattle)
             {
                 listTaskKey[nRandomValue] = TaskKey.eMonsterDealer;
-                bMonBattle = true;
+                bMonDealer = true;
             }
         }
 
-        while (bEquipBattle == false)
+        while (bEquipDealer == false)
         {
             if (bLimitTeam)
             {
@@ -895,11 +895,11 @@ public partial class GC : MonoBehaviour {
             if (listTaskKey[nRandomValue] == TaskKey.eGeneralBattle)
             {
                 listTaskKey[nRandomValue] = TaskKey.eEquipmentDealer;
-                bEquipBattle = true;
+                bEquipDealer = true;
             }
         }
 
-        while (bRoomBattle == false)
+        while (bRoomDealer == false)
         {
             if (bLimitTeam)
             {
@@ -909,7 +909,7 @@ public partial class GC : MonoBehaviour {
             if (listTaskKey[nRandomValue] == TaskKey.eGeneralBattle)
             {
                 listTaskKey[nRandomValue] = TaskKey.eRoomDealer;
-                bRoomBattle = true;
+                bRoomDealer = true;
             }
         }
 
@@ -1039,8 +1039,7 @@ public partial class GC : MonoBehaviour {
         get
         {
             int nRatio = (int)nRefDay + 20;
-            int nResult = 38 + 40 * (nRatio / 40 - 1);
-            return nResult;
+            return 38 + 40 * (nRatio / 40 - 1);
         }
     }
 
@@ -1064,8 +1063,7 @@ public partial class GC : MonoBehaviour {
     /// <param name="y">태스크쉘터 2차원 배열 y 좌표</param>
     public static void SetTaskTreePoint(int x, int y)
     {
-        int[,] temp = new int[1, 2] { { x, y } };
-        current.listTaskTreePoint.Add(temp);
+        current.listTaskTreePoint.Add(new int[1, 2] { { x, y } });
     }
 
     /// <summary>
