@@ -84,7 +84,7 @@ namespace UnityEngine
 
 namespace UnityEngine
 {
-	/// <summary>Unity's global random generator: seedable, int ranges exclude the maximum.</summary>
+	/// <summary>Unity's global random generator: int ranges exclude the maximum.</summary>
 	public static class Random
 	{
 		static System.Random rand = new System.Random();

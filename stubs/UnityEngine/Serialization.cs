@@ -84,7 +84,7 @@ namespace UnityEngine
 				if (typeElement == null || !typeof(Object).IsAssignableFrom(typeElement) || (value != null && !(bNamed && ((ICollection)value).Count == 0)))
 					continue;
 				if (!bNamed) nSize = 1;
-				var collection = f.FieldType.IsArray ? (object)Array.CreateInstance(typeElement, nSize) : Activator.CreateInstance(f.FieldType);
+				var collection = f.FieldType.IsArray ? Array.CreateInstance(typeElement, nSize) : Activator.CreateInstance(f.FieldType);
 				for (int i = 0; i < nSize; i++)
 				{
 					// A null list's one item is a template and starts hidden, as a pool's do; the scene's own lists show theirs.
