@@ -49,7 +49,7 @@ public class ActionCard : MonoBehaviour
 				page.SettingUI(UIActionType.eDarkDealerSub);
 				page.InitDarkDealer(eCmd == CardCmd.eConsciousness ? CardCmd.eMonConsciousness : eCmd == CardCmd.eDecadence ? CardCmd.ePrisonerDeca : CardCmd.ePrisonerSacrifice);
 				break;
-			// The demon lord rests: a third of his HP back, and the no-rest quest is lost.
+			// The demon lord rests: 30 % of his HP back, and the no-rest quest is lost.
 			case CardCmd.eRest:
 				GC.HealMawangByRate(0.3f);
 				GC.SetLog(LogKey.eNoRestDays, 0);

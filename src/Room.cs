@@ -87,7 +87,7 @@ public class Room : MonoBehaviour
 		SkillData data = BData.GetSkill(eKey);
 		fTrapDamage += data.fDamage + data.fAtkFac * fValue;
 		for (int i = 0; i < data.arrBuffKey.Length; i++)
-			AddBuff(data.arrBuffKey[i], (long)Mathf.RoundToInt(data.arrBuffValue[i] + data.arrBuffAtkFac[i] * fValue));
+			AddBuff(data.arrBuffKey[i], Mathf.RoundToInt(data.arrBuffValue[i] + data.arrBuffAtkFac[i] * fValue));
 	}
 
 	public void AddBuff(BuffKey eKey, long nStack)
