@@ -39,7 +39,7 @@ public class pageStart : UIMgr
 
 		textDMMWarm.gameObject.SetActive(false);
 
-        cr = StartCoroutine(Startblink());
+        cr = StartCoroutine(StartBlink());
         GPGSMgr.single.InitializeGPGS();
     }
 
@@ -88,7 +88,7 @@ public class pageStart : UIMgr
     /// The logo fades in for 1 second and holds for 1 second. Then the logo and the white overlay
     /// fade out together over 1 second, and the start text blinks until the coroutine is stopped.
     /// </summary>
-    IEnumerator Startblink()
+    IEnumerator StartBlink()
     {
         float fTime = 0f;
         Color cl = Color.white;
